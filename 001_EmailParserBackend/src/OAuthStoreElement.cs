@@ -1,0 +1,11 @@
+namespace EmailParserBackend {
+	public class OAuthStoreElement {
+		public OAuthServiceType service_type;
+		public string email_address;
+		public string access_token;
+		public string refreh_token;
+
+		public OAuthStoreElement() {
+		}
+	}
+}

@@ -1,0 +1,29 @@
+namespace EmailParserUI.ApiClient.Model.Actions
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Actions", Name="ActionScriptJS")]
+    public class ActionScriptJS : Action
+    {
+        [System.Runtime.Serialization.OptionalField()]
+        private string scriptField;
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string script
+        {
+            get
+            {
+                return this.scriptField;
+            }
+            set
+            {
+                if ((object.ReferenceEquals(this.scriptField, value) != true))
+                {
+                    this.scriptField = value;
+                    this.RaisePropertyChanged("script");
+                }
+            }
+        }
+    }
+}

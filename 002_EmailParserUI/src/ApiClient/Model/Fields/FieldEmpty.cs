@@ -1,0 +1,5 @@
+namespace EmailParserUI.ApiClient.Model.Fields;
+
+public partial class FieldEmpty
+{
+}

@@ -1,0 +1,12 @@
+namespace EmailParserUI.Backend
+{
+    using System.Runtime.Serialization;
+    using System;
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://schemas.datacontract.org/2004/07/EmailParserBackend.Actions", Name="ActionAccess")]
+    [System.SerializableAttribute()]
+    public class ActionAccess : EmailParserUI.Backend.Action {
+    }
+}

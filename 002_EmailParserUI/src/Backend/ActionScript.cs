@@ -1,0 +1,44 @@
+namespace EmailParserUI.Backend
+{
+    using System.Runtime.Serialization;
+    using System;
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://schemas.datacontract.org/2004/07/EmailParserBackend.Actions", Name="ActionScript")]
+    [System.SerializableAttribute()]
+    public class ActionScript : EmailParserUI.Backend.Action {
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private System.Collections.ObjectModel.ObservableCollection<string> referenced_assembliesField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string scriptField;
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public System.Collections.ObjectModel.ObservableCollection<string> referenced_assemblies {
+            get {
+                return this.referenced_assembliesField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.referenced_assembliesField, value) != true)) {
+                    this.referenced_assembliesField = value;
+                    this.RaisePropertyChanged("referenced_assemblies");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string script {
+            get {
+                return this.scriptField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.scriptField, value) != true)) {
+                    this.scriptField = value;
+                    this.RaisePropertyChanged("script");
+                }
+            }
+        }
+    }
+}
