@@ -3,7 +3,7 @@ namespace EmailParserUI.ApiClient.Model.Sources {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Namespace="http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Sources", Name="SourceOffice365")]
     [System.SerializableAttribute()]
-    public class SourceOffice365 : EmailParserUI.ApiClient.Model.Source {
+    public class SourceOffice365 : EmailParserUI.ApiClient.Model.Sources.Source {
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private bool access_a_shared_mailboxField;
