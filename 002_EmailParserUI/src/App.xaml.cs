@@ -12,9 +12,13 @@ using System;
 using EmailParserUI.LeftPanelMainArrows;
 using System.IO;
 using System.Threading.Tasks;
+using EmailParserUI.ApiClient;
 
 namespace EmailParserUI 
 {
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
     public partial class App : Application
     {
         /// <summary>

@@ -12,6 +12,8 @@ using System.Windows;
 
 namespace EmailParserUI.LeftPanelMainArrows
 {
+    using Settings = EmailParserUI.Properties.Settings;
+
     public static class UIPositionsAndSizes
     {
         /// <summary>

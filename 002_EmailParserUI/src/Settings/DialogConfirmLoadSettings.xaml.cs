@@ -7,7 +7,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using EmailParserUI.Helpers;
 
 namespace EmailParserUI.Settings
 {

@@ -7,7 +7,6 @@
  */
 using EmailParserUI.ApiClient;
 using EmailParserUI.ApiClient.Model;
-using EmailParserUI.Helpers;
 using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
@@ -19,7 +18,6 @@ using System.Windows.Controls;
 using System.Windows.Shapes;
 using System.Threading;
 using System.Web.Script.Serialization;
-using ICSharpCode.AvalonEdit.Document;
 
 namespace EmailParserUI.Settings
 {

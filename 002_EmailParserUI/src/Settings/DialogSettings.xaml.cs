@@ -36,6 +36,8 @@ namespace EmailParserUI.Settings
             App,
             Service,
             Cloud,
+            EpOfflineProductionUseEmailParserExe = App,
+            EpOnlineDeveloper = Cloud,
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using EmailParserUI.LeftPanelMainArrows;
-using EmailParserUI.Helpers;
 using System.Threading;
 
 namespace EmailParserUI.Settings

@@ -17,7 +17,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Actions;
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 
 namespace EmailParserUI.Tabs
 {

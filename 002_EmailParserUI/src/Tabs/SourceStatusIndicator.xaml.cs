@@ -12,14 +12,12 @@ using System.Windows;
 using System.Windows.Controls;
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Fields;
-using EmailParserUI.ApiClient.Proxy;
-using EmailParserUI.ApiClient.Model.Aggregators;
+using static EmailParserUI.ApiClient.Proxy;
 using System.Threading;
 using System.Threading.Tasks;
 using EmailParserUI.ApiClient.Model.Sources;
 using EmailParserUI.LeftPanelMainArrows;
 using System.Windows.Threading;
-using EmailParserUI.ApiClient.Model.Actions.AssignTypeActions;
 
 namespace EmailParserUI.Tabs
 {

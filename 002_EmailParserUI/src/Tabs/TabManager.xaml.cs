@@ -33,7 +33,6 @@ using EmailParserUI.ApiClient.Model.Filters;
 using EmailParserUI.ApiClient.Model.Fields;
 using System.Windows.Markup;
 using EmailParserUI.ApiClient.Model.Actions;
-using AngleSharp.Common;
 using System.Collections.Specialized;
 
 namespace EmailParserUI.Tabs {

@@ -4,15 +4,10 @@
  * address to Process.Start, which opens it in the default browser.
  */
 using EmailParserUI.ApiClient.Model.Actions;
-using EmailParserUI.ApiClient.WebSocketMessages.Responses;
 
 using PROC = System.Diagnostics.Process;
-using A = EmailParserUI.Attributes;
-using G = EmailParserUI.Utils.Globals;
 using EmailParserUI.Utils;
 using WPF = System.Windows.Controls;
-using EmailParserUI.ApiClient.WebSocketMessages;
-using EmailParserUI.WebSocketServices;
 using System.Windows;
 using EmailParserUI.ApiClient.Model.Fields;
 namespace EmailParserUI.Tabs.Actions

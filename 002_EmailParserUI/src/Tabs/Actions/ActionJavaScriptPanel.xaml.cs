@@ -15,16 +15,12 @@ using System.Diagnostics;
 using EA = EmailParserUI.ApiClient.Model.Actions;
 using EmailParserUI.Tabs.Fields;
 using EmailParserUI.ApiClient.Model.Fields;
-using G = EmailParserUI.Utils.Globals;
 using EmailParserUI.Utils;
-using EmailParserUI.WebSocketServices;
-using A = EmailParserUI.Attributes;
 using ET = System.Exception;
 using D = System.Drawing;
 using System.CodeDom.Compiler;
 using E = EmailParserUI.ApiClient.Model.Actions;
 using F = EmailParserUI.ApiClient.Model.Fields;
-using EmailParserUI.ApiClient.WebSocketMessages.Responses;
 
 namespace EmailParserUI.Tabs.Actions
 {

@@ -6,7 +6,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using EmailParserUI.ApiClient.Model.Actions;
-using EmailParserUI.ApiClient.Model.EATags;
 using Microsoft.Win32;
 
 namespace EmailParserUI.Tabs.Actions

@@ -13,7 +13,6 @@ using System.Linq;
 using E = EmailParserUI.ApiClient.Model.Actions;
 using FF = EmailParserUI.Tabs.Fields;
 using F = EmailParserUI.ApiClient.Model.Fields;
-using EmailParserUI.ApiClient.WebSocketMessages.Responses;
 using System.Windows.Media;
 using Microsoft.Win32;
 using EmailParserUI.Utils;

@@ -3,14 +3,9 @@
  * code-behind only opens Zapier login and webhook help pages through Process.Start.
  */
 using EmailParserUI.ApiClient.Model.Actions;
-using EmailParserUI.ApiClient.WebSocketMessages.Responses;
 
-using A = EmailParserUI.Attributes;
-using G = EmailParserUI.Utils.Globals;
 using EmailParserUI.Utils;
 using WPF = System.Windows.Controls;
-using EmailParserUI.ApiClient.WebSocketMessages;
-using EmailParserUI.WebSocketServices;
 using System.Windows;
 using EmailParserUI.ApiClient.Model.Fields;
 using System.Diagnostics;

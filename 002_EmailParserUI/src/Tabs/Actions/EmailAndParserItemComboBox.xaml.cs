@@ -2,7 +2,6 @@
  * User control with an empty grid and only the generated initialization; it adds no behaviour
  * beyond a plain UserControl.
  */
-using EmailParserUI.ApiClient.CommunicationObjects;
 using System.Windows.Controls;
 
 namespace EmailParserUI.Tabs.Actions

@@ -12,7 +12,6 @@ using EmailParserUI.ApiClient.Model.Actions;
 using EmailParserUI.ApiClient.Model.Filters;
 using EmailParserUI.ApiClient.Model.Parsers;
 using EmailParserUI.ApiClient.Model.Sources;
-using ICSharpCode.AvalonEdit.Highlighting;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

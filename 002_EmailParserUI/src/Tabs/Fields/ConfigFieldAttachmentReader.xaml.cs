@@ -3,7 +3,7 @@
  * and Excel range controls, and the only code here opens the configured multiple-step parsing
  * target.
  */
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 using System.Diagnostics;
 using System.Windows;
 

@@ -3,7 +3,6 @@
  * that tree from the markup, and its collection-changed handler takes no action.
  */
 using EmailParserUI.ApiClient.Model;
-using EmailParserUI.ApiClient.Model.HelperModels;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;

@@ -2,7 +2,7 @@
  * Code-behind for a sub-panel holding a script editor control; the constructor only loads the
  * markup, which connects the editor field.
  */
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 using System.Windows;
 
 namespace EmailParserUI.Tabs.Fields

@@ -3,8 +3,7 @@
  * markup; the code here only answers hyperlink clicks by handing values from EmailParserUISettings
  * to the shell.
  */
-using EmailParserUI.ApiClient.Proxy;
-using EmailParserUI.Managers;
+using static EmailParserUI.ApiClient.Proxy;
 using Microsoft.Win32;
 using System.Diagnostics;
 using System.Windows;

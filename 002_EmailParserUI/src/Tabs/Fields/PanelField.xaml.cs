@@ -655,7 +655,6 @@ namespace EmailParserUI.Tabs.Fields
                     has_multiple_values = false,
                     convert_html_to_plain_text = false,
                     name = "",
-                    ignore_case = true,
                     get_field_from = Fields.Constants.FIELD_SUBJECT,
 
                     remove_blank_lines = false,
@@ -778,7 +777,6 @@ namespace EmailParserUI.Tabs.Fields
                     trim_output = false,
                     has_multiple_values = false,
                     convert_html_to_plain_text = false,
-                    ignore_case = true,
                     name = "",
                     get_field_from = Fields.Constants.FIELD_SUBJECT,
                 };

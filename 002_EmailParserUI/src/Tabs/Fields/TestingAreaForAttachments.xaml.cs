@@ -8,8 +8,7 @@
  * Dispatcher.
  */
 using EmailParserUI.ApiClient.Model.Fields;
-using EmailParserUI.ApiClient.Proxy;
-using EmailParserUI.Helpers;
+using static EmailParserUI.ApiClient.Proxy;
 using Microsoft.Win32;
 using System;
 using System.Diagnostics;

@@ -5,7 +5,7 @@
  * is stored in resulting_ews_url and the window closes; anything else leaves a failure note and a
  * Close button.
  */
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 using System;
 using System.ComponentModel;
 using System.Threading;

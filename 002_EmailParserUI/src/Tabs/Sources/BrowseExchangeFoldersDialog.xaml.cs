@@ -7,7 +7,6 @@
  * The Close button and a double-click both store the selection, or an empty string when nothing is
  * selected, without setting DialogResult.
  */
-using EmailParserUI.ApiClient.ErrorHandling;
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Sources;
 using System;

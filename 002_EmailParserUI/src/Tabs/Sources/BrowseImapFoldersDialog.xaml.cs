@@ -8,7 +8,7 @@
  */
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Sources;
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -7,7 +7,6 @@
  * an error or timeout hides the list and shows the message. The button, a double-click and Return
  * all take the selected item, and Escape cancels.
  */
-using EmailParserUI.ApiClient.ErrorHandling;
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Sources;
 using System;

@@ -8,7 +8,6 @@
  */
 using EmailParserUI.ApiClient;
 using EmailParserUI.ApiClient.Model.Sources;
-using FontAwesome5.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;

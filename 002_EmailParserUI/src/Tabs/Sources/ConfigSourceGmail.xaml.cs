@@ -6,7 +6,6 @@
  * OK, it resets the source and signals the main window to refresh. The label browser puts a
  * confirmed choice into the label text box.
  */
-using AngleSharp;
 using EmailParserUI.ApiClient;
 using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Sources;

@@ -1,4 +1,3 @@
-using Data_contracts.Enums;
 using static EmailParserUI.ApiClient.Model.Fields.FieldHTMLTag;
 
 namespace EmailParserUI.ApiClient.Model.Fields;

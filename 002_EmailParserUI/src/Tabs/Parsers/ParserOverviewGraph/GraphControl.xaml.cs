@@ -8,7 +8,7 @@
  * touch this parser redraw through a 500 ms timer.
  */
 using EmailParserUI.ApiClient.Model.Parsers;
-using EmailParserUI.ApiClient.Proxy;
+using static EmailParserUI.ApiClient.Proxy;
 using EmailParserUI.LeftPanelMainArrows;
 using System;
 using System.Collections.Generic;

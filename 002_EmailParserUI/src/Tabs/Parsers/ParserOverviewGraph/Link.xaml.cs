@@ -8,7 +8,6 @@
  * to a node moving.
  */
 using EmailParserUI.ApiClient.Model.Fields;
-using EmailParserUI.ApiClient.Model.OrderRules;
 using FontAwesome5;
 using System;
 using System.Windows;
