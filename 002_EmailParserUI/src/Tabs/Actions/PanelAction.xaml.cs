@@ -12,6 +12,7 @@ using EmailParserUI.ApiClient.Model.Actions;
 using EmailParserUI.ApiClient.Model.Filters;
 using EmailParserUI.ApiClient.Model.Parsers;
 using EmailParserUI.ApiClient.Model.Sources;
+using EmailParserUI.Tabs.Parsers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

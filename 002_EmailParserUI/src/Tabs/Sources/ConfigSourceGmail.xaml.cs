@@ -38,7 +38,7 @@ namespace EmailParserUI.Tabs.Sources
                 // BeginInit and EndInit, so the image is created only after the source is known.
                 System.Windows.Media.Imaging.BitmapImage gmail_icon = new System.Windows.Media.Imaging.BitmapImage();
                 gmail_icon.BeginInit();
-                gmail_icon.UriSource = new Uri("pack://application:,,,/EmailParserUI;component/Resources/Services/Gmail-xlarge.png", UriKind.Relative);
+                gmail_icon.UriSource = new Uri("pack://application:,,,/EmailParserUI;component/Resources/Services/Gmail-xlarge.png", UriKind.Absolute);
                 gmail_icon.EndInit();
                 // If the new value is null or not an Item, reading id throws, and the catch leaves
                 // the earlier parameters in place.
