@@ -1,0 +1,76 @@
+// Stand-in for the MailBee.NET mail library (not served by any registry), written from the backend's calls.
+// The root namespace: the licence key setting, the authentication choices and the data transfer events.
+using System;
+
+namespace MailBee
+{
+    public static class Global
+    {
+        // This library needs no key; the value given is kept as it is.
+        public static string LicenseKey { get; set; }
+    }
+
+    [Flags]
+    public enum AuthenticationMethods
+    {
+        None = 0,
+        // Plain user name and password commands (USER/PASS, LOGIN), no SASL.
+        Regular = 1,
+        // The best SASL mechanism that the server offers.
+        SaslAutoSelect = 0x80,
+        Auto = Regular | SaslAutoSelect
+    }
+
+    public delegate void DataTransferEventHandler(object sender, DataTransferEventArgs e);
+
+    public class DataTransferEventArgs : EventArgs
+    {
+        public DataTransferEventArgs(byte[] data) { Data = data; }
+
+        // The bytes as they went over the connection.
+        public byte[] Data { get; }
+    }
+}
+
+namespace MailBee.Security
+{
+    public enum SecurityProtocol { Auto, Tls1 }
+
+    public enum SslStartupMode { OnConnect, Manual }
+}
+
+namespace MailBee
+{
+    // Hands the bytes a MailKit client sends and receives to the client's DataSent and DataReceived events,
+    // on the thread that moves them.
+    internal class TransferLogger : MailKit.IProtocolLogger
+    {
+        readonly object sender;
+        readonly System.Func<DataTransferEventHandler> sent, received;
+
+        internal TransferLogger(object sender, System.Func<DataTransferEventHandler> sent, System.Func<DataTransferEventHandler> received)
+        {
+            this.sender = sender;
+            this.sent = sent;
+            this.received = received;
+        }
+
+        public MailKit.IAuthenticationSecretDetector AuthenticationSecretDetector { get; set; }
+
+        public void LogConnect(System.Uri uri) { }
+
+        public void LogClient(byte[] buffer, int offset, int count) => Raise(sent(), buffer, offset, count);
+
+        public void LogServer(byte[] buffer, int offset, int count) => Raise(received(), buffer, offset, count);
+
+        void Raise(DataTransferEventHandler handler, byte[] buffer, int offset, int count)
+        {
+            if (handler == null) return;
+            var data = new byte[count];
+            System.Buffer.BlockCopy(buffer, offset, data, 0, count);
+            handler(sender, new DataTransferEventArgs(data));
+        }
+
+        public void Dispose() { }
+    }
+}
