@@ -8,7 +8,7 @@ using System.Runtime.Serialization;
 namespace EmailParserUI.ApiClient.Model.Filters
 {
     [Serializable]
-    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Sources", Name = "Filter")]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Filters", Name = "Filter")]
     [DebuggerStepThrough()]
     [GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
     public class Filter : Item
