@@ -9,7 +9,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using EmailParserBackend.EmailSources;
 using EmailParserBackend.Parsers;
-using EmailParserBackend.OutputStructure;
 using EmailParserBackend.Actions;
 
 namespace EmailParserBackend

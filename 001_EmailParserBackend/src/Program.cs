@@ -494,8 +494,7 @@ namespace EmailParserBackend
                 endpoint = service_host.AddServiceEndpoint(typeof(Service), binding_named_pipe, "EmailParserBackend" + Guid.NewGuid().ToString());
             endpoint.Behaviors.Add(new ShowChannelErrorsOnTheConsoleBehavior());
 
-            // Exported metadata uses WS-Policy 1.5.
-            var metadataBehavior = new ServiceMetadataBehavior() { MetadataExporter = { PolicyVersion = PolicyVersion.Policy15 } };
+            var metadataBehavior = new ServiceMetadataBehavior();
             service_host.Description.Behaviors.Add(metadataBehavior);
 
             string url_part = "";

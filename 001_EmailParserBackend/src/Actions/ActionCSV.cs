@@ -12,7 +12,6 @@ using HtmlAgilityPack;
 using AngleSharp;
 using AngleSharp.Html.Parser;
 using Microsoft.Win32;
-using EmailParserBackend.Automation;
 using System.Xml.Serialization;
 using MailBee.SmtpMail;
 using MailBee;

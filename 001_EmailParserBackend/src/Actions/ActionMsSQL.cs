@@ -106,7 +106,7 @@ namespace EmailParserBackend.Actions
                     }
 
                     dummy = OutputHandler.SendMessage($"Setting fields to corresponding result column values:", OutputHandler.MessageType.general);
-                    dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email: EmailParserBackend.Static.EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                    dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailParserBackend.Static.EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
 
                 }
             }

@@ -66,7 +66,7 @@ namespace EmailParserBackend.Actions
                         rows.AddValue(this.field.name, value);
                     }
                     OutputHandler.SendMessage("Setting field values as follows:", OutputHandler.MessageType.general);
-                    ulong dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, rows, email: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                    ulong dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, rows, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
                 }
                 else
                 {

@@ -118,12 +118,12 @@ namespace EmailParserBackend.Actions
                 OutputHandler.SendMessage("", OutputHandler.MessageType.general);
                 OutputHandler.SendMessage("", OutputHandler.MessageType.general);
                 OutputHandler.SendMessage("----------------------------------------------Repeat action for the " + i.ToString() + "th time out of a total of " + how_many_times_to_run_the_program_again.ToString(), OutputHandler.MessageType.general);
-                OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, iTH_value_from_all_fields, email: EmailProcessor.email_being_processed);
+                OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, iTH_value_from_all_fields, email_to_show: EmailProcessor.email_being_processed);
 
                 try
                 {
                     EmailProcessor.email_being_processed.fields.AddValues(iTH_value_from_all_fields);
-                    this.RunChildActions(throw_error_if_child_fails: true);
+                    this.RunChildActions(calling_action_is_succesful: true);
                 }
                 catch (Exception e)
                 {

@@ -13,7 +13,7 @@ using System.Xml.Serialization;
 namespace EmailParserBackend.Actions
 {
     [Serializable]
-    [DataContract]
+    [DataContract(Name = "ActionScriptCS")]
     public class ActionScript : Action
     {
         #region Data Members

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using MailBee.Mime;
 using System.Linq;
-using Service;
 using System.Collections.Specialized;
 using System.Text.RegularExpressions;
 using System.ServiceModel.Security;
@@ -18,6 +17,14 @@ namespace EmailParserBackend.EmailSources
       [XmlIgnore]
       [IgnoreDataMember]
       public MailBee.Mime.MailMessage mailbee_email;
+
+      // the fields that the email filters read; Email(...) stores them under these names
+      public const string default_filter_field_name_of_to_email_address = "To";
+      public const string default_filter_field_name_of_cc_email_address = "Cc";
+      public const string default_filter_field_name_of_from_email_address = "Return_Path";
+      public const string default_filter_field_name_of_subject = "Subject";
+      public const string default_filter_field_name_of_body_plain_first_200_chars = "SendMailBee_Body_Plain";
+      public const string default_filter_field_name_of_received_date_time = "Received_date";
 
       // all the fields of the email, with the corresponding value table
       [DataMember]

@@ -13,7 +13,7 @@ using System.Xml.Serialization;
 
 namespace EmailParserBackend.EmailSources {
     [Serializable]
-    [DataContract]
+    [DataContract(Name = "Filter", Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Filters")]
     public class EmailFilter : Item {
         [Serializable]
         public enum AdditionalFilterCondition {

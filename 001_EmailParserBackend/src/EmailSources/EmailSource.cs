@@ -5,7 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using EmailParserBackend.EmailSources;
-using Service;
+using static EmailParserBackend.Service;
 using System.Linq;
 using MailBee.Mime;
 using System.Collections;
@@ -30,7 +30,7 @@ namespace EmailParserBackend.EmailSources
    [XmlInclude(typeof(EmailSourceExchange))]
    [XmlInclude(typeof(EmailSourceHub))]
    [XmlInclude(typeof(EmailSourceGmail))]
-   [DataContract]
+   [DataContract(Name = "Source")]
    public abstract class EmailSource : Item
    {
       [IgnoreDataMember]

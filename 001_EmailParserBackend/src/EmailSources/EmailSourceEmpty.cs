@@ -11,7 +11,7 @@ using System.Runtime.Serialization;
 
 namespace EmailParserBackend.EmailSources {
     [Serializable]
-    [DataContract]
+    [DataContract(Name = "SourceEmpty")]
     public class EmailSourceEmpty : EmailSource {
         public EmailSourceEmpty() : base() {
         }

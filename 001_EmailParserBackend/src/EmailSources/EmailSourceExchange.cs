@@ -1,6 +1,5 @@
 using EmailParserBackend;
 using EmailParserBackend.Static;
-using GmailEmailSource;
 using MailBee.Mime;
 using OfficeOpenXml.FormulaParsing.Utilities;
 using System;
@@ -15,8 +14,10 @@ using System.Xml.Serialization;
 
 namespace EmailParserBackend.EmailSources
 {
+  using Item = Microsoft.Exchange.WebServices.Data.Item;
+
   [Serializable]
-  [DataContract]
+  [DataContract(Name = "SourceExchange")]
   public class EmailSourceExchange : EmailSource
   {
     // -----------------------------------------------------------------------

@@ -1,4 +1,3 @@
-using EmailParserBackend.EmailDownloaders;
 using EmailParserBackend.Parsers;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,7 @@ using System.IO;
 namespace EmailParserBackend.EmailSources
 {
     [Serializable]
-    [DataContract]
+    [DataContract(Name = "SourceFileSystemFolder")]
     public class EmailSourceFileSystemFolder : EmailSource
     {
         [DataMember]

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.IO.Compression;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization;
-using static Service;
+using static EmailParserBackend.Service;
 
 namespace EmailParserBackend.EmailSources {
     [Serializable]
-    [DataContract]
+    [DataContract(Name = "SourceHub")]
     public class EmailSourceHub : EmailSource {
 
         [DataMember]

@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 namespace EmailParserBackend.EmailSources
 {
   [Serializable]
-  [DataContract]
+  [DataContract(Name = "SourceIMAP")]
   public class EmailSourceIMAP : EmailSource
   {
     [XmlIgnore] [IgnoreDataMember]

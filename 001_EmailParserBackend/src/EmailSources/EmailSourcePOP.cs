@@ -13,7 +13,7 @@ using System.Net.Http;
 namespace EmailParserBackend.EmailSources
 {
     [Serializable]
-    [System.Runtime.Serialization.DataContract]
+    [System.Runtime.Serialization.DataContract(Name = "SourcePOP")]
     public class EmailSourcePOP : EmailSource
     {
         [System.Runtime.Serialization.DataMember]
@@ -299,6 +299,10 @@ namespace EmailParserBackend.EmailSources
             {
                 throw e;
             }
+        }
+        public override int GetPageNumberForEmailSpecific(string search_query, Service.EmailSortOrder sort_order, string email_uid)
+        {
+            return 0;
         }
         public override void MoveEmailTo(Email email_being_moved, string label_or_folder_name)
         {

@@ -14,7 +14,7 @@ using EmailParserBackend.ScriptingInterface;
 namespace EmailParserBackend.Parsers
 {
     [Serializable]
-    [DataContract()]
+    [DataContract(Name = "FieldScriptCS")]
     public class FieldScript : Field
     {
         [DataMember()] public string script;

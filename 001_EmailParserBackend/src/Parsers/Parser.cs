@@ -10,7 +10,7 @@ using static EmailParserBackend.Static.OutputHandler;
 namespace EmailParserBackend.Parsers
 {
     [Serializable]
-    [DataContract]
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Parsers")]
     public class Parser : Item
     {
         [IgnoreDataMember]

@@ -71,7 +71,7 @@ namespace EmailParserBackend.Static
             }
         }
 
-        public static (string, DateTime)? GetLastEmailsData(EmailSource es)
+        public static (string last_email_processed_uid, DateTime last_email_processed_datetime)? GetLastEmailsData(EmailSource es)
         {
             lock (Lock)
             {

@@ -114,7 +114,7 @@ namespace EmailParserBackend.Static
 								log_content = Regex.Replace(log_content, A.IS.S(8289), A.IS.S(8302), RegexOptions.IgnoreCase);
 								log_content = Regex.Replace(log_content, A.IS.S(8315), A.IS.S(8324), RegexOptions.IgnoreCase);
 								log_content = log_content.Replace(A.IS.S(8339), "");
-								File.WriteAllText(temp, A.I.blank.Replace(A.IS.S(8462), DateTime.Now.ToLongDateString() + A.IS.S(8499) + DateTime.Now.ToShortTimeString()) + log_content + A.IS.S(8508));
+								File.WriteAllText(temp, AppResources.ResourceStrings.blank.Replace(A.IS.S(8462), DateTime.Now.ToLongDateString() + A.IS.S(8499) + DateTime.Now.ToShortTimeString()) + log_content + A.IS.S(8508));
 						}
 
 						int id;

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using EmailParserBackend.EmailSources;
 using System.Net;
-using EmailParserBackend.Service;
+using static EmailParserBackend.Service;
 using static A.IS;
 
 namespace EmailParserBackend.Static

@@ -1270,7 +1270,7 @@ namespace EmailParserBackend.Static
 
 		private static int GetXMLNumberVersion(string aux_input_xml)
         {
-			Regex regex = new Regex(@"<ConfigFileFormat>(\d?\d)\.(\d?\d)\.(?:\d?\d?\d?)\.(?:\d?\d?\d?)</ConfigFileFormat>", RegexOptions.Multiline | RegexOptions.IgnoreCase);
+			Regex regex = new Regex(@"<config_file_format>(\d?\d)\.(\d?\d)\.(?:\d?\d?\d?)\.(?:\d?\d?\d?)</config_file_format>", RegexOptions.Multiline | RegexOptions.IgnoreCase);
 			var match_results = regex.Matches(aux_input_xml);
             
             if(match_results.Count != 1)
