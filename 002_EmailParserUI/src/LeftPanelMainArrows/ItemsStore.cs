@@ -63,6 +63,7 @@ namespace EmailParserUI.LeftPanelMainArrows
         private static readonly List<Item> changed_items = new List<Item>();
         private static readonly List<(Func<ServiceClient, object> operation, object saved)> operations_to_send = new List<(Func<ServiceClient, object> operation, object saved)>();
         private static readonly List<INotifyPropertyChanged> watched_objects = new List<INotifyPropertyChanged>();
+        private static readonly List<(INotifyCollectionChanged collection, NotifyCollectionChangedEventHandler handler)> watched_collections = new List<(INotifyCollectionChanged collection, NotifyCollectionChangedEventHandler handler)>();
         private static Task sending = Task.FromResult(0);
         private static int batches_being_sent;
         private static bool is_loading;
@@ -249,7 +250,8 @@ namespace EmailParserUI.LeftPanelMainArrows
                 return;
             }
 
-            if (e.PropertyName == nameof(Item.id) || e.PropertyName == nameof(Item.group_number))
+            if (e.PropertyName == nameof(Item.id) || e.PropertyName == nameof(Item.group_number)
+                || sender.GetType().GetProperty(e.PropertyName)?.GetValue(sender) is INotifyCollectionChanged)
             {
                 RebuildIndexes();
             }
@@ -261,7 +263,9 @@ namespace EmailParserUI.LeftPanelMainArrows
         }
 
         /// <summary>
-        /// Rebuilds both dictionaries and listens to exactly the items and groups now held.
+        /// Rebuilds both dictionaries and listens to exactly the items and groups now held, and
+        /// to the lists inside the items (an id added to a filter's ids_of_additional_filters
+        /// changes the filter as a property does).
         /// </summary>
         private static void RebuildIndexes()
         {
@@ -270,6 +274,11 @@ namespace EmailParserUI.LeftPanelMainArrows
                 o.PropertyChanged -= Item_PropertyChanged;
             }
             watched_objects.Clear();
+            foreach (var (collection, handler) in watched_collections)
+            {
+                collection.CollectionChanged -= handler;
+            }
+            watched_collections.Clear();
 
             dict_item_by_id.Clear();
             dict_items_ids_by_group_number.Clear();
@@ -288,6 +297,16 @@ namespace EmailParserUI.LeftPanelMainArrows
                 }
                 dict_items_ids_by_group_number[item.group_number].Add(item.id);
                 watched_objects.Add(item);
+
+                foreach (var property in item.GetType().GetProperties())
+                {
+                    if (property.GetIndexParameters().Length == 0 && property.GetValue(item) is INotifyCollectionChanged collection)
+                    {
+                        NotifyCollectionChangedEventHandler handler = (s, e) => Item_PropertyChanged(item, new PropertyChangedEventArgs(property.Name));
+                        collection.CollectionChanged += handler;
+                        watched_collections.Add((collection, handler));
+                    }
+                }
             }
 
             foreach (var o in watched_objects)
