@@ -882,7 +882,7 @@ namespace EmailParserUI
 						var flight_info = new ApiClient.Model.Fields.FieldStartsWithContinuesUntil();
 						flight_info.id = new_ids.Dequeue();
 						flight_info.name = "Flight_info";
-						flight_info.get_field_from = "body";
+						flight_info.get_field_from = Tabs.Fields.Constants.FIELD_BODY_PLAIN_TEXT;
 						
 						// A text start delimiter with an end-of-line end delimiter takes the rest
 						// of the line after "Flight Number:", as on the flight line of the test
@@ -909,7 +909,7 @@ namespace EmailParserUI
 						var flight_reservation_code = new ApiClient.Model.Fields.FieldRegExp();
 						flight_reservation_code.id = new_ids.Dequeue();
 						flight_reservation_code.name = "Flight_reservation_code";
-						flight_reservation_code.get_field_from = "body";
+						flight_reservation_code.get_field_from = Tabs.Fields.Constants.FIELD_BODY_PLAIN_TEXT;
 						
 						// The lookbehind requires "reservation code:" followed by zero to two
 						// spaces. The match is the rest of the line after it, without the label.
@@ -932,7 +932,7 @@ namespace EmailParserUI
 						var passenger_name = new ApiClient.Model.Fields.FieldStartsWithContinuesUntil();
 						passenger_name.id = new_ids.Dequeue();
 						passenger_name.name = "Passenger_name";
-						passenger_name.get_field_from = "body";
+						passenger_name.get_field_from = Tabs.Fields.Constants.FIELD_BODY_PLAIN_TEXT;
 						
 						passenger_name.start_delimiter_type = ApiClient.Model.Fields.FieldStartsWithContinuesUntil.DelimiterType.text;
 						// As with the flight field, the value is the rest of the line after "Name:

@@ -642,7 +642,7 @@ namespace EmailParserUI.Tabs {
             // insanity check
             Field new_field = new FieldEmpty();
 
-            // Defaults: the value comes from the Body, matching ignores case and yields a single
+            // Defaults: the value comes from the plain-text body, matching ignores case and yields a single
             // value. A null parent throws at the parser id assignment, so the field is never added
             // to the store and null is returned.
             try {
@@ -650,7 +650,7 @@ namespace EmailParserUI.Tabs {
                 new_field.id = new_id;
                 new_field.belongs_to_the_parser_id = parent_email_parser.id;
                 new_field.name = "";
-                new_field.get_field_from = "Body";
+                new_field.get_field_from = Fields.Constants.FIELD_BODY_PLAIN_TEXT;
                 new_field.ignore_case = true;
                 new_field.has_multiple_values = false;
                 new_field.test_input_text = "";
