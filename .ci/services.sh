@@ -74,7 +74,7 @@ chgrp dovecot /etc/dovecot/emailparser.passwd
 mkdir -p /var/mail/emailparser/emailparser/Maildir/{cur,new,tmp}
 chown -R mail:mail /var/mail/emailparser
 if ! kill -0 "$(cat /run/dovecot-emailparser/master.pid 2>/dev/null)" 2>/dev/null; then
-  dovecot -c /etc/dovecot/emailparser.conf
+  dovecot -c /etc/dovecot/emailparser.conf </dev/null >/dev/null 2>>/var/log/dovecot-emailparser.log
 fi
 
 # PowerShell 7.
