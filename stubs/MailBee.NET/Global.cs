@@ -74,3 +74,28 @@ namespace MailBee
         public void Dispose() { }
     }
 }
+
+namespace MailBee
+{
+    // Connection and login, alike for the IMAP and POP3 clients.
+    internal static class Session
+    {
+        // OnConnect: TLS from the start; Manual: a plain connection.
+        internal static bool Connect(MailKit.MailService client, string host, int port, Security.SslStartupMode mode)
+        {
+            client.Connect(host, port, mode == Security.SslStartupMode.OnConnect
+                ? MailKit.Security.SecureSocketOptions.SslOnConnect : MailKit.Security.SecureSocketOptions.None);
+            return true;
+        }
+
+        // Regular alone logs in with the plain commands (USER and PASS, LOGIN); otherwise the best SASL mechanism
+        // the server offers is used.
+        internal static bool Login(MailKit.MailService client, string user, string password, AuthenticationMethods methods)
+        {
+            if (methods == AuthenticationMethods.Regular)
+                client.AuthenticationMechanisms.Clear();
+            client.Authenticate(user, password);
+            return client.IsAuthenticated;
+        }
+    }
+}

@@ -12,7 +12,6 @@ using MailBee.Security;
 using MailKit;
 using MailKit.Net.Imap;
 using MailKit.Search;
-using MailKit.Security;
 
 namespace MailBee.ImapMail
 {
@@ -95,20 +94,9 @@ namespace MailBee.ImapMail
         // Whether IDLE ended with an error rather than by StopIdle.
         public bool IsAborted { get; private set; }
 
-        public bool Connect(string host, int port)
-        {
-            client.Connect(host, port, SslMode == SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
-            return true;
-        }
+        public bool Connect(string host, int port) => Session.Connect(client, host, port, SslMode);
 
-        // Regular alone logs in with LOGIN; otherwise the best mechanism the server offers is used.
-        public bool Login(string user, string password, AuthenticationMethods methods)
-        {
-            if (methods == AuthenticationMethods.Regular)
-                client.AuthenticationMechanisms.Clear();
-            client.Authenticate(user, password);
-            return client.IsAuthenticated;
-        }
+        public bool Login(string user, string password, AuthenticationMethods methods) => Session.Login(client, user, password, methods);
 
         public bool SelectFolder(string name)
         {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using MailBee.Mime;
 using MailBee.Security;
-using MailKit.Security;
 using MimeKit;
 
 namespace MailBee.Pop3Mail
@@ -28,20 +27,9 @@ namespace MailBee.Pop3Mail
 
         public bool IsLoggedIn => client.IsAuthenticated;
 
-        public bool Connect(string host, int port)
-        {
-            client.Connect(host, port, SslMode == SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
-            return true;
-        }
+        public bool Connect(string host, int port) => Session.Connect(client, host, port, SslMode);
 
-        // Regular alone logs in with USER and PASS; otherwise the best mechanism the server offers is used.
-        public bool Login(string user, string password, AuthenticationMethods methods)
-        {
-            if (methods == AuthenticationMethods.Regular)
-                client.AuthenticationMechanisms.Clear();
-            client.Authenticate(user, password);
-            return client.IsAuthenticated;
-        }
+        public bool Login(string user, string password, AuthenticationMethods methods) => Session.Login(client, user, password, methods);
 
         public bool Noop2()
         {

@@ -99,8 +99,6 @@ namespace MailBee.SmtpMail
 
         public bool Send()
         {
-            if (Message.Mime.Date == DateTimeOffset.MinValue)
-                Message.Date = DateTime.Now;
             client.Send(Message.Mime);
             return true;
         }
