@@ -7,6 +7,7 @@
 #                user emailparser, password emailparser, Maildir /var/mail/emailparser/emailparser/Maildir
 #   PowerShell 7 pwsh in ~/.dotnet/tools, for the powershell.exe stand-in in stubs/powershell
 set -euo pipefail
+export PATH="$PATH:/usr/sbin:/sbin"
 
 missing=()
 for pair in mariadbd:mariadb-server mariadb:mariadb-client isql:unixodbc dovecot:dovecot-core; do
