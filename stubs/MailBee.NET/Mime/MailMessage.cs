@@ -57,18 +57,18 @@ namespace MailBee.Mime
         public string BodyPlainText
         {
             get { return mime.TextBody ?? ""; }
-            set { Rebuild(value ?? "", BodyHtmlText); }
+            set { SetBodies(value ?? "", BodyHtmlText); }
         }
 
         public string BodyHtmlText
         {
             get { return mime.HtmlBody ?? ""; }
-            set { Rebuild(BodyPlainText, value ?? ""); }
+            set { SetBodies(BodyPlainText, value ?? ""); }
         }
 
         public bool MakePlainBodyFromHtmlBody()
         {
-            Rebuild(HtmlToPlainText(BodyHtmlText), BodyHtmlText);
+            SetBodies(HtmlToPlainText(BodyHtmlText), BodyHtmlText);
             return true;
         }
 
@@ -138,6 +138,12 @@ namespace MailBee.Mime
                 result.Attachments.Add(new System.Net.Mail.Attachment(new MemoryStream(attachment.GetData()),
                     attachment.Filename.Length > 0 ? attachment.Filename : null, attachment.Entity.ContentType.MimeType));
             return result;
+        }
+
+        void SetBodies(string plain, string html)
+        {
+            if (plain != BodyPlainText || html != BodyHtmlText)
+                Rebuild(plain, html);
         }
 
         // Builds the body again from the two texts, the attachments and the inline parts the HTML refers to.
