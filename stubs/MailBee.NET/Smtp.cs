@@ -12,10 +12,7 @@ namespace MailBee.SmtpMail
 {
     public class SmtpServer
     {
-        public string Name { get; set; }
-        public string AccountName { get; set; }
-        public string Password { get; set; }
-        public AuthenticationMethods AuthMethods { get; set; }
+        internal string Name, AccountName, Password;
         public int Port { get; set; } = 25;
         public SecurityProtocol SslProtocol { get; set; } = SecurityProtocol.Auto;
     }
@@ -26,8 +23,9 @@ namespace MailBee.SmtpMail
 
         public void Add(string host) => Items.Add(new SmtpServer { Name = host });
 
+        // The login uses the best mechanism that the server offers.
         public void Add(string host, string accountName, string password, AuthenticationMethods authMethods) =>
-            Items.Add(new SmtpServer { Name = host, AccountName = accountName, Password = password, AuthMethods = authMethods });
+            Items.Add(new SmtpServer { Name = host, AccountName = accountName, Password = password });
     }
 
     public class Smtp : IDisposable
