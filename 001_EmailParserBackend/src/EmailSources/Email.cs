@@ -11,7 +11,7 @@ using System.ServiceModel.Security;
 namespace EmailParserBackend.EmailSources
 {
    [Serializable]
-   [DataContract]
+   [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model")]
    public class Email
    {
       [XmlIgnore]
