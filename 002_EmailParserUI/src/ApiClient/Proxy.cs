@@ -33,7 +33,10 @@ namespace EmailParserUI.ApiClient
             // The backend publishes its metadata at service/v1 when it runs as the Windows service
             // and at generic/v1 under a user account; every other mode talks to the latter.
             string metadata_address = "net.pipe://localhost/" + (run_mode == DialogSettings.RunMode.Service ? "service/v1" : "generic/v1");
-            ServiceEndpoint endpoint = MetadataResolver.Resolve(typeof(Service), new EndpointAddress(metadata_address))
+            ServiceEndpoint endpoint = MetadataResolver.Resolve(
+                    new[] { ContractDescription.GetContract(typeof(Service)) },
+                    new EndpointAddress(metadata_address),
+                    new MetadataExchangeClient(MetadataExchangeBindings.CreateMexNamedPipeBinding()))
                 .First(e => e.Binding is NetNamedPipeBinding);
 
             // The same limits as the backend's binding; metadata carries no quotas.
