@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.Serialization;
+using EmailParserBackend.Google;
+using EmailParserBackend.Static;
 
 namespace EmailParserBackend.Actions
 {
     /// <summary>
-    /// Appends the values of the columns' fields as rows to a sheet of a Google spreadsheet. This holds
-    /// the action's settings; writing the rows is not part of this build yet.
+    /// Appends the values of the columns' fields as rows (the rows the CSV action writes) to the sheet sheet_name
+    /// of the Google spreadsheet google_drive_file_id, with the token that email_address granted.
     /// </summary>
     [Serializable]
     [DataContract]
@@ -29,7 +32,18 @@ namespace EmailParserBackend.Actions
 
         protected override bool RunSpecific()
         {
-            throw new NotSupportedException("Inserting into a Google sheet is not available in this build");
+            if (string.IsNullOrWhiteSpace(this.google_drive_file_id))
+                throw new Exception("No Google spreadsheet chosen");
+            if (this.columns.Count == 0)
+                throw new Exception("No columns selected");
+            FieldValueList fields = EmailProcessor.email_being_processed.fields;
+            int row_count = this.columns.Max(column => fields.GetValues(column).Count());
+            var rows = Enumerable.Range(0, row_count)
+                .Select(row => this.columns.Select(column => fields.GetValues(column).ElementAtOrDefault(row) ?? "").ToList()).ToList();
+            string sheet = string.IsNullOrWhiteSpace(this.sheet_name) ? "Sheet1" : this.sheet_name;
+            OutputHandler.SendMessage("Appending " + rows.Count + " row(s) to the sheet " + sheet + " of the Google spreadsheet " + this.google_drive_file_name, OutputHandler.MessageType.general);
+            new GoogleClient(OAuthServiceType.GoogleSheets, this.email_address).AppendRowsToSheet(this.google_drive_file_id, sheet, rows);
+            return true;
         }
 
         public override List<String> ActionGetAddedFields()

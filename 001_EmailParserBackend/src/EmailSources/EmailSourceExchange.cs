@@ -413,7 +413,7 @@ namespace EmailParserBackend.EmailSources
         SendMessage("MoveEmailTo81" + label_or_folder_name, OutputHandler.MessageType.general);
 
         // Get ep_item_id.
-        var ep_item_id = FindItemId(email_being_moved.fields.GetValue("UID"), exchange_service);
+        var ep_item_id = FindItemId(email_being_moved.fields.GetValue(ExtractedFieldNames.uid), exchange_service);
         if (ep_item_id == null) throw new Exception("ArchiveEmail307");
 
         // Get the folder.

@@ -24,7 +24,7 @@ namespace EmailParserBackend.EmailSources
 
         [XmlIgnore]
         [IgnoreDataMember]
-        Timer timer_send_folder_changed_event_to_client = new Timer();
+        Timer timer_send_folder_changed_event_to_client = null;
 
         public EmailSourceFileSystemFolder()
         {
@@ -65,7 +65,7 @@ namespace EmailParserBackend.EmailSources
                     timer_send_folder_changed_event_to_client.Elapsed += Timer_send_folder_changed_event_to_client_Elapsed;
                 }
 
-                SetStatus("Idle");
+                SetStatus("connected");
             }
             catch (Exception e)
             {
@@ -164,6 +164,7 @@ namespace EmailParserBackend.EmailSources
 
         protected override void ResetSpecific()
         {
+            this.file_watcher?.Dispose();
             this.file_watcher = null;
         }
 
@@ -360,7 +361,7 @@ namespace EmailParserBackend.EmailSources
                 var res_dir = Directory.CreateDirectory(label_or_folder_name);
             }
 
-            string email_current_path = this.folder_path + "/" + email_being_moved.fields.GetValue("file system filename");
+            string email_current_path = email_being_moved.fields.GetValue(ExtractedFieldNames.uid);
 
             GetPathInsideFolder(email_current_path);
 
@@ -369,7 +370,7 @@ namespace EmailParserBackend.EmailSources
 
             Static.OutputHandler.SendMessage("Moving " + email_current_path + " to " + label_or_folder_name);
 
-            File.Move(email_current_path, label_or_folder_name + "/" + email_being_moved.fields.GetValue("file system filename"));
+            File.Move(email_current_path, label_or_folder_name + "/" + Path.GetFileName(email_current_path));
         }
 
         void file_watcher_Changed(object sender, FileSystemEventArgs e)

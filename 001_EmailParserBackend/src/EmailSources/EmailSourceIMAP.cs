@@ -70,7 +70,7 @@ namespace EmailParserBackend.EmailSources
 
           DownloadReceivedEmailsSinceLastChecked();
 
-          SetStatus("No status update because IDLE extensions are not supported.");
+          SetStatus("connected (IDLE extensions are not supported)");
         }
         else if (imap_interface_for_idling == null || imap_interface_for_idling.IsAborted || !imap_interface_for_idling.IsConnected || !imap_interface_for_idling.IsIdle || (DateTime.Now - imap_interface_for_idling_creation_time) > new TimeSpan(0, 5, 0))
         {
@@ -95,7 +95,7 @@ namespace EmailParserBackend.EmailSources
           }
           else
           {
-            SetStatus("No status update because IDLE extensions are not supported.");
+            SetStatus("connected, idling");
             System.Threading.Tasks.Task.Run(() =>
             {
               if (!is_filled_uid_date_dict)

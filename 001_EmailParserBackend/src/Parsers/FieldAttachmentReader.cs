@@ -69,28 +69,13 @@ namespace EmailParserBackend.Parsers
                 }
             }
 
-            string pdf_reader_options = "";
+            // the text extractor's options, name:value
+            string pdf_reader_options = "pdf_sort_text_by_position:" + pdf_sort_text_by_position.ToString().ToLowerInvariant()
+                + " pdf_auto_spacing:" + pdf_auto_spacing.ToString().ToLowerInvariant();
 
-            if (pdf_sort_text_by_position)
+            if (Regex.IsMatch(pdf_page_range, "^(\\d+\\-)?(\\d+)$"))
             {
-                pdf_reader_options += "-layout ";
-            }
-            else
-            {
-                pdf_reader_options += "-raw ";
-            }
-            if (pdf_auto_spacing)
-            {
-                pdf_reader_options += "-tj ";
-            }
-            else
-            {
-                pdf_reader_options += "-nomerge ";
-            }
-
-            if (Regex.IsMatch(pdf_page_range, "^(\\d\\-)?(\\d+)$"))
-            {
-                pdf_reader_options += "--page-range " + pdf_page_range;
+                pdf_reader_options += " pdf_page_range:" + pdf_page_range;
             }
 
             if (EmailParserBackend.Static.EmailProcessor.email_being_processed != null)
@@ -208,7 +193,7 @@ namespace EmailParserBackend.Parsers
 
         string GetPDFTotextExePath()
         {
-            string path_to_pdftotext = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Tools\pdftotext.exe";
+            string path_to_pdftotext = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Tools\FileTextExtractor.exe";
             if (System.IO.File.Exists(path_to_pdftotext) == false)
             {
                 throw new Exception("Cannot find executable file at: " + path_to_pdftotext);
