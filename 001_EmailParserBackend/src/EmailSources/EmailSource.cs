@@ -120,28 +120,33 @@ namespace EmailParserBackend.EmailSources
       /// <summary>
       /// Holds if a specific email source supports a specific feature
       /// </summary>
+      [DataContract(Name = "SourceFeatureSet", Namespace = "http://schemas.datacontract.org/2004/07/EmailParserBackend.Model")]
       public class EmailSourceFeatureSet
       {
          /// <summary>
          /// Search should include all the fields of an email (body, headers, subject, attachments filename and contents)
          /// Should return an error if not supported.
          /// </summary>
+         [DataMember]
          public bool searching;
 
          /// <summary>
          /// Search should (when sorting all the fields)
          /// Should return an error if not supported.
          /// </summary>
+         [DataMember]
          public bool sorting;
 
          /// <summary>
          /// Listing should return the list with emails UID's following the search query and the sorting order
          /// </summary>
+         [DataMember]
          public bool listing;
 
          /// <summary>
          /// Deleting should erase the email on the remote system if possible
          /// </summary>
+         [DataMember]
          public bool deleting;
       }
 

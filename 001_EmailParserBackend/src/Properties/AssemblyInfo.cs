@@ -7,6 +7,7 @@ using System.Runtime.Serialization;
 
 // The UI's model meets these classes on the wire under the EmailParserBackend.Model contract namespaces.
 [assembly: ContractNamespace("http://schemas.datacontract.org/2004/07/EmailParserBackend.Model", ClrNamespace = "EmailParserBackend")]
+[assembly: ContractNamespace("http://schemas.datacontract.org/2004/07/EmailParserBackend.Model", ClrNamespace = "EmailParserBackend.Static")]
 [assembly: ContractNamespace("http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Actions", ClrNamespace = "EmailParserBackend.Actions")]
 [assembly: ContractNamespace("http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Fields", ClrNamespace = "EmailParserBackend.Parsers")]
 [assembly: ContractNamespace("http://schemas.datacontract.org/2004/07/EmailParserBackend.Model.Sources", ClrNamespace = "EmailParserBackend.EmailSources")]

@@ -1165,10 +1165,14 @@ namespace EmailParserBackend.Static
 		/// <summary>
 		/// The display name of one upstream item, the field names it makes available, and its id.
 		/// </summary>
+		[System.Runtime.Serialization.DataContract(Name = "FieldNameList")]
 		public class FieldNameList
         {
+			[System.Runtime.Serialization.DataMember]
 			public string email_and_parser_item_name;
+			[System.Runtime.Serialization.DataMember]
 			public List<string> field_list;
+			[System.Runtime.Serialization.DataMember]
 			public int item_id;
             public FieldNameList()
             {
