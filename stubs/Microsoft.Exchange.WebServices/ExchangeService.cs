@@ -43,7 +43,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public int MinorVersion { get; internal set; }
     }
 
-    public class ExchangeService
+    public partial class ExchangeService
     {
         public ExchangeVersion RequestedServerVersion { get; }
         public Uri Url { get; set; }

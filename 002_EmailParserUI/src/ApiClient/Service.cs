@@ -131,6 +131,24 @@ namespace EmailParserUI.ApiClient {
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/GetTaskResultGetExchangeFolders", ReplyAction="http://tempuri.org/Service/GetTaskResultGetExchangeFoldersResponse")]
         System.Threading.Tasks.Task<EmailParserUI.ApiClient.Model.TaskResultOfArrayOfstring> GetTaskResultGetExchangeFoldersAsync(int task_id);
         
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/StartEwsUrlAutodiscovery", ReplyAction="http://tempuri.org/Service/StartEwsUrlAutodiscoveryResponse")]
+        void StartEwsUrlAutodiscovery(string email_address);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/StartEwsUrlAutodiscovery", ReplyAction="http://tempuri.org/Service/StartEwsUrlAutodiscoveryResponse")]
+        System.Threading.Tasks.Task StartEwsUrlAutodiscoveryAsync(string email_address);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/GetEwsUrlAutodiscoveryOutput", ReplyAction="http://tempuri.org/Service/GetEwsUrlAutodiscoveryOutputResponse")]
+        System.Collections.ObjectModel.ObservableCollection<string> GetEwsUrlAutodiscoveryOutput();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/GetEwsUrlAutodiscoveryOutput", ReplyAction="http://tempuri.org/Service/GetEwsUrlAutodiscoveryOutputResponse")]
+        System.Threading.Tasks.Task<System.Collections.ObjectModel.ObservableCollection<string>> GetEwsUrlAutodiscoveryOutputAsync();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/RetrieveLastEwsAutodiscoveredUrl", ReplyAction="http://tempuri.org/Service/RetrieveLastEwsAutodiscoveredUrlResponse")]
+        string RetrieveLastEwsAutodiscoveredUrl();
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/RetrieveLastEwsAutodiscoveredUrl", ReplyAction="http://tempuri.org/Service/RetrieveLastEwsAutodiscoveredUrlResponse")]
+        System.Threading.Tasks.Task<string> RetrieveLastEwsAutodiscoveredUrlAsync();
+        
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/Service/TestField", ReplyAction="http://tempuri.org/Service/TestFieldResponse")]
         EmailParserUI.ApiClient.Model.Fields.FieldParsingResults TestField(int field_id);
         

@@ -241,6 +241,36 @@ namespace EmailParserUI.ApiClient {
             return base.Channel.GetTaskResultGetExchangeFoldersAsync(task_id);
         }
 
+        public void StartEwsUrlAutodiscovery(string email_address)
+        {
+            base.Channel.StartEwsUrlAutodiscovery( email_address );
+        }
+
+        public System.Threading.Tasks.Task StartEwsUrlAutodiscoveryAsync(string email_address)
+        {
+            return base.Channel.StartEwsUrlAutodiscoveryAsync(email_address);
+        }
+
+        public System.Collections.ObjectModel.ObservableCollection<string> GetEwsUrlAutodiscoveryOutput()
+        {
+            return base.Channel.GetEwsUrlAutodiscoveryOutput();
+        }
+
+        public System.Threading.Tasks.Task<System.Collections.ObjectModel.ObservableCollection<string>> GetEwsUrlAutodiscoveryOutputAsync()
+        {
+            return base.Channel.GetEwsUrlAutodiscoveryOutputAsync();
+        }
+
+        public string RetrieveLastEwsAutodiscoveredUrl()
+        {
+            return base.Channel.RetrieveLastEwsAutodiscoveredUrl();
+        }
+
+        public System.Threading.Tasks.Task<string> RetrieveLastEwsAutodiscoveredUrlAsync()
+        {
+            return base.Channel.RetrieveLastEwsAutodiscoveredUrlAsync();
+        }
+
         public EmailParserUI.ApiClient.Model.Fields.FieldParsingResults TestField(int field_id)
         {
             return base.Channel.TestField( field_id );
