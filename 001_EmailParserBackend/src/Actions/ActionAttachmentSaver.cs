@@ -103,7 +103,7 @@ namespace EmailParserBackend.Actions
                     string path_final = dir + @"\" + the_new_file_name;
 
                     string full_path_final = Path.GetFullPath(path_final);
-                    if (!string.Equals(Path.GetDirectoryName(full_path_final) + @"\", full_dir, StringComparison.OrdinalIgnoreCase) || String.IsNullOrEmpty(Path.GetFileName(full_path_final)))
+                    if (!string.Equals(Path.GetDirectoryName(full_path_final) + Path.DirectorySeparatorChar, full_dir, StringComparison.OrdinalIgnoreCase) || String.IsNullOrEmpty(Path.GetFileName(full_path_final)))
                     {
                         p.OutputHandler.SendMessage("El nombre de archivo " + the_new_file_name + " no es válido. No se guarda.", p.OutputHandler.MessageType.general, null);
                         continue;
@@ -204,7 +204,7 @@ namespace EmailParserBackend.Actions
                 case SaveAttachmentAs.the_original_file_name_appending_email_date_and_time:
                     string orig_filename_nosuffix = Path.GetFileNameWithoutExtension(orig_filename);
                     string s_extension = Path.GetExtension(orig_filename);
-                    string s_datetime = p.EmailProcessor.email_being_processed.fields.GetValue("EMAIL_RECEIVED_DATETIME").Replace("-", "").Replace(":", "").Replace(@"\", "");
+                    string s_datetime = p.EmailProcessor.email_being_processed.fields.GetValue(EmailSources.Email.default_filter_field_name_of_received_date_time).Replace("-", "").Replace(":", "").Replace(@"\", "");
 
                     new_filename = orig_filename_nosuffix + " " + s_datetime + s_extension;
                     break;

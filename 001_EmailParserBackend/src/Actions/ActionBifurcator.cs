@@ -105,7 +105,7 @@ namespace EmailParserBackend.Actions
                     break;
                 
                 case BifurcatorCondition.ContainsCaseInsensitive:
-                    p.OutputHandler.SendMessage("Si el texto  [ " + ls_show + " ]  Contiene el texto -CASE SENSITIVE-  [ " + rs_show + " ]", p.OutputHandler.MessageType.general, null);
+                    p.OutputHandler.SendMessage("Si el texto  [ " + ls_show + " ]  Contiene el texto -CASE INSENSITIVE-  [ " + rs_show + " ]", p.OutputHandler.MessageType.general, null);
                     iftrue = ls.ToLower().Contains(rs.ToLower());
                     break;
                 

@@ -56,7 +56,7 @@ namespace EmailParserBackend.Actions
                 throw new Exception("Empty CSV file path");
             }
 
-            if (!Regex.IsMatch(csv_file, @"^([a-zA-Z]:|\\\\[a-z0-9_.$-]+\\[a-z0-9_.$-]+)(||\\(?:[^\\/:*?""<>|\r\n]+\\)*[^\\/:*?""<>|\r\n]*)$", RegexOptions.IgnoreCase))
+            if (!Regex.IsMatch(csv_file, @"^([a-zA-Z]:|\\\\[a-z0-9_.$-]+\\[a-z0-9_.$-]+)(||\\(?:[^\\/:*?""<>|\r\n]+\\)*[^\\/:*?""<>|\r\n]*)$", RegexOptions.IgnoreCase) && !(Path.DirectorySeparatorChar == '/' && csv_file.StartsWith("/")))
             {
                 throw new Exception("Invalid CSV file path");
             }
@@ -81,7 +81,7 @@ namespace EmailParserBackend.Actions
             int sheet_longest_row_column = 0;
             foreach (var col_name in this.columns)
             {
-                int length = EmailProcessor.email_being_processed.fields.GetAvailableNumberOfValues(col_name);
+                int length = EmailProcessor.email_being_processed.fields.GetValues(col_name).Count;
 
                 if (length > sheet_longest_row_column)
                 {
@@ -93,7 +93,7 @@ namespace EmailParserBackend.Actions
             {
                 // Getting all field values from each column, it should already have separated them based 
                 // on the applied transformations
-                int number_of_values = EmailProcessor.email_being_processed.fields.GetAvailableNumberOfValues(col_name);
+                int number_of_values = EmailProcessor.email_being_processed.fields.GetValues(col_name).Count;
                 List<string> values = new List<string>();
                 values.AddRange(EmailProcessor.email_being_processed.fields.GetValues(col_name));
 

@@ -34,7 +34,7 @@ namespace EmailParserBackend.Actions
 
         protected override bool RunSpecific()
         {
-            OutputHandler.SendMessage("Deleting email with remote id " + EmailProcessor.email_being_processed.fields.GetValue("remote_id"), OutputHandler.MessageType.general, null, null, null, -1, "", false);
+            OutputHandler.SendMessage("Deleting email with remote id " + EmailProcessor.email_being_processed.fields.GetValue(ExtractedFieldNames.uid), OutputHandler.MessageType.general, null, null, null, -1, "", false);
 
             Item item = Settings.GetItemFromId(EmailProcessor.email_being_processed.associated_email_source_id);
             if (item == null || !(item is EmailSource))
@@ -42,7 +42,7 @@ namespace EmailParserBackend.Actions
                 throw new Exception("Could not find associated email source");
             }
 
-            (item as EmailSource).DeleteEmail(EmailProcessor.email_being_processed.fields.GetValue("remote_id"));
+            (item as EmailSource).DeleteEmail(EmailProcessor.email_being_processed.fields.GetValue(ExtractedFieldNames.uid));
 
             return true;
         }

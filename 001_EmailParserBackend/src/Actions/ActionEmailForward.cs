@@ -151,7 +151,7 @@ namespace EmailParserBackend.Actions
             }
 
             //Port of SMTP server
-            mySmtpObj.SmtpServers[0].Port = SMTP_server_port;
+            mySmtpObj.SmtpServers[0].Port = !SMTP_use_default_port ? SMTP_server_port : SMTP_security == SMTPSecurityProtocolForward.SSL ? 465 : SMTP_security == SMTPSecurityProtocolForward.TLS ? 587 : 25;
 
             switch (SMTP_security)
             {
@@ -182,8 +182,8 @@ namespace EmailParserBackend.Actions
             mySmtpObj.Subject = email_Subject;
 
             MailMessage mySmtpMessage = new MailMessage();
-            mySmtpObj.BodyHtmlText = EmailProcessor.email_being_processed.fields.GetValue("email_html");
-            mySmtpObj.BodyPlainText = EmailProcessor.email_being_processed.fields.GetValue("email_plain_text");
+            mySmtpObj.BodyHtmlText = EmailProcessor.email_being_processed.fields.GetValue("SendMailBee_Body_Html");
+            mySmtpObj.BodyPlainText = EmailProcessor.email_being_processed.fields.GetValue("SendMailBee_Body_Plain");
 
             // Copying all attachments
             foreach (Attachment att in EmailProcessor.email_being_processed.mailbee_email.Attachments)

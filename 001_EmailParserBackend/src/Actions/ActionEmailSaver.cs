@@ -52,7 +52,7 @@ namespace EmailParserBackend.Actions
             string emails_path = ReplacePlaceHoldersWithFieldValues(this.save_emails_to, EmailProcessor.email_being_processed.fields);
             
             string invalidRegStr = @"([<>:;,""""\|?*%\/\\])";
-            string remote_id_saved = Regex.Replace(EmailProcessor.email_being_processed.fields.GetValue("remote_id"), invalidRegStr, "");
+            string remote_id_saved = Regex.Replace(EmailProcessor.email_being_processed.fields.GetValue(ExtractedFieldNames.uid), invalidRegStr, "");
 
             string file_path = emails_path + "/" + remote_id_saved;
             if (this.save_as_format == EmailFormat.MSG)

@@ -27,6 +27,10 @@ namespace EmailParserBackend.Actions
         [DataMember]
         public String ifttt_event_name { get; set; }
 
+        /// <summary>The webhook server; a setting so that tries and tests can point it at this machine.</summary>
+        [DataMember]
+        public String ifttt_server_url { get; set; } = "https://maker.ifttt.com";
+
         [DataMember]
         public List<String> fields_to_send { get; set; }
 
@@ -35,6 +39,7 @@ namespace EmailParserBackend.Actions
             //DATA
             if (this.ifttt_webhook_key == null) this.ifttt_webhook_key = "";
             if (this.ifttt_event_name == null) this.ifttt_event_name = "";
+            if (this.ifttt_server_url == null) this.ifttt_server_url = "https://maker.ifttt.com";
             if (this.fields_to_send == null) this.fields_to_send = new List<string>();
         }
 
@@ -90,7 +95,7 @@ namespace EmailParserBackend.Actions
 
 
 
-            String url_to_request = "https://maker.ifttt.com/trigger/" + HttpUtility.UrlEncode(this.ifttt_event_name) + "/json/with/key/" + this.ifttt_webhook_key;
+            String url_to_request = this.ifttt_server_url.TrimEnd('/') + "/trigger/" + HttpUtility.UrlEncode(this.ifttt_event_name) + "/json/with/key/" + this.ifttt_webhook_key;
             String url_to_log = url_to_request.Replace(this.ifttt_webhook_key, "***");
 
             using (HttpClient httpClient = new HttpClient())

@@ -94,7 +94,7 @@ namespace EmailParserBackend.Actions
             }
             OutputHandler.SendMessage($"Attempting to connect to databsae server at {actual_server_address}...", OutputHandler.MessageType.general);
 
-            string server_address_port = $"Server={actual_server_address};Port={this.server_port};Database={actual_database_name};Uid={actual_user_name};Pwd={actual_password};";
+            string server_address_port = $"Server={actual_server_address};Port={(this.use_default_port ? 3306 : this.server_port)};Database={actual_database_name};Uid={actual_user_name};Pwd={actual_password};";
             using (this.connection = new MySqlConnection())
             {
                 try

@@ -92,7 +92,7 @@ namespace EmailParserBackend.Actions
                     if (exportedType.GetConstructor(Type.EmptyTypes) is ConstructorInfo konstruktor && konstruktor.IsPublic)
                     {
                         ScriptBasedAction scriptBasedAction = konstruktor.Invoke(null) as ScriptBasedAction;
-                        System.Net.Mail.MailMessage empty_mail = Settings.ConvertToSystemNetMailMessage(new MailBee.Mime.MailMessage());
+                        System.Net.Mail.MailMessage empty_mail = Settings.ConvertToSystemNetMailMessage(EmailProcessor.email_being_processed.mailbee_email ?? new MailBee.Mime.MailMessage());
 
                         if (scriptBasedAction != null)
                         {
@@ -169,6 +169,7 @@ namespace EmailParserBackend.Actions
 
             compilerParameters.GenerateExecutable = false;
             compilerParameters.GenerateInMemory = true;
+            compilerParameters.CompilerOptions = "/lib:\"" + System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\""; // the bare names below are the program's own files
 
             int path_to_backend_referenced_in_script = compilerParameters.ReferencedAssemblies.Add(Assembly.GetExecutingAssembly().Location);
             int newtonsoft_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("Newtonsoft.Json.dll");

@@ -139,7 +139,7 @@ namespace EmailParserBackend.Actions
                     smtp.SmtpServers.Add(server);
                 }
 
-                smtp.SmtpServers[0].Port = this.SMTP_server_port;
+                smtp.SmtpServers[0].Port = !this.SMTP_use_default_port ? this.SMTP_server_port : SMTP_security == SMTPSecurityProtocolSendEmail.SSL ? 465 : SMTP_security == SMTPSecurityProtocolSendEmail.TLS ? 587 : 25;
 
                 switch (SMTP_security)
                 {

@@ -80,7 +80,7 @@ namespace EmailParserBackend.Actions
             String TXT_write_processed = ReplacePlaceHoldersWithFieldValues(this.text_template, EmailProcessor.email_being_processed.fields);
 
             //REPLACE INVALID WITH VALID LINE BREAKS, IN THAT CASE - UNIX TO WINDOWS FORMAT LINE ENDINGS
-            TXT_write_processed = TXT_write_processed.Replace("\n", "\r\n");
+            TXT_write_processed = TXT_write_processed.Replace("\r\n", "\n").Replace("\n", "\r\n");
 
             //ADD AN EXTRA LINE BREAK, IF ENABLED
             if (this.insert_line_break == true)

@@ -137,6 +137,9 @@ namespace EmailParserBackend.EmailSources
       /// <param name="field_set"></param>
       public void CompareAndUpdateFieldsOnEmail(NameValueCollection field_set)
       {
+         foreach (string key in field_set.AllKeys.Where(k => k != null))
+            if (!fields.GetValues(key).SequenceEqual(field_set.GetValues(key) ?? new string[0]))
+               fields.SetValues(key, (field_set.GetValues(key) ?? new string[0]).ToList());
       }
 
       private string remove_tags(string i)

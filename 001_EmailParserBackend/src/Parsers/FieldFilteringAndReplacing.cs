@@ -86,6 +86,16 @@ namespace EmailParserBackend.Parsers
                     }
                 }
 
+                if (this.remove_all_line_breaks == true)
+                {
+                    text = text.Replace("\r\n", " ").Replace("\r", " ").Replace("\n", " ");
+                }
+
+                if (this.remove_blank_lines == true)
+                {
+                    text = System.Text.RegularExpressions.Regex.Replace(text, "^\\s*$\\n|\\r", "", System.Text.RegularExpressions.RegexOptions.Multiline);
+                }
+
                 if (this.uppercase_the_text == true)
                 {
                     text = text.ToUpper();

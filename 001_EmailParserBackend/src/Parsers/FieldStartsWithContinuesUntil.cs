@@ -59,7 +59,7 @@ namespace EmailParserBackend.Parsers
             try
             {
 
-                if (this.has_multiple_values == false)
+                if (this.has_multiple_values == false && this.this_field_may_appear_multiple_times_in_the_same_email == false)
                 {
                     FieldParsingResults.TextRange start_delim_position_range = FindNextDelimPos(0, this.start_delimiter, this.start_line_pos, this.start_char_pos, this.start_delimiter_type, source_text);
                     if (start_delim_position_range == null)
@@ -73,13 +73,14 @@ namespace EmailParserBackend.Parsers
                         return result;
                     }
 
-                    int length_of_value = end_delim_position_range.offset_start_position - start_delim_position_range.offset_end_position;
+                    int value_start = this.include_delimiters_in_result ? start_delim_position_range.offset_start_position : start_delim_position_range.offset_end_position;
+                    int length_of_value = (this.include_delimiters_in_result ? end_delim_position_range.offset_end_position : end_delim_position_range.offset_start_position) - value_start;
                     if (length_of_value < 0)
                     {
                         length_of_value = 0;
                     }
 
-                    string value = source_text.Substring(start_delim_position_range.offset_end_position, length_of_value);
+                    string value = source_text.Substring(value_start, length_of_value);
 
                     if (value.Length > 0)
                     {
@@ -90,8 +91,8 @@ namespace EmailParserBackend.Parsers
                         result.result_type = FieldParsingResults.ResultType.SingleMatch;
                         result.field_values_text_ranges.Add(new FieldParsingResults.TextRange()
                         {
-                            offset_start_position = start_delim_position_range.offset_end_position,
-                            offset_end_position = start_delim_position_range.offset_end_position + length_of_value
+                            offset_start_position = value_start,
+                            offset_end_position = value_start + length_of_value
                         });
                     }
                     else
@@ -126,13 +127,14 @@ namespace EmailParserBackend.Parsers
                             offset = end_delim_position_range.offset_end_position;
 
                             // calculate the length
-                            int length_of_value = end_delim_position_range.offset_start_position - start_delim_position_range.offset_end_position;
+                            int value_start = this.include_delimiters_in_result ? start_delim_position_range.offset_start_position : start_delim_position_range.offset_end_position;
+                            int length_of_value = (this.include_delimiters_in_result ? end_delim_position_range.offset_end_position : end_delim_position_range.offset_start_position) - value_start;
                             if (length_of_value < 0)
                             {
                                 length_of_value = 0;
                             }
 
-                            string value = source_text.Substring(start_delim_position_range.offset_end_position, length_of_value);
+                            string value = source_text.Substring(value_start, length_of_value);
 
                             if (value.Length > 0)
                             {
@@ -141,8 +143,8 @@ namespace EmailParserBackend.Parsers
 
                                 result.field_values_text_ranges.Add(new FieldParsingResults.TextRange()
                                 {
-                                    offset_start_position = start_delim_position_range.offset_end_position,
-                                    offset_end_position = start_delim_position_range.offset_end_position + length_of_value
+                                    offset_start_position = value_start,
+                                    offset_end_position = value_start + length_of_value
                                 });
                             }
                         }
@@ -159,6 +161,9 @@ namespace EmailParserBackend.Parsers
                 result.result_type = FieldParsingResults.ResultType.Error;
                 result.error_message = "There was an exception extracting the text for this field: " + exc.Message;
             }
+
+            if (this.convert_field_value_from_HTML_to_plain_text)
+                result.field_values = result.field_values.Select(value => new HtmlToText().ConvertHtml(value)).ToList();
 
             return result;
         }

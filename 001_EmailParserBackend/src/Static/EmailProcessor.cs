@@ -101,7 +101,6 @@ namespace EmailParserBackend.Static
                         linktext + "\">Click to refresh this email processing status.</a>)",
                         OutputHandler.MessageType.general_fading_background, null, null, null, -1, "", true);
                     email_being_processed = null;
-                    LogHandler.CloseLog();
                 }
                 catch { };
             }

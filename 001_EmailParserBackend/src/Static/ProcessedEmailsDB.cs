@@ -19,13 +19,14 @@ namespace EmailParserBackend.Static
         {
             lock (obj)
             {
-                string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\M3L_CP\EmailParser_" + Assembly.GetEntryAssembly().GetName().Version + @".db";
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "M3L_CP", "EmailParser_" + Assembly.GetEntryAssembly().GetName().Version + ".db");
 
                 con = new SQLiteConnection(@"Data Source=" + path + @";Version=3");
 
                 //if database does not exist -> create new database and connect to it
                 if (!File.Exists(path))
                 {
+                    Directory.CreateDirectory(Path.GetDirectoryName(path));
                     SQLiteConnection.CreateFile(path);
 
                     con.Open();
@@ -64,7 +65,7 @@ namespace EmailParserBackend.Static
                     Regex myRegex = new Regex(@"email[0-9]+\.(label|value|type)", RegexOptions.IgnoreCase);
 
                     //store email record
-                    var email_uid_param = new SQLiteParameter("@email_uid", email_source_id.ToString() + "-" + email.fields.GetValue("email.UID"));
+                    var email_uid_param = new SQLiteParameter("@email_uid", email_source_id.ToString() + "-" + email.fields.GetValue(ExtractedFieldNames.uid));
 
                     using (var cmd = new SQLiteCommand("DELETE FROM processed_emails WHERE email_uid=@email_uid", con))
                     {
@@ -265,6 +266,8 @@ namespace EmailParserBackend.Static
                                                      "WHERE rowid IN(" +
                                                      "SELECT rowid FROM processed_emails ORDER BY rowid LIMIT @delete_step" +
                                                      ")", con);
+                delete_cmd.Parameters.AddWithValue("@delete_step", 100);
+                var get_page_count_cmd = new SQLiteCommand("PRAGMA page_count", con);
                 var get_page_size_cmd = new SQLiteCommand("PRAGMA page_size", con);
                 var get_count_cmd = new SQLiteCommand("SELECT COUNT(*) FROM processed_emails", con);
                 var get_freelist_count_cmd = new SQLiteCommand("PRAGMA freelist_count", con);
@@ -275,7 +278,7 @@ namespace EmailParserBackend.Static
                 long page_size = (long)get_page_size_cmd.ExecuteScalar();
                 long record_count = (long)get_count_cmd.ExecuteScalar();
                 long freelist_count = (long)get_freelist_count_cmd.ExecuteScalar();
-                long db_size = (record_count - freelist_count) * page_size;
+                long db_size = ((long)get_page_count_cmd.ExecuteScalar() - freelist_count) * page_size;
 
                 if (db_size > max_db_size)
                 {
@@ -288,7 +291,7 @@ namespace EmailParserBackend.Static
 
                         freelist_count = (long)get_freelist_count_cmd.ExecuteScalar();
                         record_count = (long)get_count_cmd.ExecuteScalar();
-                        db_size = (record_count - freelist_count) * page_size;
+                        db_size = ((long)get_page_count_cmd.ExecuteScalar() - freelist_count) * page_size;
                     }
 
                     DateTime start = DateTime.Now;
