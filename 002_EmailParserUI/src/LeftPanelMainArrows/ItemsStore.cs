@@ -250,11 +250,8 @@ namespace EmailParserUI.LeftPanelMainArrows
                 return;
             }
 
-            if (e.PropertyName == nameof(Item.id) || e.PropertyName == nameof(Item.group_number)
-                || sender.GetType().GetProperty(e.PropertyName)?.GetValue(sender) is INotifyCollectionChanged)
-            {
-                RebuildIndexes();
-            }
+            // The id, the group or a list inside the item may be what changed.
+            RebuildIndexes();
             Gather(sender, e);
             if (!is_loading && !changed_items.Contains(sender as Item))
             {
