@@ -175,6 +175,7 @@ namespace EmailParserBackend.Actions
             int newtonsoft_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("Newtonsoft.Json.dll");
             int mailbee_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("MailBee.NET.dll");
             int system_net_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("System.Net.dll");
+            int system_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("System.dll"); // MailMessage and NameValueCollection, which Mono's compiler does not reference by itself
             int system_data_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("System.Data.dll");
             int epp_plus_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("EPPlus.dll");
             int uriformatserver_referenced_in_script = compilerParameters.ReferencedAssemblies.Add("UriFormatServer.dll");

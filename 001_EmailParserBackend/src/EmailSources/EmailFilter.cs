@@ -578,6 +578,7 @@ namespace EmailParserBackend.EmailSources {
             };
             createAssemblyParams.ReferencedAssemblies.Add(Assembly.GetExecutingAssembly().Location);
             createAssemblyParams.ReferencedAssemblies.Add("System.Data.dll");
+            createAssemblyParams.ReferencedAssemblies.Add("System.dll"); // System.Net.Mail, which Mono's compiler does not reference by itself
             CompilerResults compiling_result = csc.CompileAssemblyFromSource(createAssemblyParams, source);
             if (compiling_result.Errors.HasErrors) {
                 string error_text = "Compile error: " + Environment.NewLine;

@@ -119,6 +119,7 @@ namespace EmailParserBackend.Parsers
 
             compile_parameters.GenerateExecutable = false;
             compile_parameters.GenerateInMemory = true;
+            compile_parameters.CompilerOptions = "/lib:\"" + System.IO.Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "Facades") + "\""; // where Mono keeps System.Linq.dll
 
             // add assemblies that will be referenced by the dynamically compiled assembly
             int something = compile_parameters.ReferencedAssemblies.Add(Assembly.GetExecutingAssembly().Location);
