@@ -23,8 +23,9 @@ static class PipelineRun
     {
         var mime = new StringBuilder("From: Shop <orders@shop.example>\r\nTo: me@home.example\r\nSubject: " + subject +
             "\r\nDate: Fri, 18 Dec 2026 09:30:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: multipart/mixed; boundary=\"b1\"\r\n\r\n" +
-            "--b1\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + plain + "\r\n");
-        if (html != null) mime.Append("--b1\r\nContent-Type: text/html; charset=utf-8\r\n\r\n" + html + "\r\n");
+            "--b1\r\nContent-Type: multipart/alternative; boundary=\"b2\"\r\n\r\n--b2\r\nContent-Type: text/plain; charset=utf-8\r\n\r\n" + plain + "\r\n");
+        if (html != null) mime.Append("--b2\r\nContent-Type: text/html; charset=utf-8\r\n\r\n" + html + "\r\n");
+        mime.Append("--b2--\r\n");
         if (attachment != null)
             mime.Append("--b1\r\nContent-Type: application/octet-stream; name=\"" + attachment_name + "\"\r\nContent-Disposition: attachment; filename=\"" +
                 attachment_name + "\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" + Convert.ToBase64String(attachment, Base64FormattingOptions.InsertLineBreaks) + "\r\n");
@@ -56,7 +57,6 @@ static class PipelineRun
         {
             EmailProcessor.email_being_processed = null;
             Output = string.Join("\n", OutputHandler.GetOutput(output_from).Select(x => x.Item2));
-            File.AppendAllText("/tmp/ep-debug-out.txt", "\n=====\n" + Output);
         }
         return email;
     }
