@@ -1,5 +1,6 @@
 // Stand-in for the MailBee.NET mail library (not served by any registry), written from the backend's calls.
-// The root namespace: the licence key setting, the authentication choices and the data transfer events.
+// The root namespace: the licence key setting, the authentication choices and the data transfer events, with the
+// pieces the clients share; and MailBee.Security's two choices.
 using System;
 
 namespace MailBee
@@ -30,25 +31,15 @@ namespace MailBee
         // The bytes as they went over the connection.
         public byte[] Data { get; }
     }
-}
 
-namespace MailBee.Security
-{
-    public enum SecurityProtocol { Auto, Tls1 }
-
-    public enum SslStartupMode { OnConnect, Manual }
-}
-
-namespace MailBee
-{
     // Hands the bytes a MailKit client sends and receives to the client's DataSent and DataReceived events,
     // on the thread that moves them.
     internal class TransferLogger : MailKit.IProtocolLogger
     {
         readonly object sender;
-        readonly System.Func<DataTransferEventHandler> sent, received;
+        readonly Func<DataTransferEventHandler> sent, received;
 
-        internal TransferLogger(object sender, System.Func<DataTransferEventHandler> sent, System.Func<DataTransferEventHandler> received)
+        internal TransferLogger(object sender, Func<DataTransferEventHandler> sent, Func<DataTransferEventHandler> received)
         {
             this.sender = sender;
             this.sent = sent;
@@ -57,7 +48,7 @@ namespace MailBee
 
         public MailKit.IAuthenticationSecretDetector AuthenticationSecretDetector { get; set; }
 
-        public void LogConnect(System.Uri uri) { }
+        public void LogConnect(Uri uri) { }
 
         public void LogClient(byte[] buffer, int offset, int count) => Raise(sent(), buffer, offset, count);
 
@@ -67,16 +58,13 @@ namespace MailBee
         {
             if (handler == null) return;
             var data = new byte[count];
-            System.Buffer.BlockCopy(buffer, offset, data, 0, count);
+            Buffer.BlockCopy(buffer, offset, data, 0, count);
             handler(sender, new DataTransferEventArgs(data));
         }
 
         public void Dispose() { }
     }
-}
 
-namespace MailBee
-{
     // Connection and login, alike for the IMAP and POP3 clients.
     internal static class Session
     {
@@ -98,4 +86,11 @@ namespace MailBee
             return client.IsAuthenticated;
         }
     }
+}
+
+namespace MailBee.Security
+{
+    public enum SecurityProtocol { Auto, Tls1 }
+
+    public enum SslStartupMode { OnConnect, Manual }
 }
