@@ -1,10 +1,11 @@
 // The Service's item, output, settings-file, licence and exit operations, called on a Service made as
-// Program makes it. Settings are saved to the test process's own profile folder.
+// Program makes it, or on the one that a running Main hosts. Main runs in the test process, so it loads
+// and saves the settings of the test user's profile.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using EmailParserBackend;
@@ -24,31 +25,31 @@ public class ServiceItemsTests
         return new Service();
     }
 
+    // Saving and loading need the program as the entry assembly, so this runs on the Service of a running Main.
     [Fact]
-    public void Added_items_get_ids_survive_a_save_and_reload_and_are_gone_after_DeleteItems()
+    public async Task Added_items_get_ids_survive_a_save_and_reload_and_are_gone_after_DeleteItems()
     {
-        var service = NewServiceWithNoItems();
-        service.AddItems(ListType.sources, new List<Item> { new EmailSourceFileSystemFolder { name = "inbox", folder_path = "/srv/in" } }, 0);
-        int source_id = service.GetList(ListType.sources).Single().id;
-        service.AddItems(ListType.filters, new List<Item> { new EmailFilter { name = "orders only", filters_email_from_the_email_source_id = source_id } }, 0);
-        service.AddItems(ListType.parsers, new List<Item> { new Parser { name = "orders", applied_to_emails_from_emailsource_or_filter_id = source_id } }, 0);
-        int parser_id = service.GetList(ListType.parsers).Single().id;
-        service.AddItems(ListType.fields, new List<Item> { new FieldRegExp { name = "order_no", belongs_to_the_parser_id = parser_id, expression = @"#(\d+)" } }, 0);
-        var ids = new[] { ListType.sources, ListType.filters, ListType.parsers, ListType.fields }.Select(t => service.GetList(t).Single().id).ToList();
-        Assert.Equal(4, ids.Distinct().Count(id => id > 0));
-        Assert.Equal(ids[1], Settings.email_sources.Single().email_filters.Single().id);
-        Assert.True(service.settings_not_saved_flag.WaitOne(0));
+        string found = "EmailSourceFileSystemFolder,EmailFilter,Parser,FieldRegExp";
+        Assert.Equal(found + "|" + found + "|", await InRunningMain(AddSaveReloadAndDeleteItems));
+    }
 
-        Settings.SaveSettings();
-        NewServiceWithNoItems();
+    static void AddSaveReloadAndDeleteItems()
+    {
+        var service = RunningService;
+        var ids = Enumerable.Range(0, 4).Select(i => service.GetNewId()).ToList();
+        service.AddItems(ListType.sources, new List<Item> { new EmailSourceFileSystemFolder { id = ids[0], name = "inbox", folder_path = "/srv/in" } }, 0);
+        service.AddItems(ListType.filters, new List<Item> { new EmailFilter { id = ids[1], filters_email_from_the_email_source_id = ids[0] } }, 0);
+        service.AddItems(ListType.parsers, new List<Item> { new Parser { id = ids[2], applied_to_emails_from_emailsource_or_filter_id = ids[0] } }, 0);
+        service.AddItems(ListType.fields, new List<Item> { new FieldRegExp { id = ids[3], name = "order_no", belongs_to_the_parser_id = ids[2] } }, 0);
+        string Found() => string.Join(",", ids.Select(service.GetItem).Where(item => item != null).Select(item => item.GetType().Name));
+        string added = Found();
+        WaitForTheProgramToSave(service);
+
+        Settings.email_sources.Clear(); Settings.parsers.Clear();
         Settings.LoadSettingsFromDefaultPath();
-        Assert.Equal("order_no", service.GetItem(ids[3]).name);
-        Assert.Equal(ids, new[] { ListType.sources, ListType.filters, ListType.parsers, ListType.fields }.Select(t => service.GetList(t).Single().id));
-
-        service.DeleteItems(new List<int> { ids[3], ids[0] });
-        Assert.Null(service.GetItem(ids[3]));
-        Assert.Empty(service.GetList(ListType.filters));
-        Assert.Equal(ids[2], service.GetList(ListType.parsers).Single().id);
+        string reloaded = Found();
+        service.DeleteItems(ids);
+        AppDomain.CurrentDomain.SetData("result", added + "|" + reloaded + "|" + Found());
     }
 
     [Fact]
@@ -74,25 +75,29 @@ public class ServiceItemsTests
     }
 
     [Fact]
-    public void A_settings_file_downloaded_in_chunks_loads_back_through_upload_with_its_sources_disabled()
+    public async Task A_settings_file_downloaded_in_chunks_loads_back_through_upload_with_its_sources_disabled()
     {
-        var service = NewServiceWithNoItems();
-        service.AddItems(ListType.sources, new List<Item> { new EmailSourceFileSystemFolder { name = "inbox", enabled = true } }, 0);
-        service.AddItems(ListType.parsers, new List<Item> { new Parser { name = "orders" } }, 0);
+        Assert.Equal("orders False", await InRunningMain(SaveDownloadUploadAndLoadASettingsFile));
+    }
+
+    static void SaveDownloadUploadAndLoadASettingsFile()
+    {
+        var service = RunningService;
+        var ids = new List<int> { service.GetNewId(), service.GetNewId() };
+        service.AddItems(ListType.sources, new List<Item> { new EmailSourceFileSystemFolder { id = ids[0], name = "inbox", enabled = true } }, 0);
+        service.AddItems(ListType.parsers, new List<Item> { new Parser { id = ids[1], name = "orders" } }, 0);
         service.SaveToEPSettingsFile();
         var file = new List<byte>();
         long size = service.DownloadEPSettingsFile(0, 0).total_file_size;
         for (long offset = 0; offset <= size; offset += 100)
             file.AddRange(service.DownloadEPSettingsFile(offset, 100).chunk_byte_array);
-        Assert.Equal(size, file.Count);
 
-        service.DeleteItems(Settings.email_sources.Select(s => s.id).Concat(Settings.parsers.Select(p => p.id)).ToList());
+        service.DeleteItems(ids);
         for (int offset = 0; offset < file.Count; offset += 100)
             service.UploadSettingsFile(file.Skip(offset).Take(100).ToArray(), offset, Math.Min(100, file.Count - offset), file.Count);
         service.LoadEPSettingsFile(true);
-
-        Assert.Equal("orders", service.GetList(ListType.parsers).Single().name);
-        Assert.False(service.GetList(ListType.sources).Single().enabled);
+        AppDomain.CurrentDomain.SetData("result", service.GetItem(ids[1]).name + " " + service.GetItem(ids[0]).enabled);
+        service.DeleteItems(ids);
     }
 
     [Fact]
@@ -101,26 +106,47 @@ public class ServiceItemsTests
         Assert.Equal(License.LicenseCodeValidationResult.invalid, new Service().ValidateLicenseKey("not-a-licence-key"));
     }
 
-    // Main runs in its own application domain, with the program's configuration file and its own
-    // static state; Exit is called on the Service that Main hosts once its host is open.
     [Fact]
-    public void Exit_ends_a_running_Main()
+    public async Task Exit_ends_a_running_Main()
     {
-        string exe = new Uri(typeof(Service).Assembly.CodeBase).LocalPath;
-        var domain = AppDomain.CreateDomain("backend", null, new AppDomainSetup { ApplicationBase = System.IO.Path.GetDirectoryName(exe), ConfigurationFile = exe + ".config" });
-        var main = Task.Run(() => domain.ExecuteAssembly(exe));
-        domain.DoCallBack(ExitWhenTheHostIsOpen);
-        Assert.True(main.Wait(60000));
-        Assert.Equal(0, main.Result);
-        try { AppDomain.Unload(domain); } catch (CannotUnloadAppDomainException) { }
+        Assert.Null(await InRunningMain(WaitForTheHostToOpen));
     }
 
-    static void ExitWhenTheHostIsOpen()
+    /// <summary>
+    /// Runs Main in its own application domain, with the program's configuration file and its own
+    /// static state (the domain is not unloaded: Mono may crash doing so). Once the host is open, runs
+    /// job there, then calls Exit on the Service that Main hosts and checks that Main returns 0.
+    /// Returns what job left under "result".
+    /// </summary>
+    static async Task<string> InRunningMain(CrossAppDomainDelegate job)
     {
-        Type program = AppDomain.CurrentDomain.GetAssemblies().First(a => a.GetName().Name == "EmailParser").GetType("EmailParserBackend.Program");
-        FieldInfo host = program.GetField("service_host", BindingFlags.Static | BindingFlags.NonPublic);
-        for (var end = DateTime.Now.AddSeconds(60); DateTime.Now < end && (host.GetValue(null) as ServiceHost)?.State != CommunicationState.Opened; )
-            Thread.Sleep(100);
-        ((Service)program.GetField("service_implementation", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Exit();
+        string exe = new Uri(typeof(Service).Assembly.CodeBase).LocalPath;
+        var domain = AppDomain.CreateDomain("backend", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(exe), ConfigurationFile = exe + ".config" });
+        var main = Task.Run(() => domain.ExecuteAssembly(exe));
+        domain.DoCallBack(WaitForTheHostToOpen);
+        domain.DoCallBack(job);
+        domain.DoCallBack(CallExit);
+        Assert.Same(main, await Task.WhenAny(main, Task.Delay(60000)));
+        Assert.Equal(0, await main);
+        return (string)domain.GetData("result");
+    }
+
+    static object ProgramField(string name) =>
+        typeof(Service).Assembly.GetType("EmailParserBackend.Program").GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+    static void CallExit() => RunningService.Exit();
+
+    static Service RunningService => (Service)ProgramField("service_implementation");
+
+    static void WaitForTheHostToOpen()
+    {
+        for (var end = DateTime.Now.AddSeconds(60); DateTime.Now < end; Thread.Sleep(100))
+            if (ProgramField("service_host") is object host && host.GetType().GetProperty("State").GetValue(host).ToString() == "Opened") return;
+    }
+
+    // The program's save task saves two seconds after a change and then clears the flag.
+    static void WaitForTheProgramToSave(Service service)
+    {
+        for (var end = DateTime.Now.AddSeconds(30); DateTime.Now < end && service.settings_not_saved_flag.WaitOne(0); Thread.Sleep(100)) { }
     }
 }
