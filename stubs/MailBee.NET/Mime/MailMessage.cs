@@ -26,8 +26,12 @@ namespace MailBee.Mime
         void Use(MimeMessage message)
         {
             mime = message;
-            attachments = new AttachmentCollection(this, message.Attachments.Select(a => new Attachment(a)));
+            attachments = new AttachmentCollection(this, message.BodyParts.Where(IsFile).Select(a => new Attachment(a)));
         }
+
+        // A part that is an attachment, carries a file name (inline files too) or is an attached message.
+        static bool IsFile(MimeEntity part) =>
+            part.IsAttachment || part is MessagePart || !string.IsNullOrEmpty(part.ContentDisposition?.FileName ?? part.ContentType.Name);
 
         public bool LoadMessage(string path)
         {
@@ -146,15 +150,17 @@ namespace MailBee.Mime
                 Rebuild(plain, html);
         }
 
-        // Builds the body again from the two texts, the attachments and the inline parts the HTML refers to.
+        // Builds the body again from the two texts, the attachments and the inline parts the HTML refers to
+        // (those with a Content-Id).
         internal void Rebuild(string plain, string html)
         {
-            List<MimeEntity> inline = mime.BodyParts.Where(p => !p.IsAttachment && !(p is TextPart)).ToList();
+            List<MimeEntity> parts = mime.BodyParts.Where(p => !(p is TextPart) || IsFile(p))
+                .Union(attachments.Select(a => a.Entity)).ToList();
             var builder = new BodyBuilder();
             if (plain.Length > 0) builder.TextBody = plain;
             if (html.Length > 0) builder.HtmlBody = html;
-            foreach (MimeEntity part in inline) builder.LinkedResources.Add(part);
-            foreach (Attachment attachment in attachments) builder.Attachments.Add(attachment.Entity);
+            foreach (MimeEntity part in parts)
+                (!part.IsAttachment && part.ContentId != null ? builder.LinkedResources : builder.Attachments).Add(part);
             mime.Body = builder.ToMessageBody();
             if (charset != null) Charset = charset;
         }
