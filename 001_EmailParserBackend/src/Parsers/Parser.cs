@@ -168,7 +168,7 @@ namespace EmailParserBackend.Parsers
             // store values
             foreach (Field field in this.fields)
             {
-                EmailProcessor.email_being_processed.fields.SetValues(field.name, field.field_values);
+                EmailProcessor.email_being_processed.fields.SetValues(field.name, new List<string>(field.field_values)); // a copy: the field's list is cleared for the next email
             }
 
             this.has_been_run = true;

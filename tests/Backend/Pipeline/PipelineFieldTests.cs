@@ -20,6 +20,15 @@ public class PipelineFieldTests
     }
 
     [Fact]
+    public void Each_email_keeps_its_own_values_once_the_parser_has_run_on_the_next()
+    {
+        var parser = Parser(10, Regex(11, "total", @"Total: (?<total>[\d.]+)"));
+        var first = Process(Mime(Body), parser);
+        Process(Mime(Body.Replace("12.50", "99.00")), parser);
+        Assert.Equal("12.50", first.fields.GetValue("total"));
+    }
+
+    [Fact]
     public void A_starts_after_continues_until_field_takes_each_value_with_its_delimiters_when_asked()
     {
         var items = new FieldStartsWithContinuesUntil { id = 11, name = "items", get_field_from = "SendMailBee_Body_Plain", start_delimiter = "Item: ", end_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.end_of_line, this_field_may_appear_multiple_times_in_the_same_email = true };
