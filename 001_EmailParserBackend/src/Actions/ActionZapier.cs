@@ -47,7 +47,7 @@ namespace EmailParserBackend.Actions
             Int32 max_replications = 0;
             foreach (String field_name in this.fields_to_send)
             {
-                Int32 repl = EmailProcessor.email_being_processed.fields.GetAvailableNumberOfValues(field_name);
+                Int32 repl = EmailProcessor.email_being_processed.fields.GetValues(field_name).Count;
 
                 if (repl > max_replications) max_replications = repl;
             }

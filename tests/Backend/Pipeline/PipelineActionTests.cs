@@ -201,9 +201,9 @@ public class Mark : EmailParserBackend.ScriptingInterface.ScriptBasedAction {
         using (var listener = new Listener())
         {
             Process(Mime(Body), Fields(),
-                After(10, new ActionZapier { id = 20, zapier_webhook_url = listener.Url + "zap", fields_to_send = new List<string> { "order", "items" } }),
+                After(10, new ActionZapier { id = 20, zapier_webhook_url = listener.Url + "zap", fields_to_send = new List<string> { "order", "ITEMS" } }),
                 After(10, new ActionIFTTT { id = 21, ifttt_server_url = listener.Url, ifttt_event_name = "new_order", ifttt_webhook_key = "k1", fields_to_send = new List<string> { "items" } }));
-            Assert.Equal(new[] { "POST /zap {\"order\":\"A-77\",\"items\":\"pen\"}", "POST /zap {\"order\":\"A-77\",\"items\":\"ink\"}",
+            Assert.Equal(new[] { "POST /zap {\"order\":\"A-77\",\"ITEMS\":\"pen\"}", "POST /zap {\"order\":\"A-77\",\"ITEMS\":\"ink\"}",
                 "POST /trigger/new_order/json/with/key/k1 {\"Value1\":\"pen\"}", "POST /trigger/new_order/json/with/key/k1 {\"Value1\":\"ink\"}" }, listener.Requests);
         }
     }
