@@ -72,5 +72,7 @@ static class PipelineRun
     public static FieldRegExp Regex(int id, string name, string expression, string from = "SendMailBee_Body_Plain") =>
         new FieldRegExp { id = id, name = name, get_field_from = from, expression = expression };
 
+    public static string TempFile(string name) => Path.Combine(Folder, Guid.NewGuid().ToString("N") + "-" + name);
+
     public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Folder, Guid.NewGuid().ToString("N"))).FullName;
 }
