@@ -276,6 +276,28 @@ namespace EmailParserUI.Settings
 
         #endregion * LOG FILE *
 
+        #region * LOAD AND SAVE SETTINGS *
+
+        private void button_save_settings_Click(object sender, RoutedEventArgs e)
+        {
+            var dialog = new Microsoft.Win32.SaveFileDialog { Filter = "Settings files (*.parserfile)|*.parserfile|All files (*.*)|*.*", FileName = "settings.parserfile" };
+            if (dialog.ShowDialog() == true)
+            {
+                new DialogSaveSettingsShowProgress(dialog.FileName) { Owner = this }.ShowDialog();
+            }
+        }
+
+        private void button_load_settings_Click(object sender, RoutedEventArgs e)
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "Settings files (*.parserfile;*.zip)|*.parserfile;*.zip|All files (*.*)|*.*" };
+            if (dialog.ShowDialog() == true)
+            {
+                (Owner as MainWindow)?.CallbackLoadSettingsOnReceivedMessage(dialog.FileName);
+            }
+        }
+
+        #endregion * LOAD AND SAVE SETTINGS *
+
         #region * RESTART THE BACKEND *
 
         private void link_restart_backend_process_Click(object sender, RoutedEventArgs e)

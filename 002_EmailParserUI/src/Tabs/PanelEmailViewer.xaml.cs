@@ -1,3 +1,10 @@
+/*
+ * Shows one processed email of a source: its HTML body (with a page script that reports the
+ * clicked element, from which a new HTML-tag field can be made in a parser), the backend's
+ * processing log for it, its field values and its attachments (opened or saved through
+ * DialogSaveAttachment). The email, its attachment sizes and its log are read from the backend on
+ * a background worker.
+ */
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -13,11 +20,15 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using System.Windows.Threading;
-using EmailParserUI.Backend;
-using EmailParserUI.Dialogs;
+using System.Linq;
+using EmailParserUI.ApiClient.Model;
+using EmailParserUI.ApiClient.Model.Fields;
+using EmailParserUI.ApiClient.Model.Parsers;
+using EmailParserUI.LeftPanelMainArrows;
 using HtmlAgilityPack;
 using Microsoft.Win32;
 using mshtml;
+using static EmailParserUI.ApiClient.Proxy;
 
 
 namespace EmailParserUI.Tabs
@@ -56,7 +67,7 @@ namespace EmailParserUI.Tabs
             background_worker_wait_until_html_area_is_selected.WorkerSupportsCancellation = true;
             background_worker_wait_until_html_area_is_selected.RunWorkerAsync();
 
-            Wrapper.email_parsers.CollectionChanged += Email_parsers_CollectionChanged;
+            ItemsStore.parsers.CollectionChanged += Email_parsers_CollectionChanged;
 
 
             timer_load_completed_timeout.Interval = new TimeSpan(0, 0, 2);
@@ -87,11 +98,10 @@ namespace EmailParserUI.Tabs
                 }
 
                 //recorremos todos los emailparsers
-                GetEPItemName formatter = new GetEPItemName();
-                foreach (EmailParser current_ep in Wrapper.email_parsers)
+                foreach (Parser current_ep in ItemsStore.parsers)
                 {
                     MenuItem menuitem_create_new_field = new MenuItem();
-                    menuitem_create_new_field.Header = A.BJ.U(18913) + formatter.Convert(current_ep, typeof(string), null, null) + A.BJ.U(18958);
+                    menuitem_create_new_field.Header = A.BJ.U(18913) + ItemsStore.GetItemName(current_ep) + A.BJ.U(18958);
                     menuitem_create_new_field.Click += menuitem_create_new_field_Click;
                     menuitem_create_new_field.CommandParameter = current_ep;
 
@@ -147,11 +157,11 @@ namespace EmailParserUI.Tabs
             {
                 BackgroundWorkerGetFullEmailArgs bw_args = e.Argument as BackgroundWorkerGetFullEmailArgs;
 
-                Email full_email = Wrapper.GetEmailFromProcessedEmails(bw_args.emailsource_id, bw_args.email_uid);
+                Email full_email = GetEmail(bw_args.emailsource_id, bw_args.email_uid);
 
                 //si se trata de uno de los emails con solo el uid (que sucede cuando no hay ningun Email Parser para ese sender)
                 //entonces solo devolvemos el email
-                if (full_email.is_only_uid)
+                if (IsOnlyUid(full_email))
                 {
                     e.Result = new BackgroundWorkerGetFullEmailCompletedArgs()
                     {
@@ -163,13 +173,14 @@ namespace EmailParserUI.Tabs
                 else
                 {
 
-                    ObservableCollection<Tuple<string, long>> attachment_list = Wrapper.GetAttachmentList(bw_args.emailsource_id, bw_args.email_uid);
+                    ObservableCollection<Tuple<string, long>> attachment_list = GetAttachmentList(full_email, bw_args.emailsource_id, bw_args.email_uid);
 
                     e.Result = new BackgroundWorkerGetFullEmailCompletedArgs()
                     {
                         email = full_email,
                         attachment_list = attachment_list,
-                        field_name = bw_args.field_name
+                        field_name = bw_args.field_name,
+                        processing_log = client.IsEmailProcessed(bw_args.emailsource_id, bw_args.email_uid) ? client.GetEmailLog(bw_args.emailsource_id, bw_args.email_uid) : null
                     };
                 }
 
@@ -179,6 +190,60 @@ namespace EmailParserUI.Tabs
                 DebugModeHelper.ShowDebugMessage(A.BJ.U(19274) + exc.Message);
             }
 
+        }
+
+        /// <summary>
+        /// Asks the backend for the email and polls the task until it ends.
+        /// </summary>
+        private static Email GetEmail(int emailsource_id, string email_uid)
+        {
+            int task_id = client.BeginTaskGetEmail(emailsource_id, email_uid);
+            TaskResultOfEmail task_result;
+            do
+            {
+                Thread.Sleep(200);
+                task_result = client.GetTaskResultGetEmail(task_id);
+            } while (task_result.status == TaskStatus.Queued || task_result.status == TaskStatus.Enqueued || task_result.status == TaskStatus.Running);
+
+            if (task_result.status == TaskStatus.Errored)
+            {
+                throw new Exception(task_result.error_message);
+            }
+            return task_result.result;
+        }
+
+        /// <summary>
+        /// An email of which only the identifier was kept has no fields.
+        /// </summary>
+        private static bool IsOnlyUid(Email email)
+        {
+            return email.fields?.internal_dict == null || email.fields.internal_dict.Count == 0;
+        }
+
+        private static ObservableCollection<string> GetValues(Email email, string field_name)
+        {
+            if (email?.fields?.internal_dict != null && email.fields.internal_dict.TryGetValue(field_name, out ObservableCollection<string> values))
+            {
+                return values;
+            }
+            return null;
+        }
+
+        private static string GetBodyHtml(Email email)
+        {
+            var values = GetValues(email, Fields.Constants.FIELD_BODY_HTML);
+            return values != null && values.Count > 0 ? values[0] : "";
+        }
+
+        /// <summary>
+        /// The attachments' names, from the email's attachment field, with their sizes from the
+        /// backend, in the order the backend indexes them.
+        /// </summary>
+        private static ObservableCollection<Tuple<string, long>> GetAttachmentList(Email email, int emailsource_id, string email_uid)
+        {
+            var names = GetValues(email, Fields.Constants.FIELD_ATTACHMENT_ARRAY) ?? new ObservableCollection<string>();
+            var sizes = names.Count > 0 ? client.GetAttachmentsSize(emailsource_id, email_uid) : new ObservableCollection<long>();
+            return new ObservableCollection<Tuple<string, long>>(names.Select((name, i) => new Tuple<string, long>(name, i < sizes.Count ? sizes[i] : 0)));
         }
 
         private string RemoveUnWantedThingsFromHTML(string html)
@@ -198,6 +263,7 @@ namespace EmailParserUI.Tabs
             public Email email;
             public ObservableCollection<Tuple<string, long>> attachment_list;
             public string field_name;
+            public string processing_log;
         }
         private void Background_worker_get_full_email_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -213,7 +279,7 @@ namespace EmailParserUI.Tabs
 
                 SetValue(ShownFullEmailProperty, completed_args.email);
 
-                if (completed_args.email.is_only_uid)
+                if (IsOnlyUid(completed_args.email))
                 {
 
                     grid_main.Visibility = Visibility.Visible;
@@ -234,7 +300,9 @@ namespace EmailParserUI.Tabs
                     tabcontrol_main.SelectedIndex = 2;
                 }
 
-                SetValue(ShownEmailHTMLProperty, this.RemoveUnWantedThingsFromHTML(completed_args.email.body_html));
+                SetValue(ShownEmailHTMLProperty, this.RemoveUnWantedThingsFromHTML(GetBodyHtml(completed_args.email)));
+                BrowserBehavior.SetHtml(webbrowser_email_body_html, GetValue(ShownEmailHTMLProperty) as string);
+                listbox_email_fields.ItemsSource = completed_args.email.fields?.internal_dict?.Keys.ToList();
 
                 if (completed_args.attachment_list != null)
                 {
@@ -250,7 +318,7 @@ namespace EmailParserUI.Tabs
                 }
 
                 //check if email has been processed
-                if (String.IsNullOrEmpty(completed_args.email.events))
+                if (String.IsNullOrEmpty(completed_args.processing_log))
                 {
                     textblock_downloaded_but_not_processed.Visibility = Visibility.Visible;
                     webbrowser_email_processing_output.Visibility = Visibility.Collapsed;
@@ -259,7 +327,9 @@ namespace EmailParserUI.Tabs
                 {
                     textblock_downloaded_but_not_processed.Visibility = Visibility.Collapsed;
                     webbrowser_email_processing_output.Visibility = Visibility.Visible;
+                    BrowserBehavior.SetHtml(webbrowser_email_processing_output, completed_args.processing_log);
                 }
+                SelectField(last_field_name);
             }
             catch (Exception exc)
             {
@@ -273,7 +343,7 @@ namespace EmailParserUI.Tabs
             DebugModeHelper.ShowDebugMessage(A.BJ.U(19723));
             try
             {
-                ObservableCollection<string> values = (GetValue(ShownFullEmailProperty) as Email).field_value_pairs.GetValues(listbox_email_fields.SelectedItem.ToString());
+                ObservableCollection<string> values = GetValues(GetValue(ShownFullEmailProperty) as Email, listbox_email_fields.SelectedItem.ToString());
                 last_field_name = listbox_email_fields.SelectedItem.ToString();
 
 
@@ -506,7 +576,7 @@ namespace EmailParserUI.Tabs
                     {
                         //open edit parser tab
                         int parseritem_id = int.Parse(Uri.UnescapeDataString(match_is_for_edit_parser.Groups[1].Value));
-                        main_window.W.ShowTabEditItem(parseritem_id);
+                        main_window.tab_manager.ShowTabEditItem(parseritem_id);
                     }
                     else if (match_is_for_open_link.Success)
                     {
@@ -535,11 +605,11 @@ namespace EmailParserUI.Tabs
                     {
                         if (field_name == null || field_name.Length == 0)
                         {
-                            main_window.W.ShowEmailInProcessedEmailTab(emailsource, uid);
+                            main_window.tab_manager.ShowEmail(emailsource, uid);
                         }
                         else
                         {
-                            main_window.W.ShowEmailInProcessedEmailTab(emailsource, uid, field_name);
+                            main_window.tab_manager.ShowEmail(emailsource, uid, field_name);
                         }
                     }
                     
@@ -671,20 +741,22 @@ namespace EmailParserUI.Tabs
         {
             try
             {
-                var current_ep = (sender as MenuItem).CommandParameter as EmailParser;
+                var current_ep = (sender as MenuItem).CommandParameter as Parser;
 
                 Email current_email = GetValue(ShownFullEmailProperty) as Email;
-                HtmlNode matched_node = TryGetHTMLNodeFromXPath(selected_html_xpath, current_email.body_html);
+                HtmlNode matched_node = TryGetHTMLNodeFromXPath(selected_html_xpath, GetBodyHtml(current_email));
                 if (matched_node == null)
                 {
                     return;
                 }
 
                 FieldHTMLTag new_html_field_tag = new FieldHTMLTag();
-                new_html_field_tag.id = Wrapper.GetNewId();
-                new_html_field_tag.belongs_to_the_email_parser_id = current_ep.id;
+                new_html_field_tag.id = client.GetNewId();
+                new_html_field_tag.belongs_to_the_parser_id = current_ep.id;
+                new_html_field_tag.group_number = current_ep.group_number;
+                new_html_field_tag.html_capture_method = HTMLCaptureMethod.TagProperties;
 
-                new_html_field_tag.field_name = "";
+                new_html_field_tag.name = "";
                 new_html_field_tag.get_field_from = A.BJ.U(21246);
                 new_html_field_tag.ignore_case = true;
                 new_html_field_tag.has_multiple_values = true;
@@ -692,7 +764,7 @@ namespace EmailParserUI.Tabs
                 new_html_field_tag.test_input_text = "";
                 new_html_field_tag.enabled = true;
 
-                new_html_field_tag.test_input_text = current_email.body_html;
+                new_html_field_tag.test_input_text = GetBodyHtml(current_email);
 
                 new_html_field_tag.css_property_name_values = new ObservableCollection<FieldHTMLTag.NameValueTuple>();
 
@@ -774,11 +846,11 @@ namespace EmailParserUI.Tabs
                     new_html_field_tag.is_enabled_css_property_name_values = true;
                 }
 
-                current_ep.fields.Add(new_html_field_tag);
+                ItemsStore.fields.Add(new_html_field_tag);
 
                 MainWindow main_window = Window.GetWindow(this) as MainWindow;
 
-                main_window.W.ShowTabEditField(current_ep, new_html_field_tag);
+                main_window.tab_manager.ShowTabEditField(current_ep, new_html_field_tag);
 
             }
             catch (Exception exc)
@@ -822,7 +894,7 @@ namespace EmailParserUI.Tabs
 
 
                 Email shown_email = GetValue(ShownFullEmailProperty) as Email;
-                HtmlNode matched_node = TryGetHTMLNodeFromXPath(selected_html_xpath, shown_email.body_html);
+                HtmlNode matched_node = TryGetHTMLNodeFromXPath(selected_html_xpath, GetBodyHtml(shown_email));
                 if (matched_node == null)
                 {
                     return;
