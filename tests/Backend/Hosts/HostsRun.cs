@@ -38,12 +38,17 @@ static class HostsRun
         }
     }
 
-    /// <summary>Checks the source until the number of emails is queued and returns their uids.</summary>
-    public static List<string> CheckUntilQueued(EmailSource source, int count = 1, int seconds = 30)
+    /// <summary>Checks the source until the number of emails (those wanted, when given) is queued and returns their uids.</summary>
+    public static List<string> CheckUntilQueued(EmailSource source, int count = 1, Func<string, bool> wanted = null, int seconds = 30)
     {
         var uids = new List<string>();
         ulong output_from = OutputHandler.GetLastKnownOutputId();
-        WaitFor(() => { if (source.DequeueEmail() is string uid) uids.Add(uid); else source.CheckForNewEmailsAndUpdateStatusIfRequired(); return uids.Count >= count; }, seconds);
+        WaitFor(() =>
+        {
+            if (source.DequeueEmail() is string uid) { if (wanted == null || wanted(uid)) uids.Add(uid); }
+            else source.CheckForNewEmailsAndUpdateStatusIfRequired();
+            return uids.Count >= count;
+        }, seconds);
         Output = string.Join("\n", OutputHandler.GetOutput(output_from).Select(x => x.Item2)) + "\nstatus: " + source.GetStatus();
         return uids;
     }

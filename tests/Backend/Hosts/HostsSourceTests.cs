@@ -60,10 +60,10 @@ public class HostsSourceTests
         return imap;
     }
 
-    static void Deliver(string subject)
+    static void Deliver(string subject, string folder = "INBOX")
     {
         using (ImapClient imap = Dovecot())
-            imap.Inbox.Append(MimeKit.MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Mime(subject)))));
+            imap.GetFolder(folder).Append(MimeKit.MimeMessage.Load(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Mime(subject)))));
     }
 
     static int CountInFolder(string folder, string subject)
@@ -79,10 +79,13 @@ public class HostsSourceTests
     [Fact]
     public void Imap_source_is_told_of_new_mail_while_idling_lists_moves_and_deletes_it_on_dovecot()
     {
-        string subject = "IMAP order " + Guid.NewGuid().ToString("N");
+        // a folder of its own, apart from other runs' mail
+        string subject = "IMAP order " + Guid.NewGuid().ToString("N"), folder = "Inbox-" + Guid.NewGuid().ToString("N");
+        using (ImapClient imap = Dovecot())
+            imap.GetFolder(imap.PersonalNamespaces[0]).Create(folder, true);
         var source = (EmailSourceIMAP)Activator.CreateInstance(typeof(EmailSourceIMAP), true);
         source.id = 811; source.name = "email_source_811"; source.server_address = "127.0.0.1"; source.server_port = 143;
-        source.secure_connection = false; source.use_default_port = false; source.user_name = dovecot_user; source.password = dovecot_user;
+        source.secure_connection = false; source.use_default_port = false; source.user_name = dovecot_user; source.password = dovecot_user; source.inbox_imap_folder = folder;
         Configure(source, new ActionMoveEmail { id = 812, name = "move", destination_folder = "Processed" });
         try
         {
@@ -90,22 +93,24 @@ public class HostsSourceTests
             Assert.True(source.GetStatus().Contains("idling"), source.GetStatus());
             System.Threading.Thread.Sleep(2000); // the inbox's mail as it is now is taken in meanwhile
 
-            Deliver(subject);
+            Deliver(subject, folder);
             string uid = CheckUntilQueued(source).SingleOrDefault();
             Assert.True(uid != null, Output);
-            Assert.Contains(uid, source.GetListOfEmailUids("", Service.EmailSortOrder.by_date_descending, 1, 50).Item1);
+            Assert.Equal(new[] { uid }, source.GetListOfEmailUids("", Service.EmailSortOrder.by_date_descending, 1, 50).Item1);
             Assert.Equal(subject, Process(source, uid).fields.GetValue("Subject"));
             Assert.Equal(1, CountInFolder("Processed", subject));
-            Assert.Equal(0, CountInFolder("INBOX", subject));
+            Assert.Equal(0, CountInFolder(folder, subject));
 
             Configure(source, new ActionEmailDeleter { id = 813, name = "delete" });
-            Deliver(subject + " 2");
+            Deliver(subject + " 2", folder);
             Process(source, CheckUntilQueued(source).Single());
-            Assert.Equal(0, CountInFolder("INBOX", subject + " 2"));
+            Assert.Equal(0, CountInFolder(folder, subject + " 2"));
         }
         finally
         {
             source.Reset();
+            using (ImapClient imap = Dovecot())
+                imap.GetFolder(folder).Delete();
         }
     }
 
@@ -124,10 +129,10 @@ public class HostsSourceTests
             typeof(EmailSourcePOP).GetField("last_cached_pop_interface_login", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(source, (DateTime?)DateTime.Now.AddMinutes(-1));
 
-            string uid = CheckUntilQueued(source).SingleOrDefault();
+            // other runs' mail may come into the same inbox meanwhile
+            string uid = CheckUntilQueued(source, 1, queued => source.GetListOfBriefEmailsSpecific(new[] { queued }.ToList()).Single().subject == subject).SingleOrDefault();
             Assert.True(uid != null, Output);
             Assert.Contains(uid, source.GetListOfEmailUids("", Service.EmailSortOrder.none, 1, 50).Item1);
-            Assert.Equal(subject, source.GetListOfBriefEmailsSpecific(new[] { uid }.ToList()).Single().subject);
             Assert.Equal(subject, Process(source, uid).fields.GetValue("Subject"));
             Assert.True(CountInFolder("INBOX", subject) == 0, Output);
         }
