@@ -20,6 +20,13 @@ public class PipelineFieldTests
     }
 
     [Fact]
+    public void A_field_reads_another_field_of_its_parser_whatever_their_order_and_a_missing_field_gives_an_empty_value()
+    {
+        var email = Process(Mime(Body), Parser(10, Regex(11, "amount", @"[\d.]+", "total_line"), Regex(12, "total_line", "Total: .*"), Regex(13, "ghost", ".+", "no_such_field")));
+        Assert.Equal(("12.50", ""), (email.fields.GetValue("amount"), email.fields.GetValue("ghost")));
+    }
+
+    [Fact]
     public void Each_email_keeps_its_own_values_once_the_parser_has_run_on_the_next()
     {
         var parser = Parser(10, Regex(11, "total", @"Total: (?<total>[\d.]+)"));
