@@ -232,6 +232,52 @@ public class ServiceEmailsTests : IDisposable
         }
     }
 
+    [Fact]
+    public void The_UIs_client_reads_the_task_email_chunk_and_field_test_results_as_its_own_models()
+    {
+        ParserWith(new FieldRegExp { id = 7005, name = "n", expression = @"#(?<n>\d+)", test_input_text = "Order #4711" });
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        string address = "http://localhost:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port + "/service";
+        listener.Stop();
+        var host = new System.ServiceModel.ServiceHost(service);
+        host.AddServiceEndpoint(typeof(Service), new System.ServiceModel.BasicHttpBinding(), address);
+        host.Open();
+        try
+        {
+            var client = new EmailParserUI.ApiClient.ServiceClient(new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(address));
+            int task_id = client.BeginTaskGetEmailUids("", EmailParserUI.ApiClient.Model.EmailSortOrder.by_date_descending, source.id, 1, 10);
+            EmailParserUI.ApiClient.Model.TaskResultOfEmailUidsSubset uids;
+            while ((uids = client.GetTaskResultGetEmailUids(task_id)).status == EmailParserUI.ApiClient.Model.TaskStatus.Running || uids.status == EmailParserUI.ApiClient.Model.TaskStatus.Queued)
+                Thread.Sleep(100);
+            Assert.Equal((3, "mail3.eml"), (uids.result.total_number_of_emails, Path.GetFileName(uids.result.uids[0])));
+            Assert.Equal(EmailParserUI.ApiClient.Model.TaskStatus.Errored, client.GetTaskResultGetListOfBriefEmails(task_id).status);
+            Assert.Equal(EmailParserUI.ApiClient.Model.TaskStatus.Errored, new[] { client.GetTaskResultGetImapFolders(0).status, client.GetTaskRestultCheckOAuthState(0).status, client.GetTaskResultGetDriveItems(0).status }.Distinct().Single());
+
+            task_id = client.BeginTaskGetListOfBriefEmails(source.id, new System.Collections.ObjectModel.ObservableCollection<string>(uids.result.uids));
+            EmailParserUI.ApiClient.Model.TaskResultOfArrayOfBriefEmail brief;
+            while ((brief = client.GetTaskResultGetListOfBriefEmails(task_id)).status == EmailParserUI.ApiClient.Model.TaskStatus.Running || brief.status == EmailParserUI.ApiClient.Model.TaskStatus.Queued)
+                Thread.Sleep(100);
+            Assert.Equal(("Order 3", source.id), (brief.result[0].subject, brief.result[0].email_source_id));
+
+            task_id = client.BeginTaskGetEmail(source.id, uids.result.uids[1]);
+            EmailParserUI.ApiClient.Model.TaskResultOfEmail email;
+            while ((email = client.GetTaskResultGetEmail(task_id)).status == EmailParserUI.ApiClient.Model.TaskStatus.Running || email.status == EmailParserUI.ApiClient.Model.TaskStatus.Queued)
+                Thread.Sleep(100);
+            Assert.Equal("Order 2", email.result.fields.internal_dict["Subject"].Single());
+
+            var chunk = client.DownloadEmailFile(uids.result.uids[2], source.id, 0, 10);
+            Assert.Equal(File.ReadAllBytes(uids.result.uids[2]).Take(10), chunk.chunk_byte_array);
+            Assert.Equal(new FileInfo(uids.result.uids[2]).Length, chunk.total_file_size);
+            var results = client.TestField(7005);
+            Assert.Equal((EmailParserUI.ApiClient.Model.Fields.FieldParsingResults.ResultType.SingleMatch, "4711"), (results.result_type, results.field_values.Single()));
+        }
+        finally
+        {
+            host.Abort();
+        }
+    }
+
     public void Dispose()
     {
         source.Reset();
