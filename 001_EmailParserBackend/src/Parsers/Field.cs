@@ -26,6 +26,8 @@ namespace EmailParserBackend.Parsers
         public string get_field_from { get; set; } = "";
         [DataMember]
         public string test_input_text { get; set; } = "";
+        [DataMember]
+        public string test_file_checksum;
         [IgnoreDataMember, XmlIgnore]
         public List<string> field_values = new List<string>();
         [IgnoreDataMember, XmlIgnore]

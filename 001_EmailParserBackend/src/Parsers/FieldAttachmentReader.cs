@@ -18,8 +18,6 @@ namespace EmailParserBackend.Parsers
         public string pdf_page_range { get; set; } = "";
         [DataMember]
         public string excel_cell_range { get; set; } = "";
-        [DataMember]
-        public string test_file_checksum;
 
         public FieldAttachmentReader() { }
 
