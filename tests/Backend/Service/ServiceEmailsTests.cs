@@ -206,6 +206,38 @@ public class ServiceEmailsTests : IDisposable
     }
 
     [Fact]
+    public void Folders_of_an_imap_server_an_exchange_mailbox_and_the_labels_of_a_gmail_account_are_listed_by_tasks()
+    {
+        var imap = (EmailSourceIMAP)Activator.CreateInstance(typeof(EmailSourceIMAP), true);
+        imap.id = 7011; imap.name = "dovecot"; imap.server_address = "127.0.0.1"; imap.server_port = 143; imap.use_default_port = false;
+        imap.secure_connection = false; imap.user_name = "emailparser"; imap.password = "emailparser";
+        string mailbox = Path.Combine(folder, "exchange");
+        Directory.CreateDirectory(Path.Combine(mailbox, "Inbox"));
+        Directory.CreateDirectory(Path.Combine(mailbox, "Orders"));
+        string data = Path.Combine(folder, "google"), address = "labels-" + source.id + "@example.com";
+        Directory.CreateDirectory(Path.Combine(data, address, "gmail", "INBOX"));
+        Directory.CreateDirectory(Path.Combine(data, address, "gmail", "Invoices"));
+        Settings.email_sources.AddRange(new EmailSource[] { imap,
+            new EmailSourceExchange { id = 7012, name = "exchange", exchange_web_service_url = new Uri(mailbox).AbsoluteUri, user_name = "me", password = "secret" },
+            new EmailSourceGmail { id = 7013, name = address, label = "INBOX" } });
+        var server = HostsSourceTests.StartGoogle(data, address, OAuthServiceType.GMail);
+        try
+        {
+            Assert.Contains("INBOX", WaitForTask(service.GetTaskResultGetImapFolders, service.BeginTaskGetImapFolders(7011)).result, StringComparer.OrdinalIgnoreCase);
+            Assert.Equal(new[] { "Inbox", "Orders" }, WaitForTask(service.GetTaskResultGetExchangeFolders, service.BeginTaskGetExchangeFolders(7012)).result);
+            Assert.Contains("Invoices", WaitForTask(service.GetTaskResultGetGmailLabels, service.BeginTaskGetGmailLabels(7013)).result);
+            Assert.Equal(ServiceTaskStatus.Errored, WaitForTaskEnd(service.GetTaskResultGetImapFolders, service.BeginTaskGetImapFolders(7012)).status);
+        }
+        finally
+        {
+            server.Stop();
+            EmailParserBackend.Google.GoogleClient.base_address = null;
+            Settings.oauth_credentials.Clear();
+            imap.Reset();
+        }
+    }
+
+    [Fact]
     public void Ews_url_autodiscovery_finds_the_local_mailbox_of_the_address_and_reports_its_steps()
     {
         string address = "ews-" + source.id + "@example.com";
