@@ -174,7 +174,7 @@ namespace EmailParserBackend.EmailSources
     // thrown.
     protected override void CheckThatWeHaveTheEssentialParametersSpecific()
     {
-      if (name == null || !Regex.IsMatch(name, @"^[a-zA-Z][a-zA-Z0-9 _-]*$"))
+      if (name == null || !Regex.IsMatch(name, @"^[a-zA-Z][a-zA-Z0-9 _.@-]*$"))
         throw new Exception("required_name_invalid_exception");
 
       if (exchange_web_service_url == null ||

@@ -136,7 +136,7 @@ namespace EmailParserBackend.EmailSources
 
     protected override void CheckThatWeHaveTheEssentialParametersSpecific()
     {
-      if (name == null || !System.Text.RegularExpressions.Regex.IsMatch(name, "^email_source_\\d+$"))
+      if (name == null || !System.Text.RegularExpressions.Regex.IsMatch(name, "\\S"))
         throw new Exception("Cannot get emails for this service because its name is not set to a valid form.");
 
       if (server_address == null || string.IsNullOrWhiteSpace(server_address))

@@ -217,7 +217,7 @@ namespace EmailParserBackend.EmailSources
         protected override void CheckThatWeHaveTheEssentialParametersSpecific()
         {
             // Check if the name is null or doesn't match the specified pattern
-            if (this.name == null || !Regex.IsMatch(this.name, @"^[a-z0-9 _-]{1,100}$"))
+            if (this.name == null || !Regex.IsMatch(this.name, @"^[a-zA-Z0-9 _-]{1,100}$"))
             {
                 throw new Exception(
                     "This email source doesn't have a valid name. A valid name should be a string of alphanumeric characters with a maximum length of 100.");

@@ -84,7 +84,7 @@ public class HostsSourceTests
         using (ImapClient imap = Dovecot())
             imap.GetFolder(imap.PersonalNamespaces[0]).Create(folder, true);
         var source = (EmailSourceIMAP)Activator.CreateInstance(typeof(EmailSourceIMAP), true);
-        source.id = 811; source.name = "email_source_811"; source.server_address = "127.0.0.1"; source.server_port = 143;
+        source.id = 811; source.name = "Dovecot inbox"; source.server_address = "127.0.0.1"; source.server_port = 143;
         source.secure_connection = false; source.use_default_port = false; source.user_name = dovecot_user; source.password = dovecot_user; source.inbox_imap_folder = folder;
         Configure(source, new ActionMoveEmail { id = 812, name = "move", destination_folder = "Processed" });
         try
@@ -118,7 +118,7 @@ public class HostsSourceTests
     public void Pop3_source_queues_mail_that_came_since_its_first_check_lists_and_deletes_it_on_dovecot()
     {
         string subject = "POP3 order " + Guid.NewGuid().ToString("N");
-        var source = new EmailSourcePOP { id = 821, name = "pop3 source", server_address = "127.0.0.1", server_port = 110, secure_connection = false, use_default_port = false, user_name = dovecot_user, password = dovecot_user };
+        var source = new EmailSourcePOP { id = 821, name = "Dovecot POP3", server_address = "127.0.0.1", server_port = 110, secure_connection = false, use_default_port = false, user_name = dovecot_user, password = dovecot_user };
         Configure(source, new ActionEmailDeleter { id = 822, name = "delete" });
         try
         {
@@ -146,7 +146,7 @@ public class HostsSourceTests
     public void Exchange_source_queues_new_items_of_the_local_mailbox_lists_moves_and_deletes_them()
     {
         string mailbox = TempFolder(), inbox = Directory.CreateDirectory(Path.Combine(mailbox, "Inbox")).FullName;
-        var source = new EmailSourceExchange { id = 831, name = "exchange", exchange_web_service_url = new Uri(mailbox).AbsoluteUri, user_name = "me", password = "secret" };
+        var source = new EmailSourceExchange { id = 831, name = "me@example.com", exchange_web_service_url = new Uri(mailbox).AbsoluteUri, user_name = "me", password = "secret" };
         Configure(source, new ActionMoveEmail { id = 832, name = "move", destination_folder = "Archive" });
         source.CheckForNewEmailsAndUpdateStatusIfRequired();
 
