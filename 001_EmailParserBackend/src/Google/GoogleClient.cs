@@ -161,12 +161,13 @@ namespace EmailParserBackend.Google
         /// <summary>The ids of the messages that carry the label and match the search words (newest first), and their count.</summary>
         public Tuple<List<string>, int> ListGmailMessages(string label_id, string search_query, int skip, int count)
         {
+            // page tokens are Google's own, so the pages before the one wanted are read too
             var ids = new List<string>();
             int total = 0;
-            string page_token = skip > 0 ? skip.ToString() : null;
+            string page_token = null;
             do
             {
-                string url = Gmail("messages?maxResults=" + Math.Min(count - ids.Count, 500) + "&labelIds=" + Uri.EscapeDataString(label_id)
+                string url = Gmail("messages?maxResults=" + Math.Min(skip + count - ids.Count, 500) + "&labelIds=" + Uri.EscapeDataString(label_id)
                     + (string.IsNullOrWhiteSpace(search_query) ? "" : "&q=" + Uri.EscapeDataString(search_query))
                     + (page_token == null ? "" : "&pageToken=" + Uri.EscapeDataString(page_token)));
                 JObject page = Send(HttpMethod.Get, url);
@@ -174,8 +175,8 @@ namespace EmailParserBackend.Google
                 ids.AddRange((page["messages"] ?? new JArray()).Select(m => (string)m["id"]));
                 total = (int?)page["resultSizeEstimate"] ?? ids.Count;
                 page_token = (string)page["nextPageToken"];
-            } while (page_token != null && ids.Count < count);
-            return Tuple.Create(ids, Math.Max(total, skip + ids.Count));
+            } while (page_token != null && ids.Count < skip + count);
+            return Tuple.Create(ids.Skip(skip).Take(count).ToList(), Math.Max(total, ids.Count));
         }
 
         /// <summary>The message's whole MIME text.</summary>

@@ -209,6 +209,7 @@ public class HostsSourceTests
             var listed = source.GetListOfEmailUids("", Service.EmailSortOrder.none, 1, 10);
             Assert.Equal(2, listed.Item2);
             Assert.Equal(new[] { "New order", "Old order" }, source.GetListOfBriefEmailsSpecific(listed.Item1).Select(b => b.subject).OrderBy(s => s));
+            Assert.Equal(new[] { "m1" }, source.GetListOfEmailUids("", Service.EmailSortOrder.none, 2, 1).Item1);
 
             Assert.Equal("New order", Process(source, "m2").fields.GetValue("Subject"));
             Assert.True(File.Exists(Path.Combine(gmail, "Done", "m2.eml")) && !File.Exists(Path.Combine(orders, "m2.eml")), Output);
