@@ -52,15 +52,16 @@ namespace EmailParserBackend
         int last_task_id = 0;
         readonly ConcurrentDictionary<int, object> background_tasks = new ConcurrentDictionary<int, object>();
 
-        /// <summary>Runs work on the thread pool and returns the id under which GetTaskResult finds it.</summary>
-        int BeginTask<T>(Func<T> work)
+        /// <summary>Runs work on the thread pool and returns the id under which GetTaskResult finds it. Until
+        /// the work ends the task reports working_state, the state that the UI's dialog for that operation polls
+        /// for (the IMAP folders dialog waits while Enqueued, the Drive files dialog while Queued).</summary>
+        int BeginTask<T>(Func<T> work, ServiceTaskStatus working_state = ServiceTaskStatus.Running)
         {
             int task_id = Interlocked.Increment(ref last_task_id);
-            var task_result = new ServiceTaskResult<T>() { status = ServiceTaskStatus.Queued };
+            var task_result = new ServiceTaskResult<T>() { status = working_state };
             background_tasks[task_id] = task_result;
             Task.Run(() =>
             {
-                lock (task_result) task_result.status = ServiceTaskStatus.Running;
                 try
                 {
                     T result = work();

@@ -34,7 +34,7 @@ namespace EmailParserBackend
         [OperationContract]
         public int BeginTaskGetImapFolders(int email_source_id)
         {
-            return BeginTask(() => GetItem<EmailSourceIMAP>(email_source_id).GetFolders());
+            return BeginTask(() => GetItem<EmailSourceIMAP>(email_source_id).GetFolders(), ServiceTaskStatus.Enqueued);
         }
 
         [OperationContract]
@@ -76,7 +76,8 @@ namespace EmailParserBackend
         public int BeginTaskGetDriveItems(int action_google_sheets_id)
         {
             return BeginTask(() => new GoogleClient(OAuthServiceType.GoogleSheets, GetItem<ActionInsertToGoogleSheet>(action_google_sheets_id).email_address)
-                .ListSpreadsheets().Select(file => new GoogleDriveItemInfo() { file_id = file.Item1, file_name = file.Item2 }).ToList());
+                .ListSpreadsheets().Select(file => new GoogleDriveItemInfo() { file_id = file.Item1, file_name = file.Item2 }).ToList(),
+                ServiceTaskStatus.Queued);
         }
 
         [OperationContract]
