@@ -26,7 +26,7 @@ namespace EmailParserUI.Tabs
                 switch (DataContext)
                 {
                     case Filter filter: return filter.script_cs_referenced_assemblies;
-                    case FieldScriptCS field: return field.referenced_assemblies;
+                    case FieldScriptCS field_script: return field_script.referenced_assemblies;
                     case ActionScriptCS action: return action.referenced_assemblies;
                     default: return null;
                 }
@@ -36,7 +36,7 @@ namespace EmailParserUI.Tabs
                 switch (DataContext)
                 {
                     case Filter filter: filter.script_cs_referenced_assemblies = value; break;
-                    case FieldScriptCS field: field.referenced_assemblies = value; break;
+                    case FieldScriptCS field_script: field_script.referenced_assemblies = value; break;
                     case ActionScriptCS action: action.referenced_assemblies = value; break;
                 }
                 listbox_references.ItemsSource = value;

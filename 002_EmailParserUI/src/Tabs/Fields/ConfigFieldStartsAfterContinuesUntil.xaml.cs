@@ -301,7 +301,7 @@ Subject: IChoose
 
             //save original settings
             if (this.quick_examples_control.GetOriginalSettings() == null)
-                this.quick_examples_control.SaveOriginalSettings(LeftPanelMainArrows.ObjectCloner.CloneItem(this.DataContext as EmailParserUI.ApiClient.Model.Fields.FieldStartsWithContinuesUntil));
+                this.quick_examples_control.SaveOriginalSettings(LeftPanelMainArrows.ObjectCloner.CloneItem(this.DataContext as EmailParserUI.ApiClient.Model.Fields.FieldStartsWithContinuesUntil), null);
 
             //Copy the values from the example item into the data context
             var original = this.DataContext as ApiClient.Model.Fields.FieldStartsWithContinuesUntil;

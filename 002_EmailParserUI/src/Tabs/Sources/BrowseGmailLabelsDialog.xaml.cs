@@ -10,6 +10,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using static EmailParserUI.ApiClient.Proxy;
+using TaskStatus = EmailParserUI.ApiClient.Model.TaskStatus;
 
 namespace EmailParserUI.Tabs.Sources
 {

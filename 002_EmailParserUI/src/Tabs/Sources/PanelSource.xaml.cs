@@ -19,6 +19,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using static EmailParserUI.ApiClient.Proxy;
+using TaskStatus = EmailParserUI.ApiClient.Model.TaskStatus;
 
 namespace EmailParserUI.Tabs.Sources
 {
