@@ -1,6 +1,7 @@
 /*
  * The main window's left column: the group tabs above the list of the selected group's items,
- * and the tip shown once the example settings have been created.
+ * the tip shown once the example settings have been created, and the button that opens the
+ * settings dialog.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -19,6 +20,11 @@ namespace EmailParserUI.LeftPanel
         {
             ep_items_groups_tabs.ChangeUIState(ui_state);
             ep_items_list.Visibility = ui_state == MainWindow.UIState.Loaded ? Visibility.Visible : Visibility.Hidden;
+        }
+
+        private void button_settings_Click(object sender, RoutedEventArgs e)
+        {
+            (Window.GetWindow(this) as MainWindow)?.ShowSettingsDialog();
         }
 
         private void button_close_example_settings_tip_Click(object sender, RoutedEventArgs e)

@@ -1,8 +1,9 @@
 /*
  * The output tab's content: the backend's output, HTML gathered in order and shown in a browser
  * control, with the UI's own debug messages between them while UI debug mode is on. Messages may
- * come from any thread. A welcome grid covers the output until the tab manager hides it, and an
- * overlay menu button stands in for the tab strip's menu while no other tab is open.
+ * come from any thread. A welcome grid covers the panel until the first message arrives or the tab
+ * manager hides it, and an overlay menu button stands in for the tab strip's menu while no other
+ * tab is open.
  */
 using EmailParserUI.Settings;
 using System;
@@ -42,6 +43,7 @@ namespace EmailParserUI.Tabs
         {
             Dispatcher.InvokeAsync(() =>
             {
+                grid_welcome.Visibility = Visibility.Collapsed;
                 output_html.Append(html);
                 if (output_html.Length > MAX_OUTPUT_LENGTH)
                 {
