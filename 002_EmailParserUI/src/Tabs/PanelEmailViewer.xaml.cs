@@ -197,19 +197,7 @@ namespace EmailParserUI.Tabs
         /// </summary>
         private static Email GetEmail(int emailsource_id, string email_uid)
         {
-            int task_id = client.BeginTaskGetEmail(emailsource_id, email_uid);
-            TaskResultOfEmail task_result;
-            do
-            {
-                Thread.Sleep(200);
-                task_result = client.GetTaskResultGetEmail(task_id);
-            } while (task_result.status == TaskStatus.Queued || task_result.status == TaskStatus.Enqueued || task_result.status == TaskStatus.Running);
-
-            if (task_result.status == TaskStatus.Errored)
-            {
-                throw new Exception(task_result.error_message);
-            }
-            return task_result.result;
+            return BackendTask.WaitFor(client.BeginTaskGetEmail(emailsource_id, email_uid), client.GetTaskResultGetEmail, r => r.status, r => r.error_message).result;
         }
 
         /// <summary>

@@ -1,16 +1,13 @@
 /*
- * Lists the labels of a Gmail source: the backend queues a label-listing task, which is polled on
- * a background task; the labels or the error then take the spinner's place. OK or a double click
+ * Lists the labels of a Gmail source: the backend queues a label-listing task, which is waited for
+ * on a background task; the labels or the error then take the spinner's place. OK or a double click
  * closes with DialogResult true and the chosen label in currently_selected_label.
  */
-using EmailParserUI.ApiClient.Model;
 using EmailParserUI.ApiClient.Model.Sources;
 using System;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using static EmailParserUI.ApiClient.Proxy;
-using TaskStatus = EmailParserUI.ApiClient.Model.TaskStatus;
 
 namespace EmailParserUI.Tabs.Sources
 {
@@ -34,20 +31,7 @@ namespace EmailParserUI.Tabs.Sources
             {
                 try
                 {
-                    int task_id = client.BeginTaskGetGmailLabels(source_id);
-                    TaskResultOfArrayOfstring task_result;
-                    int retry_count = 0;
-                    do
-                    {
-                        Thread.Sleep(1000);
-                        task_result = client.GetTaskResultGetGmailLabels(task_id);
-                        retry_count++;
-                    } while ((task_result.status == TaskStatus.Enqueued || task_result.status == TaskStatus.Queued || task_result.status == TaskStatus.Running) && retry_count < 30);
-
-                    if (task_result.status != TaskStatus.Finished)
-                    {
-                        throw new Exception("The labels could not be retrieved: " + task_result.error_message);
-                    }
+                    var task_result = BackendTask.WaitFor(client.BeginTaskGetGmailLabels(source_id), client.GetTaskResultGetGmailLabels, r => r.status, r => "The labels could not be retrieved: " + r.error_message);
 
                     Dispatcher.Invoke(() =>
                     {

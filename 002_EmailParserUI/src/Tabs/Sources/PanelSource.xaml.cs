@@ -13,13 +13,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using static EmailParserUI.ApiClient.Proxy;
-using TaskStatus = EmailParserUI.ApiClient.Model.TaskStatus;
 
 namespace EmailParserUI.Tabs.Sources
 {
@@ -131,12 +129,12 @@ namespace EmailParserUI.Tabs.Sources
                         page = client.GetEmailPageNumber(source_id, uid_to_show, sort_order);
                     }
 
-                    var uids_task = WaitFor(client.BeginTaskGetEmailUids(supported_features.searching ? search_query : "", sort_order, source_id, page, EMAILS_PER_PAGE), client.GetTaskResultGetEmailUids, r => r.status, r => r.error_message);
+                    var uids_task = BackendTask.WaitFor(client.BeginTaskGetEmailUids(supported_features.searching ? search_query : "", sort_order, source_id, page, EMAILS_PER_PAGE), client.GetTaskResultGetEmailUids, r => r.status, r => r.error_message);
                     EmailUidsSubset subset = uids_task.result;
                     ObservableCollection<BriefEmail> emails = new ObservableCollection<BriefEmail>();
                     if (subset.uids.Count > 0)
                     {
-                        emails = WaitFor(client.BeginTaskGetListOfBriefEmails(source_id, subset.uids), client.GetTaskResultGetListOfBriefEmails, r => r.status, r => r.error_message).result;
+                        emails = BackendTask.WaitFor(client.BeginTaskGetListOfBriefEmails(source_id, subset.uids), client.GetTaskResultGetListOfBriefEmails, r => r.status, r => r.error_message).result;
                     }
 
                     Dispatcher.Invoke(() =>
@@ -166,22 +164,6 @@ namespace EmailParserUI.Tabs.Sources
                     Dispatcher.Invoke(() => textblock_page.Text = ex.Message);
                 }
             });
-        }
-
-        /// <summary>
-        /// Polls a backend task until it has ended; an errored task throws its message.
-        /// </summary>
-        private static T WaitFor<T>(int task_id, Func<int, T> get_result, Func<T, TaskStatus> status, Func<T, string> error_message)
-        {
-            T result;
-            do
-            {
-                Thread.Sleep(200);
-                result = get_result(task_id);
-            } while (status(result) == TaskStatus.Queued || status(result) == TaskStatus.Enqueued || status(result) == TaskStatus.Running);
-
-            if (status(result) == TaskStatus.Errored) throw new Exception(error_message(result));
-            return result;
         }
 
         public void ShowEmail(string email_uid, string field_name)
