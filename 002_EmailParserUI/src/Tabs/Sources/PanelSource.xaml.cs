@@ -36,7 +36,7 @@ namespace EmailParserUI.Tabs.Sources
         };
 
         private readonly List<Source> previous_sources_cache = new List<Source>();
-        private int page_number = 0;
+        private int page_number = 1;
         private int total_number_of_emails = 0;
         private SourceFeatureSet supported_features;
 
@@ -71,7 +71,7 @@ namespace EmailParserUI.Tabs.Sources
 
             if (e.OldValue == null || (e.OldValue as Source)?.id != new_source.id || e.OldValue.GetType() != new_source.GetType())
             {
-                page_number = 0;
+                page_number = 1;
                 LoadPage(null, null);
             }
         }
@@ -126,7 +126,8 @@ namespace EmailParserUI.Tabs.Sources
                     }
                     if (uid_to_show != null)
                     {
-                        page = client.GetEmailPageNumber(source_id, uid_to_show, sort_order);
+                        // Pages count from 1; a source that cannot tell the page answers 0.
+                        page = Math.Max(1, client.GetEmailPageNumber(source_id, uid_to_show, sort_order));
                     }
 
                     var uids_task = BackendTask.WaitFor(client.BeginTaskGetEmailUids(supported_features.searching ? search_query : "", sort_order, source_id, page, EMAILS_PER_PAGE), client.GetTaskResultGetEmailUids, r => r.status, r => r.error_message);
@@ -142,9 +143,9 @@ namespace EmailParserUI.Tabs.Sources
                         page_number = page;
                         total_number_of_emails = subset.total_number_of_emails;
                         int pages = Math.Max(1, (total_number_of_emails + EMAILS_PER_PAGE - 1) / EMAILS_PER_PAGE);
-                        textblock_page.Text = "Page " + (page_number + 1) + " of " + pages + " (" + total_number_of_emails + " emails)";
-                        button_previous_page.IsEnabled = page_number > 0;
-                        button_next_page.IsEnabled = page_number + 1 < pages;
+                        textblock_page.Text = "Page " + page_number + " of " + pages + " (" + total_number_of_emails + " emails)";
+                        button_previous_page.IsEnabled = page_number > 1;
+                        button_next_page.IsEnabled = page_number < pages;
                         textbox_search.IsEnabled = supported_features.searching;
                         combobox_sort_order.IsEnabled = supported_features.sorting;
                         listview_emails.ItemsSource = emails;
@@ -218,14 +219,14 @@ namespace EmailParserUI.Tabs.Sources
         {
             if (e.Key == Key.Return)
             {
-                page_number = 0;
+                page_number = 1;
                 LoadPage(null, null);
             }
         }
 
         private void button_previous_page_Click(object sender, RoutedEventArgs e)
         {
-            page_number = Math.Max(0, page_number - 1);
+            page_number = Math.Max(1, page_number - 1);
             LoadPage(null, null);
         }
 
