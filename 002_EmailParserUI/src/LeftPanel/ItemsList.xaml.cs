@@ -176,7 +176,7 @@ namespace EmailParserUI.LeftPanel
         {
             if (MessageBox.Show("Delete '" + ItemsStore.GetItemName(item) + "'?", "EmailParser", MessageBoxButton.YesNo) != MessageBoxResult.Yes) return;
 
-            main_window.tab_manager.CloseTab(item);
+            // The tab manager closes the tabs of what leaves the store.
             switch (item)
             {
                 case Source source:
