@@ -1,10 +1,7 @@
 /*
- * Edits the assemblies that a C# script references: those of the filter, field or action that is
- * the DataContext. Each change hands the item a new list, so its property changes and the store
- * saves it.
+ * Edits the assemblies that a filter's C# script references; the filter is the DataContext. Each
+ * change hands the filter a new list, so its property changes and the store saves it.
  */
-using EmailParserUI.ApiClient.Model.Actions;
-using EmailParserUI.ApiClient.Model.Fields;
 using EmailParserUI.ApiClient.Model.Filters;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -21,24 +18,10 @@ namespace EmailParserUI.Tabs
 
         private ObservableCollection<string> References
         {
-            get
-            {
-                switch (DataContext)
-                {
-                    case Filter filter: return filter.script_cs_referenced_assemblies;
-                    case FieldScriptCS field_script: return field_script.referenced_assemblies;
-                    case ActionScriptCS action: return action.referenced_assemblies;
-                    default: return null;
-                }
-            }
+            get => (DataContext as Filter)?.script_cs_referenced_assemblies;
             set
             {
-                switch (DataContext)
-                {
-                    case Filter filter: filter.script_cs_referenced_assemblies = value; break;
-                    case FieldScriptCS field_script: field_script.referenced_assemblies = value; break;
-                    case ActionScriptCS action: action.referenced_assemblies = value; break;
-                }
+                (DataContext as Filter).script_cs_referenced_assemblies = value;
                 listbox_references.ItemsSource = value;
             }
         }
