@@ -172,15 +172,20 @@ namespace EmailParserUI.Tabs.Sources
             LoadPage(email_uid, field_name);
         }
 
+        /// <summary>
+        /// The viewer reads one email at a time; a request made while it reads is dropped.
+        /// </summary>
         private void ShowBriefEmail(BriefEmail brief_email, string field_name)
         {
+            if (panel_email_viewer.IsBusy()) return;
+
             panel_email_viewer.DataContext = brief_email;
             panel_email_viewer.UpdateShownEmail(brief_email.email_source_id, brief_email.uid, field_name);
         }
 
         private void listview_emails_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (listview_emails.SelectedItems.Count == 1 && !panel_email_viewer.IsBusy())
+            if (listview_emails.SelectedItems.Count == 1)
             {
                 ShowBriefEmail(listview_emails.SelectedItem as BriefEmail, null);
             }
