@@ -3,15 +3,19 @@
  * control, with the UI's own debug messages between them while UI debug mode is on. Messages may
  * come from any thread. A welcome grid covers the panel until the first message arrives or the tab
  * manager hides it, and an overlay menu button stands in for the tab strip's menu while no other
- * tab is open.
+ * tab is open. A click on an email's link (targetid and email_uid) opens that email in its
+ * source's tab; other links open outside.
  */
 using EmailParserUI.Settings;
 using System;
+using System.Diagnostics;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Navigation;
 
 namespace EmailParserUI.Tabs
 {
@@ -70,6 +74,31 @@ namespace EmailParserUI.Tabs
                 webbrowser_output.NavigateToString("<!DOCTYPE html><html><head><meta charset=\"utf-8\">" + scroll + "</head><body style=\"font-family:Consolas,monospace;font-size:12px\">" + output_html + "</body></html>");
             }
             catch { }
+        }
+
+        private void webbrowser_output_Navigating(object sender, NavigatingCancelEventArgs e)
+        {
+            // NavigateToString shows the output itself with no address.
+            if (e.Uri == null) return;
+            e.Cancel = true;
+
+            string link = WebUtility.HtmlDecode(e.Uri.OriginalString);
+            Match email_link = Regex.Match(link, @"targetid=(\d+)&email_uid=([^&]*)");
+            try
+            {
+                if (email_link.Success)
+                {
+                    (Window.GetWindow(this) as MainWindow)?.tab_manager.ShowEmail(int.Parse(email_link.Groups[1].Value), Uri.UnescapeDataString(email_link.Groups[2].Value));
+                }
+                else
+                {
+                    Process.Start(Uri.UnescapeDataString(e.Uri.IsAbsoluteUri && e.Uri.IsFile ? e.Uri.LocalPath : link));
+                }
+            }
+            catch (Exception ex)
+            {
+                ShowDebugMessageFromClient(ex.Message);
+            }
         }
 
         public void ShowOverlayMenuButton()
