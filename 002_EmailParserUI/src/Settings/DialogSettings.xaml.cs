@@ -276,6 +276,29 @@ namespace EmailParserUI.Settings
 
         #endregion * LOG FILE *
 
+        #region * LICENSE *
+
+        private void button_register_license_Click(object sender, RoutedEventArgs e)
+        {
+            string key = textbox_license_key.Text.Trim();
+            textblock_license_result.Text = "Checking...";
+            Task.Run(() =>
+            {
+                string result;
+                try
+                {
+                    result = "Result: " + Proxy.client.ValidateLicenseKey(key);
+                }
+                catch (Exception ex)
+                {
+                    result = ex.Message;
+                }
+                Dispatcher.Invoke(() => textblock_license_result.Text = result);
+            });
+        }
+
+        #endregion * LICENSE *
+
         #region * LOAD AND SAVE SETTINGS *
 
         private void button_save_settings_Click(object sender, RoutedEventArgs e)
