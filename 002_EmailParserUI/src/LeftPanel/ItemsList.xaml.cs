@@ -46,6 +46,7 @@ namespace EmailParserUI.LeftPanel
             InitializeComponent();
             ItemsStore.SourcesFiltersParsersFieldsOrActionsListHaveChanged += (s, e) => Rebuild();
             SizeChanged += (s, e) => Dispatcher.InvokeAsync(DrawArrows, DispatcherPriority.Loaded);
+            IsVisibleChanged += (s, e) => Dispatcher.InvokeAsync(DrawArrows, DispatcherPriority.Loaded);
         }
 
         private MainWindow main_window => Window.GetWindow(this) as MainWindow;
