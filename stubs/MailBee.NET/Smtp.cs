@@ -15,6 +15,8 @@ namespace MailBee.SmtpMail
         internal string Name, AccountName, Password;
         public int Port { get; set; } = 25;
         public SecurityProtocol SslProtocol { get; set; } = SecurityProtocol.Auto;
+        // OnConnect: TLS from the start; otherwise STARTTLS as SslProtocol says.
+        public SslStartupMode SslMode { get; set; } = SslStartupMode.Manual;
     }
 
     public class SmtpServerCollection : ReadOnlyCollection<SmtpServer>
@@ -78,7 +80,8 @@ namespace MailBee.SmtpMail
         // Connects to the first server and greets it (EHLO, or HELO where EHLO is refused).
         public bool Connect()
         {
-            SecureSocketOptions options = Server.SslProtocol == SecurityProtocol.Tls1 ? SecureSocketOptions.StartTls : SecureSocketOptions.Auto;
+            SecureSocketOptions options = Server.SslMode == SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect
+                : Server.SslProtocol == SecurityProtocol.Tls1 ? SecureSocketOptions.StartTls : SecureSocketOptions.Auto;
             client.Connect(Server.Name, Server.Port, options);
             return true;
         }

@@ -160,6 +160,7 @@ namespace EmailParserBackend.Actions
                     break;
                 case ActionEmailForward.SMTPSecurityProtocolForward.SSL:
                     mySmtpObj.SmtpServers[0].SslProtocol = SecurityProtocol.Auto;
+                    mySmtpObj.SmtpServers[0].SslMode = SslStartupMode.OnConnect;
                     break;
                 case ActionEmailForward.SMTPSecurityProtocolForward.TLS:
                     mySmtpObj.SmtpServers[0].SslProtocol = SecurityProtocol.Tls1;

@@ -148,6 +148,7 @@ namespace EmailParserBackend.Actions
                         break;
                     case SMTPSecurityProtocolSendEmail.SSL:
                         smtp.SmtpServers[0].SslProtocol = SecurityProtocol.Auto;
+                        smtp.SmtpServers[0].SslMode = SslStartupMode.OnConnect;
                         break;
                     case SMTPSecurityProtocolSendEmail.TLS:
                         smtp.SmtpServers[0].SslProtocol = SecurityProtocol.Tls1;
