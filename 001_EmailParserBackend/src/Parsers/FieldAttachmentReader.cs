@@ -191,7 +191,7 @@ namespace EmailParserBackend.Parsers
 
         string GetPDFTotextExePath()
         {
-            string path_to_pdftotext = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\Tools\FileTextExtractor.exe";
+            string path_to_pdftotext = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Tools", "FileTextExtractor.exe");
             if (System.IO.File.Exists(path_to_pdftotext) == false)
             {
                 throw new Exception("Cannot find executable file at: " + path_to_pdftotext);

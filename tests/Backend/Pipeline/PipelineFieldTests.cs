@@ -77,9 +77,7 @@ public class Words : EmailParserBackend.ScriptingInterface.ScriptBasedParser {
         Assert.Equal(new[] { "Order", "1234" }, email.fields.GetValues("words"));
     }
 
-    // Not ready: the field starts "<dir>\Tools\FileTextExtractor.exe" and under Mono the started tool looks for its
-    // libraries beside the whole backslashed name, so it fails to load (the tool call is being joined apart).
-    [Fact(Skip = "the attachment reader's tool call is not joined yet")]
+    [Fact]
     public void An_attachment_reader_field_reads_the_text_of_an_attached_pdf()
     {
         var builder = new PdfDocumentBuilder();
