@@ -38,7 +38,7 @@ SQL
 if ! grep -q '^\[emailparser_test\]' /etc/odbc.ini 2>/dev/null; then
   cat >> /etc/odbc.ini <<'INI'
 [emailparser_test]
-Description = Email Parser test database
+Description = test database of the sources and actions
 Driver = MariaDB Unicode
 Server = 127.0.0.1
 Port = 3306

@@ -79,7 +79,7 @@ namespace EmailParserBackend
                     {
                         sign_in.client.ExchangeCode(code, sign_in.redirect_uri);
                         settings_not_saved_flag.Set();
-                        page = "Email Parser can now use " + sign_in.client.email_address + ". You may close this window.";
+                        page = "The program can now use " + sign_in.client.email_address + ". You may close this window.";
                     }
                     catch (Exception e)
                     {
