@@ -2,7 +2,7 @@
  * Stand-in for the Drive v3 and Sheets v4 REST APIs (see GoogleApisServer.cs): Drive files are
  * folders with a file.json; a spreadsheet's sheets are CSV files in its folder, in the order of the
  * file's "sheets" list (the sheets it doesn't list follow in name order), and hold each cell as the
- * text given (USER_ENTERED values are not worked out as Sheets would).
+ * text given.
  */
 using Newtonsoft.Json.Linq;
 using System;
@@ -46,13 +46,10 @@ namespace GoogleApis
                     throw new GoogleError(404, "NOT_FOUND", "File not found: " + path[3] + ".");
                 switch (method)
                 {
-                    case "GET":
-                        return DriveFile(folder);
                     case "PATCH":
                         var meta = JObject.Parse(File.ReadAllText(meta_file));
-                        foreach (string key in new[] { "name", "trashed" })
-                            if (json[key] != null)
-                                meta[key] = json[key];
+                        if (json["name"] != null)
+                            meta["name"] = json["name"];
                         File.WriteAllText(meta_file, meta.ToString());
                         return DriveFile(folder);
                     case "DELETE":
@@ -63,30 +60,19 @@ namespace GoogleApis
             throw new GoogleError(404, "NOT_FOUND", "The stand-in serves no " + method + " of drive/v3/" + string.Join("/", path.Skip(2)));
         }
 
-        /// <summary>
-        /// The files that q picks, in name order: conditions joined by "and", each of name = 'x',
-        /// name != 'x', name contains 'x', mimeType = 'x', mimeType != 'x', trashed = true|false,
-        /// or 'x' in owners|parents (every file is the account's own and lies in its root).
-        /// </summary>
+        /// <summary>The files that q picks, in name order: conditions joined by "and", each of mimeType = 'x' or trashed = true|false.</summary>
         JObject ListFiles(string drive, NameValueCollection query)
         {
             var conditions = new List<Func<JObject, bool>>();
             string q = (query["q"] ?? "").Trim();
             foreach (string condition in q.Length == 0 ? new string[0] : Regex.Split(q, "\\s+and\\s+", RegexOptions.IgnoreCase))
             {
-                Match match = Regex.Match(condition.Trim(), "^(name|mimeType|trashed)\\s*(=|!=|\\s+contains\\s+)\\s*('((?:[^'\\\\]|\\\\.)*)'|true|false)$");
-                if (match.Success)
-                {
-                    string key = match.Groups[1].Value, compare = match.Groups[2].Value.Trim();
-                    string value = match.Groups[4].Success ? Regex.Replace(match.Groups[4].Value, "\\\\(.)", "$1") : match.Groups[3].Value;
-                    conditions.Add(file =>
-                    {
-                        string actual = key == "trashed" ? ((bool)file[key] ? "true" : "false") : (string)file[key];
-                        return compare == "contains" ? actual.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0 : (actual == value) == (compare == "=");
-                    });
-                }
-                else if (!Regex.IsMatch(condition.Trim(), "^'[^']*'\\s+in\\s+(owners|parents)$"))
-                    throw new GoogleError(400, "INVALID_ARGUMENT", "Invalid Value: the stand-in's search knows name, mimeType, trashed, owners and parents, not " + condition);
+                Match match = Regex.Match(condition.Trim(), "^(mimeType\\s*=\\s*'((?:[^'\\\\]|\\\\.)*)'|trashed\\s*=\\s*(true|false))$");
+                if (!match.Success)
+                    throw new GoogleError(400, "INVALID_ARGUMENT", "Invalid Value: the stand-in's search knows mimeType = and trashed =, not " + condition);
+                bool mime_type = match.Groups[2].Success;
+                string value = mime_type ? Regex.Replace(match.Groups[2].Value, "\\\\(.)", "$1") : match.Groups[3].Value;
+                conditions.Add(file => (mime_type ? (string)file["mimeType"] : (bool)file["trashed"] ? "true" : "false") == value);
             }
 
             var found = Folders(drive).Where(folder => File.Exists(Path.Combine(folder, "file.json"))).Select(DriveFile)
@@ -153,30 +139,16 @@ namespace GoogleApis
                 }
                 return new JObject { ["spreadsheetId"] = id, ["replies"] = replies };
             }
-            if (path.Length == 5 && path[3] == "values")
-            {
-                bool append = path[4].EndsWith(":append");
-                var range = new SheetRange(folder, append ? path[4].Substring(0, path[4].Length - 7) : path[4]);
-                if (method == "POST" && append)
-                    return Append(id, range, query, json);
-                if (method == "GET" && !append)
-                {
-                    var rows = range.Cut(ReadCsv(range.file));
-                    var result = new JObject { ["range"] = range.name, ["majorDimension"] = "ROWS" };
-                    if (rows.Count > 0)
-                        result["values"] = new JArray(rows.Select(row => new JArray(row)));
-                    return result;
-                }
-            }
+            if (path.Length == 5 && path[3] == "values" && method == "POST" && path[4].EndsWith(":append"))
+                return Append(id, new SheetRange(folder, path[4].Substring(0, path[4].Length - 7)), query, json);
             throw new GoogleError(404, "NOT_FOUND", "The stand-in serves no " + method + " of v4/spreadsheets/" + string.Join("/", path.Skip(2)));
         }
 
         /// <summary>Writes the rows below the sheet's last row that holds a value, from the range's first column on.</summary>
         static JObject Append(string id, SheetRange range, NameValueCollection query, JObject json)
         {
-            string input = query["valueInputOption"];
-            if (input != "RAW" && input != "USER_ENTERED")
-                throw new GoogleError(400, "INVALID_ARGUMENT", "'valueInputOption' is required but not specified");
+            if (query["valueInputOption"] != "RAW")
+                throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in appends with valueInputOption RAW only");
             if (((string)json["majorDimension"] ?? "ROWS") != "ROWS")
                 throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in appends rows only (majorDimension ROWS)");
             var rows = ReadCsv(range.file);
@@ -227,59 +199,24 @@ namespace GoogleApis
             return new JObject { ["properties"] = new JObject { ["sheetId"] = index, ["title"] = title, ["index"] = index, ["sheetType"] = "GRID" } };
         }
 
-        /// <summary>A range in A1 notation: SHEET!A1:C9, 'A sheet'!A:C, SHEET (all of it) or A1:C9 (on the first sheet).</summary>
+        /// <summary>The range that an append names: SHEET!A1 or 'A sheet'!A1; the rows are written from its column on.</summary>
         class SheetRange
         {
-            public string file, name, quoted_sheet;
-            public int first_column, first_row, last_column = int.MaxValue, last_row = int.MaxValue;
+            public string file, quoted_sheet;
+            public int first_column;
 
             public SheetRange(string folder, string range)
             {
-                var sheets = SheetNames(folder);
-                string sheet, cells = "";
                 int bang = range.LastIndexOf('!');
-                if (bang >= 0)
-                {
-                    sheet = range.Substring(0, bang);
-                    cells = range.Substring(bang + 1);
-                    if (sheet.Length > 1 && sheet.StartsWith("'") && sheet.EndsWith("'"))
-                        sheet = sheet.Substring(1, sheet.Length - 2).Replace("''", "'");
-                }
-                else if (sheets.Contains(range) || sheets.Count == 0)
-                    sheet = range;
-                else
-                {
-                    sheet = sheets[0];
-                    cells = range;
-                }
-                Match match = Regex.Match(cells, "^([A-Za-z]*)([0-9]*)(:([A-Za-z]*)([0-9]*))?$");
-                if (!sheets.Contains(sheet) || !match.Success)
+                string sheet = bang >= 0 ? range.Substring(0, bang) : "";
+                if (sheet.Length > 1 && sheet.StartsWith("'") && sheet.EndsWith("'"))
+                    sheet = sheet.Substring(1, sheet.Length - 2).Replace("''", "'");
+                Match match = Regex.Match(range.Substring(bang + 1), "^([A-Za-z]*)[0-9]*$");
+                if (!SheetNames(folder).Contains(sheet) || !match.Success)
                     throw new GoogleError(400, "INVALID_ARGUMENT", "Unable to parse range: " + range);
                 file = Path.Combine(folder, sheet + ".csv");
                 quoted_sheet = Regex.IsMatch(sheet, "^[A-Za-z0-9_]+$") ? sheet : "'" + sheet.Replace("'", "''") + "'";
-                name = quoted_sheet + "!" + (cells == "" ? "A1:ZZZ" : cells);
                 if (match.Groups[1].Length > 0) first_column = ColumnIndex(match.Groups[1].Value);
-                if (match.Groups[2].Length > 0) first_row = int.Parse(match.Groups[2].Value) - 1;
-                if (match.Groups[3].Length == 0)
-                {
-                    if (match.Groups[1].Length > 0) last_column = first_column;
-                    if (match.Groups[2].Length > 0) last_row = first_row;
-                }
-                if (match.Groups[4].Length > 0) last_column = ColumnIndex(match.Groups[4].Value);
-                if (match.Groups[5].Length > 0) last_row = int.Parse(match.Groups[5].Value) - 1;
-            }
-
-            /// <summary>The cells of the range, without the empty cells that end a row and the empty rows that end it.</summary>
-            public List<List<string>> Cut(List<List<string>> rows)
-            {
-                var cut = rows.Skip(first_row).Take(last_row == int.MaxValue ? int.MaxValue : last_row - first_row + 1)
-                    .Select(row => row.Skip(first_column).Take(last_column == int.MaxValue ? int.MaxValue : last_column - first_column + 1).ToList()).ToList();
-                foreach (var row in cut)
-                    while (row.Count > 0 && row[row.Count - 1] == "")
-                        row.RemoveAt(row.Count - 1);
-                while (cut.Count > 0 && cut[cut.Count - 1].Count == 0)
-                    cut.RemoveAt(cut.Count - 1);
-                return cut;
             }
 
             static int ColumnIndex(string letters)

@@ -1,12 +1,11 @@
 /*
- * Stand-in for the Gmail v1 REST API (see GoogleApisServer.cs): labels, profile and messages of one
+ * Stand-in for the Gmail v1 REST API (see GoogleApisServer.cs): labels and messages of one
  * account, kept as label folders of .eml files.
  */
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -19,10 +18,8 @@ namespace GoogleApis
         static readonly string[] system_labels = { "INBOX", "SENT", "DRAFT", "SPAM", "TRASH", "UNREAD", "STARRED", "IMPORTANT" };
         const string archived_folder = ".archived";
 
-        JObject Gmail(string method, string gmail, string account, string[] path, NameValueCollection query, JObject json)
+        JObject Gmail(string method, string gmail, string[] path, NameValueCollection query, JObject json)
         {
-            if (path[3] != "me" && !string.Equals(path[3], account, StringComparison.OrdinalIgnoreCase))
-                throw new GoogleError(403, "PERMISSION_DENIED", "Delegation denied for " + account);
             string[] rest = path.Skip(4).ToArray();
             string route = string.Join("/", rest);
 
@@ -39,11 +36,6 @@ namespace GoogleApis
                     }))
                 };
             }
-            if (method == "GET" && route == "profile")
-            {
-                int count = AllMessages(gmail).Count;
-                return new JObject { ["emailAddress"] = account, ["messagesTotal"] = count, ["threadsTotal"] = count, ["historyId"] = "1" };
-            }
             if (method == "GET" && route == "messages")
                 return ListMessages(gmail, query);
             if (rest.Length >= 2 && rest[0] == "messages")
@@ -55,18 +47,16 @@ namespace GoogleApis
                 switch (action)
                 {
                     case "GET":
-                        return Message(id, folders, query["format"] ?? "full");
-                    case "DELETE":
-                        foreach (string folder in folders)
-                            File.Delete(Path.Combine(folder, id + ".eml"));
-                        return null;
+                        if (query["format"] != "raw")
+                            throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in serves messages in format raw, not " + (query["format"] ?? "full"));
+                        return Message(id, folders, true);
                     case "POST modify":
                         var wanted = folders.Select(LabelOfFolder).Where(label => label != null)
                             .Union(json["addLabelIds"]?.Values<string>() ?? new string[0])
                             .Except(json["removeLabelIds"]?.Values<string>() ?? new string[0]);
-                        return Message(id, PlaceMessage(gmail, id, folders, wanted.Select(label => LabelFolder(gmail, label))), "minimal");
+                        return Message(id, PlaceMessage(gmail, id, folders, wanted.Select(label => LabelFolder(gmail, label))), false);
                     case "POST trash":
-                        return Message(id, PlaceMessage(gmail, id, folders, new[] { Path.Combine(gmail, "TRASH") }), "minimal");
+                        return Message(id, PlaceMessage(gmail, id, folders, new[] { Path.Combine(gmail, "TRASH") }), false);
                 }
             }
             throw new GoogleError(404, "NOT_FOUND", "The stand-in serves no " + method + " of gmail/v1/users/me/" + route);
@@ -76,7 +66,7 @@ namespace GoogleApis
         {
             var label_ids = (query.GetValues("labelIds") ?? new string[0]).SelectMany(ids => ids.Split(',')).ToList();
             var wanted_folders = label_ids.Select(label => LabelFolder(gmail, label)).ToList();
-            bool spam_trash = query["includeSpamTrash"] == "true" || label_ids.Contains("SPAM") || label_ids.Contains("TRASH");
+            bool spam_trash = label_ids.Contains("SPAM") || label_ids.Contains("TRASH");
             var search = SearchTerms(query["q"] ?? "");
 
             var found = AllMessages(gmail)
@@ -98,11 +88,7 @@ namespace GoogleApis
             return result;
         }
 
-        /// <summary>
-        /// The search words that q may hold here: label:NAME and in:NAME (a label by its name; blanks
-        /// may be written as hyphens), is:NAME (a system label, such as is:unread), after:DATE and
-        /// before:DATE (yyyy/mm/dd or seconds since 1970, on the internal date).
-        /// </summary>
+        /// <summary>The search words that q may hold here: label:NAME and in:NAME (a label by its name; blanks may be written as hyphens).</summary>
         static List<Func<string, List<string>, bool>> SearchTerms(string q)
         {
             var terms = new List<Func<string, List<string>, bool>>();
@@ -110,23 +96,15 @@ namespace GoogleApis
             {
                 string key = word.Groups[1].Value.ToLowerInvariant();
                 string value = word.Groups[2].Value.Trim('"');
-                if (key == "label" || key == "in" || key == "is")
+                if (key == "label" || key == "in")
                     terms.Add((id, folders) => folders.Any(folder => string.Equals(Path.GetFileName(folder).Replace(' ', '-'), value.Replace(' ', '-'), StringComparison.OrdinalIgnoreCase)));
-                else if (key == "after" || key == "before")
-                {
-                    DateTime date = long.TryParse(value, out long seconds)
-                        ? DateTimeOffset.FromUnixTimeSeconds(seconds).UtcDateTime
-                        : DateTime.ParseExact(value, new[] { "yyyy/M/d", "yyyy-M-d" }, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
-                    long limit = new DateTimeOffset(date).ToUnixTimeMilliseconds();
-                    terms.Add((id, folders) => key == "after" ? InternalDate(folders[0], id) > limit : InternalDate(folders[0], id) < limit);
-                }
                 else
-                    throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in searches only with label:, in:, is:, after: and before:, not " + word.Value);
+                    throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in searches only with label: and in:, not " + word.Value);
             }
             return terms;
         }
 
-        JObject Message(string id, List<string> folders, string format)
+        JObject Message(string id, List<string> folders, bool raw_text)
         {
             string file = Path.Combine(folders[0], id + ".eml");
             byte[] raw = File.ReadAllBytes(file);
@@ -139,10 +117,8 @@ namespace GoogleApis
                 ["historyId"] = "1",
                 ["internalDate"] = InternalDate(folders[0], id).ToString()
             };
-            if (format == "raw")
+            if (raw_text)
                 message["raw"] = Convert.ToBase64String(raw).Replace('+', '-').Replace('/', '_');
-            else if (format != "minimal")
-                throw new GoogleError(400, "INVALID_ARGUMENT", "The stand-in serves messages in format raw or minimal, not " + format);
             return message;
         }
 

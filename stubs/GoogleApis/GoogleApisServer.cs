@@ -4,10 +4,10 @@
  * Google's own paths from local files, so the backend is written against the real API shape at a base
  * address that a setting points at this machine:
  *   GET  /o/oauth2/v2/auth?login_hint=ADDRESS&redirect_uri=URI&state=S   sends the browser back with a code
- *   POST /token, POST /revoke                                             tokens for that address
- *   /gmail/v1/users/me/...   labels, profile, messages (list, get raw, modify, trash, delete)
- *   /drive/v3/files...       list, get, create, rename (or trash), delete
- *   /v4/spreadsheets/...     get, batchUpdate addSheet, values get and append
+ *   POST /token                                                           tokens for that address
+ *   /gmail/v1/users/me/...   labels, messages (list, get raw, modify, trash)
+ *   /drive/v3/files...       list, create, rename, delete
+ *   /v4/spreadsheets/...     get, batchUpdate addSheet, values append
  * The sign-in is plain: a code and tokens name the address they were given for, and any such token
  * opens that account. Data, one folder per account address:
  *   DATA/ADDRESS/gmail/LABEL/ID.eml   a message carries each label whose folder holds its file; system
@@ -101,7 +101,7 @@ namespace GoogleApis
                 string text = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
                 string route = string.Join("/", path);
 
-                if (route == "o/oauth2/v2/auth" || route == "o/oauth2/auth")
+                if (route == "o/oauth2/v2/auth")
                 {
                     response.Redirect(SignIn(request.QueryString));
                     response.Close();
@@ -113,14 +113,12 @@ namespace GoogleApis
                     if (body["error"] != null)
                         status = 400;
                 }
-                else if (route == "revoke" && request.HttpMethod == "POST")
-                    body = new JObject();
                 else
                 {
                     string account = Account(request);
                     JObject json = text.Length > 0 ? JObject.Parse(text) : new JObject();
-                    if (path.Length >= 4 && path[0] == "gmail" && path[1] == "v1" && path[2] == "users")
-                        body = Gmail(request.HttpMethod, Path.Combine(data_folder, account, "gmail"), account, path, request.QueryString, json);
+                    if (path.Length >= 4 && path[0] == "gmail" && path[1] == "v1" && path[2] == "users" && path[3] == "me")
+                        body = Gmail(request.HttpMethod, Path.Combine(data_folder, account, "gmail"), path, request.QueryString, json);
                     else if (path.Length >= 3 && path[0] == "drive" && path[1] == "v3" && path[2] == "files")
                         body = Drive(request.HttpMethod, Path.Combine(data_folder, account, "drive"), path, request.QueryString, json);
                     else if (path.Length >= 3 && path[0] == "v4" && path[1] == "spreadsheets")
@@ -201,11 +199,11 @@ namespace GoogleApis
             return tokens;
         }
 
-        /// <summary>The account that the request's bearer token (or access_token parameter) opens.</summary>
+        /// <summary>The account that the request's bearer token opens.</summary>
         static string Account(HttpListenerRequest request)
         {
             string authorization = request.Headers["Authorization"] ?? "";
-            string token = authorization.StartsWith("Bearer ") ? authorization.Substring(7) : request.QueryString["access_token"];
+            string token = authorization.StartsWith("Bearer ") ? authorization.Substring(7) : null;
             string address = Decode(token, token_prefix);
             if (address == null || address.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || address.StartsWith("."))
                 throw new GoogleError(401, "UNAUTHENTICATED", "Request had invalid authentication credentials.");
