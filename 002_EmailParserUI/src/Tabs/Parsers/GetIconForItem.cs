@@ -1,6 +1,6 @@
 /*
- * The icon of an item in the parser's source list. The project ships no icon images, so every
- * item gets none and the list shows the names alone.
+ * The icon of a source in the parser's source list. The project ships no source icons, so every
+ * source gets none; only the filter rows show an image, the shipped filter icon.
  */
 using System;
 using System.Globalization;
