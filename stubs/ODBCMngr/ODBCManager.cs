@@ -1,6 +1,8 @@
 /*
- * The ODBC data sources (DSNs) configured on this machine for the current user and for all users,
- * read from the registry keys where the ODBC administrator lists them.
+ * Stand-in for the ODBCMngr helper library, which no registry serves; only the members that the
+ * ODBC action's panel calls. It lists the ODBC data sources (DSNs) configured on this machine for
+ * the current user and for all users, read from the registry keys where the ODBC administrator
+ * lists them.
  */
 using Microsoft.Win32;
 using System.Collections.Generic;
