@@ -579,6 +579,9 @@ namespace EmailParserBackend.EmailSources {
             createAssemblyParams.ReferencedAssemblies.Add(Assembly.GetExecutingAssembly().Location);
             createAssemblyParams.ReferencedAssemblies.Add("System.Data.dll");
             createAssemblyParams.ReferencedAssemblies.Add("System.dll"); // System.Net.Mail, which Mono's compiler does not reference by itself
+            foreach (string referenced_assembly in this.script_referenced_assemblies) {
+                createAssemblyParams.ReferencedAssemblies.Add(referenced_assembly);
+            }
             CompilerResults compiling_result = csc.CompileAssemblyFromSource(createAssemblyParams, source);
             if (compiling_result.Errors.HasErrors) {
                 string error_text = "Compile error: " + Environment.NewLine;

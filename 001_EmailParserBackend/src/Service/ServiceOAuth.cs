@@ -88,6 +88,7 @@ namespace EmailParserBackend
                 }
                 byte[] bytes = Encoding.UTF8.GetBytes(WebUtility.HtmlEncode(page));
                 context.Response.ContentType = "text/html; charset=utf-8";
+                context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }

@@ -33,8 +33,8 @@ public class PipelineFilterTests
     {
         var filter = new EmailFilter { id = 20, filters_email_from_the_email_source_id = SourceId, apply_script_filter = true, script_filter = @"
 public class BySubject : EmailParserBackend.ScriptingInterface.ScriptBasedEmailFilter {
-    public override bool FilterEmail(System.Net.Mail.MailMessage msg) { return msg.Subject == ""Order 1234"" && msg.From.Address == ""orders@shop.example""; }
-}" };
+    public override bool FilterEmail(System.Net.Mail.MailMessage msg) { return msg.Subject == ""Order 1234"" && msg.From.Address == ""orders@shop.example"" && new System.Xml.XmlDocument() != null; }
+}", script_referenced_assemblies = { "System.Xml.dll" } };
         var email = Process(Mime("Order 1234"), filter, ParserAfter(21, 20, "passed"));
         Assert.True(filter.email_has_passed_the_filter, Output);
         Assert.Equal("Order", email.fields.GetValue("passed"));

@@ -191,7 +191,11 @@ public class ServiceEmailsTests : IDisposable
             Assert.Equal(OAuthState.waiting_from_authorization_in_browser, WaitForTask(service.GetTaskRestultCheckOAuthState, service.BeginTaskCheckOAuthState(7004)).result);
 
             using (var browser = new System.Net.Http.HttpClient())
-                Assert.Contains(address, browser.GetStringAsync(sign_in_page).Result);
+            {
+                var answer = browser.GetAsync(sign_in_page).Result;
+                Assert.NotEqual(true, answer.Headers.TransferEncodingChunked); // sent whole: a chunked page is cut off when the listener closes
+                Assert.Equal("The program can now use " + address + ". You may close this window.", answer.Content.ReadAsStringAsync().Result);
+            }
 
             Assert.Equal(OAuthState.authorized, WaitForTask(service.GetTaskRestultCheckOAuthState, service.BeginTaskCheckOAuthState(7004)).result);
             var files = WaitForTask(service.GetTaskResultGetDriveItems, service.BeginTaskGetDriveItems(7004)).result;
