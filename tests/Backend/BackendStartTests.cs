@@ -1,5 +1,5 @@
-// The backend as a user runs it: EmailParser.exe started under Mono with a fresh user profile (HOME),
-// its settings file written by hand, an email dropped into the folder source's folder.
+// The backend as a user runs it: EmailParser.exe, from beside the UI that starts it, started under Mono with a
+// fresh user profile (HOME), its settings file written by hand, an email dropped into the folder source's folder.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -17,11 +17,20 @@ public class BackendStartTests : IDisposable
     Process backend;
     readonly StringBuilder stdout = new StringBuilder();
 
-    // CodeBase, not Location: the test runner may run a shadow copy of the assembly.
-    static string ExePath => new Uri(typeof(EmailParserBackend.Service).Assembly.CodeBase).LocalPath;
+    // The copy that the UI starts, beside EmailParserUI.exe in the UI's own output (tests/bin/<configuration>/<framework>
+    // mirrors it). CodeBase, not Location: the test runner may run a shadow copy of the assembly.
+    static string ExePath
+    {
+        get
+        {
+            var tests_output = new FileInfo(new Uri(typeof(BackendStartTests).Assembly.CodeBase).LocalPath).Directory;
+            return Path.Combine(tests_output.Parent.Parent.Parent.Parent.FullName, "002_EmailParserUI", "bin", tests_output.Parent.Name, tests_output.Name, "EmailParser.exe");
+        }
+    }
 
     void Start()
     {
+        Assert.True(File.Exists(ExePath), ExePath + " is missing");
         var psi = new ProcessStartInfo("mono", "\"" + ExePath + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true };
         psi.EnvironmentVariables["HOME"] = home;
         psi.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
@@ -49,6 +58,7 @@ public class BackendStartTests : IDisposable
         Assert.True(WaitFor(() => Output.Contains("Now: net.pipe://localhost/EmailParserBackend"), 60), Output);
         Thread.Sleep(2000);
         Assert.False(backend.HasExited, Output);
+        Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(ExePath), "Tools", "FileTextExtractor.exe")));
     }
 
     string SettingsPath => Path.Combine(home, ".config", "EmailParser", typeof(EmailParserBackend.Service).Assembly.GetName().Version.ToString(), "Settings.xml");

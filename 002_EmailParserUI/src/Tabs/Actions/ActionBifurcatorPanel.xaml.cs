@@ -1,7 +1,7 @@
 /*
- * Holds the controls for a branching condition, a left-side type, a value and a condition choice,
- * all declared in markup; the code only builds them and opens the help page when the link is
- * clicked.
+ * Holds the controls for a branching condition, a left-side type, the two values compared and a
+ * condition choice, all declared in markup; the code only builds them and opens the help page
+ * when the link is clicked.
  */
 using EmailParserUI.ApiClient.Model.Actions;
 using System.Diagnostics;

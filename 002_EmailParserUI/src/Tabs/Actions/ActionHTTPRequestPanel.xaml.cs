@@ -410,7 +410,7 @@ namespace EmailParserUI.Tabs.Actions {
         /// <summary>
         /// Shows the "Password" label only while the box is empty. The label sits under a
         /// PasswordBox with a transparent background and does not take clicks, so it reads like
-        /// placeholder text.
+        /// placeholder text. The password is written to the action as it is typed.
         /// </summary>
         private void passwordbox_basic_http_auth_PasswordChanged(object sender, RoutedEventArgs e) {
             try {
@@ -420,6 +420,7 @@ namespace EmailParserUI.Tabs.Actions {
                 else {
                     this.textblock_label_basic_auth_password_field.Visibility = Visibility.Hidden;
                 }
+                (this.DataContext as ApiClient.Model.Actions.ActionHttpRequest).basic_auth_password = this.passwordbox_basic_http_auth.Password;
             }
             catch {
             }

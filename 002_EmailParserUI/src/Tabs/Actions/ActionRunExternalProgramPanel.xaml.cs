@@ -1,6 +1,6 @@
 /*
  * Lets the user set the program path of the ActionRunExternalProgram in DataContext, either typed
- * into the text box or chosen with a file dialog, and opens a help page.
+ * into the text box or chosen with a file dialog, and its parameters, and opens a help page.
  */
 using EmailParserUI.ApiClient.Model.Actions;
 using Microsoft.Win32;
