@@ -24,6 +24,7 @@ namespace EmailParserBackend.Actions
     [KnownType(typeof(ActionEmailSaver))]
     [KnownType(typeof(ActionEmpty))]
     [KnownType(typeof(ActionExcel))]
+    [KnownType(typeof(ActionExcelRead))]
     [KnownType(typeof(ActionExcelDelete))]
     [KnownType(typeof(ActionExcelUpdate))]
     [KnownType(typeof(ActionExcelFind))]
