@@ -116,7 +116,7 @@ namespace EmailParserBackend.Actions
 
                 case BifurcatorCondition.MatchesRegExp:
                     p.OutputHandler.SendMessage("Si el texto  [ " + ls_show + " ]  Coincide con la expresiòn regular  [ " + rs_show, p.OutputHandler.MessageType.general, null);
-                    Regex filter = new Regex(@"^" + rs + "$");
+                    Regex filter = new Regex(@"^(?:" + rs + ")$");
                     iftrue = filter.IsMatch(ls);
                     break;
 
