@@ -49,7 +49,7 @@ namespace EmailParserBackend.Actions
 
         protected override bool RunSpecific()
         {
-            string csv_file = Environment.ExpandEnvironmentVariables(ReplacePlaceHoldersWithFieldValues(this.csv_file_path.Trim(), EmailProcessor.email_being_processed.fields));
+            string csv_file = Environment.ExpandEnvironmentVariables(ReplacePlaceHoldersWithFieldValues((this.csv_file_path ?? "").Trim(), EmailProcessor.email_being_processed.fields));
 
             if (csv_file.Trim().Length == 0)
             {
@@ -119,7 +119,7 @@ namespace EmailParserBackend.Actions
                 {
                     try
                     {
-                        String obj_to_write = row[i];
+                        String obj_to_write = EscapeCsvValue(row[i], this.separator);
                         if (i == count - 1)
                         {
                             builder.Append(obj_to_write);
@@ -149,19 +149,26 @@ namespace EmailParserBackend.Actions
             }
             catch (Exception ex)
             {
-                if (ex.InnerException != null)
+                Exception cause = ex.InnerException ?? ex;
+                if (cause.Message.Contains("being used by another process"))
                 {
-                    if (ex.InnerException.Message.Contains("being used by another process"))
-                    {
-                        ulong hl_id_ignored2 = OutputHandler.SendMessage("Error opening CSV file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
+                    ulong hl_id_ignored2 = OutputHandler.SendMessage("Error opening CSV file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
 
-                        return false;
-                    }
+                    return false;
                 }
                 throw;
             }
 
             return true;
+        }
+
+        private static string EscapeCsvValue(string value, char separator)
+        {
+            if (value == null || value.IndexOfAny(new[] { separator, '"', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         public String[][] TransposeRowsAndColumns(List<List<string>> arr)
