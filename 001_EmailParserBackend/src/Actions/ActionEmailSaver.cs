@@ -60,6 +60,8 @@ namespace EmailParserBackend.Actions
                 // Initializing variables.
                 string file_saved = file_path + ".msg";
                 string str_tmp = Path.GetTempFileName();
+                try
+                {
                 OutputHandler.SendMessage("Saving file in path: " + file_saved, OutputHandler.MessageType.general, null, null, null, -1, "", false);
 
                 // Saving the email as EML so we can convert it to MSG in the next step.
@@ -75,9 +77,12 @@ namespace EmailParserBackend.Actions
                 }
                
                 Converter.EmlToMsg(str_tmp, file_saved);
-
+                }
+                finally
+                {
                 // Deleting temp file
                 File.Delete(str_tmp);
+                }
 
                 EmailProcessor.email_being_processed.fields.SetValue("saved_email_file_name", Path.GetFileName(file_saved));
                 EmailProcessor.email_being_processed.fields.SetValue("saved_email_file_path", file_saved);
