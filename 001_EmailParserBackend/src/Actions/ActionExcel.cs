@@ -55,9 +55,9 @@ namespace EmailParserBackend.Actions
 
         protected override bool RunSpecific()
         {
-            string excel_file = Environment.ExpandEnvironmentVariables(ReplacePlaceHoldersWithFieldValues(this.excel_file_path.Trim(), EmailProcessor.email_being_processed.fields));
+            string excel_file = Environment.ExpandEnvironmentVariables(ReplacePlaceHoldersWithFieldValues((this.excel_file_path ?? "").Trim(), EmailProcessor.email_being_processed.fields));
             
-            string sheet_name = ReplacePlaceHoldersWithFieldValues(this.excel_sheet_name, EmailProcessor.email_being_processed.fields);
+            string sheet_name = ReplacePlaceHoldersWithFieldValues(this.excel_sheet_name ?? "", EmailProcessor.email_being_processed.fields);
             
             if (excel_file.Trim().Length == 0)
             {
@@ -92,6 +92,10 @@ namespace EmailParserBackend.Actions
             if(this.package == null || !package.File.FullName.Equals(excel_file) || !worksheet.Name.Equals(sheet_name))
             {
                 // Creating our excel file
+                if (this.package != null)
+                {
+                    this.package.Dispose();
+                }
                 FileInfo excel_file_obj = new FileInfo(excel_file);
                 this.package = new ExcelPackage(excel_file_obj);
                 this.worksheet = package.Workbook.Worksheets[sheet_name];
@@ -158,13 +162,14 @@ namespace EmailParserBackend.Actions
                 // Writing the values
                 foreach(var v in values)
                 {
+                    int target_row = current_empty_row + current_empty_row_tmp++;
                     try
                     {
-                        this.worksheet.Cells[current_empty_row + current_empty_row_tmp++, current_column].Value = v;
+                        this.worksheet.Cells[target_row, current_column].Value = v;
                     }
                     catch
                     {
-                        this.worksheet.Cells[current_empty_row + current_empty_row_tmp++, current_column].Value = "";
+                        this.worksheet.Cells[target_row, current_column].Value = "";
                     }
                 }
             }
