@@ -51,12 +51,14 @@ namespace EmailParserBackend.Actions
 
             this.connection = new SqlConnection();
             this.connection.ConnectionString = actual_connection_string;
+            try
+            {
             this.connection.Open();
 
             OutputHandler.SendMessage($"Connected to database.", OutputHandler.MessageType.general);
             SqlCommand sqlcmd = new SqlCommand();
 
-            string s = this.sql_sentence.Replace("'", "").Replace("\"", "");
+            string s = this.sql_sentence;
 
             Regex literal_pat = new Regex(@"\{(?<field_name>.*?)" + "\"\"" + @"(?<literal_data_type>.*?)\}");
             s = literal_pat.Replace(s, match => add_command_parameter_for_field(sqlcmd, match.Groups["field_name"].Value, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields));
@@ -121,9 +123,13 @@ namespace EmailParserBackend.Actions
                     dummy = OutputHandler.SendMessage(result.ToString() + " rows inserted.", OutputHandler.MessageType.general);
                 }
             }
+            }
+            finally
+            {
             if (this.connection != null)
             {
                 this.connection.Close();
+            }
             }
             return true;
         }
