@@ -64,7 +64,7 @@ namespace EmailParserBackend.Actions
                     string new_value;
                     new_value = original_value.Replace("\\", "\\\\");
                     new_value = new_value.Replace("|", "\\|");
-                    new_value = new_value.Replace("'", "\\'");
+                    new_value = new_value.Replace("'", "''");
                     new_value = new_value.Replace("\"", "\\\"");
                     new_field_values.Add(new_value);
                 }
@@ -89,9 +89,12 @@ namespace EmailParserBackend.Actions
                 OutputHandler.SendMessage(statement.Substring(0, 999) + " (truncated)", OutputHandler.MessageType.general);
             }            
 
-            if (contains(command.CommandText, "select", StringComparison.OrdinalIgnoreCase))
+            OdbcDataReader reader = null;
+            try
             {
-                OdbcDataReader reader = command.ExecuteReader(CommandBehavior.CloseConnection);
+            if (contains(this.sql_statement, "select", StringComparison.OrdinalIgnoreCase))
+            {
+                reader = command.ExecuteReader(CommandBehavior.CloseConnection);
                 if (!reader.HasRows)
                 {
                     OutputHandler.SendMessage("No rows returned by select statement.", OutputHandler.MessageType.general);
@@ -124,6 +127,12 @@ namespace EmailParserBackend.Actions
                 int result = command.ExecuteNonQuery();
                 OutputHandler.SendMessage("Statement successfully executed.", OutputHandler.MessageType.general);
 
+                this.current_odbc_connection.Close();
+            }
+            }
+            finally
+            {
+                reader?.Close();
                 this.current_odbc_connection.Close();
             }
 
