@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.Serialization;
+using System.Threading.Tasks;
 
 
 namespace EmailParserBackend.Actions
@@ -52,16 +53,19 @@ namespace EmailParserBackend.Actions
             //https://stackoverflow.com/questions/3530353/process-hangs-at-waitforexit-when-standard-output-is-redirected-when-outputdata
             StreamReader standard_output = p.StandardOutput;
             StreamReader standard_error = p.StandardError;
+            Task<string> error_task = standard_error.ReadToEndAsync();
 
             while (true)
             {
                 OutputHandler.SendMessage(standard_output.ReadToEnd(), OutputHandler.MessageType.general);
-                OutputHandler.SendMessage(standard_error.ReadToEnd(), OutputHandler.MessageType.general);
+                OutputHandler.SendMessage(error_task.Result, OutputHandler.MessageType.general);
+                error_task = standard_error.ReadToEndAsync();
                 p.WaitForExit(200); //not really a big deal if we pass exit here at any time but the check for wait for exit straight up doesn't work when reading output instead of reading a file so I am just sending the outputs after a while instead
                 if (p.HasExited)
                     break;
             }
 
+            p.Dispose();
             return true;
         }
 
