@@ -32,7 +32,8 @@ namespace EmailParserBackend.Actions
         {
             string shell_command = this.ReplacePlaceHoldersWithFieldValues(this.shell_command, EmailProcessor.email_being_processed.fields);
 
-            Process proc = new Process();
+            using (Process proc = new Process())
+            {
             proc.StartInfo.FileName = @"cmd.exe";
             proc.StartInfo.Arguments = @"/c " + shell_command;
             proc.StartInfo.RedirectStandardOutput = true;
@@ -72,8 +73,10 @@ namespace EmailParserBackend.Actions
                 proc.Kill();
                 throw new TimeoutException("The shell command timed out. No output. Use the ISE to test your command first");
             }
+            proc.WaitForExit(); // the output events may still be running; they end before the process is disposed
 
             return true;
+            }
         }
 
         public override List<string> ActionGetAddedFields()
