@@ -51,7 +51,7 @@ namespace EmailParserBackend.Actions
         public static Assembly MyResolveEventHandler(object sender, ResolveEventArgs args, List<string> referenced_assemblies)
         {
             Assembly[] all_assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            string args_name = args.Name.ToUpper().Substring(0, args.Name.IndexOf(", "));
+            string args_name = args.Name.IndexOf(", ") >= 0 ? args.Name.ToUpper().Substring(0, args.Name.IndexOf(", ")) : args.Name.ToUpper();
 
             if (args.Name.StartsWith("EmailParserBackend.ScriptingInterface.ScriptBasedAction"))
             {
@@ -83,6 +83,7 @@ namespace EmailParserBackend.Actions
                 this.compiled_script = this.CompileStringToAssembly(this.script);
             }
 
+            AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(this.MyResolveEventHandler);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(this.MyResolveEventHandler);
 
             foreach (var exportedType in this.compiled_script.GetExportedTypes())
