@@ -183,8 +183,9 @@ namespace EmailParserBackend.Actions
                             smtp.AddAttachment(attachProcessed);
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        throw new Exception("Failed to attach file(s) from: " + attachProcessed + " (" + ex.Message + ")", ex);
                     }
                 }
 
