@@ -74,6 +74,8 @@ namespace EmailParserBackend.Actions
                 fs = new StreamWriter(fl, enc);
             }
 
+            try
+            {
             OutputHandler.SendMessage("Text file to write to created.", OutputHandler.MessageType.general);
 
             //PROCESS THE PLACE HOLDERS
@@ -92,7 +94,11 @@ namespace EmailParserBackend.Actions
 
             OutputHandler.SendMessage("Text file writing actually complete.", OutputHandler.MessageType.general);
 
-            fs.Close();
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             return true;
         }
