@@ -58,7 +58,7 @@ namespace EmailParserBackend.EmailSources
             // fix strings according to those gotchas:
             //   * the underline is encoded twice
             //   * the new lines are not encoded
-            downloaded_message.BodyHtmlText = (System.Net.WebUtility.HtmlEncode(downloaded_message.BodyPlainText)).Replace("&amp;#95;", "&#95;").Replace("<br />", "<br>"); // http://www.freeformatter.com/html-escape.html#before-output   
+            downloaded_message.BodyHtmlText = (System.Net.WebUtility.HtmlEncode(downloaded_message.BodyPlainText)).Replace("&amp;#95;", "&#95;").Replace("\r\n", "<br>").Replace("\n", "<br>"); // http://www.freeformatter.com/html-escape.html#before-output   
          }
 
          fields.SetValue("Message_ID", uid); // explicit definition to avoid problem with case insensitive index-based handling of email message headers
