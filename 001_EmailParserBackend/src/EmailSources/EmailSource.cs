@@ -306,7 +306,7 @@ namespace EmailParserBackend.EmailSources
          Email email = EmailParserBackend.Static.EmailCache.GetFromCache(id, uid);
          if (email == null)
          {
-            email = GetEmailFromUidSpecific(uid);
+            email = GetEmailFromUid(uid);
          }
 
          // cache the email if not in cache
@@ -356,7 +356,7 @@ namespace EmailParserBackend.EmailSources
          Email email = EmailParserBackend.Static.EmailCache.GetFromCache(id, uid);
          if (email == null)
          {
-            email = GetEmailFromUidSpecific(uid);
+            email = GetEmailFromUid(uid);
          }
 
          // cache the email if not in cache
@@ -458,9 +458,12 @@ namespace EmailParserBackend.EmailSources
 
             CheckForNewEmailsAndUpdateStatusIfRequiredSpecific();
          }
-         catch
+         catch (Exception ex)
          {
-
+            consecutive_check_for_new_email_errors++;
+            ulong result_dummy = EmailParserBackend.Static.OutputHandler.SendMessage(
+               "EmailSource::CheckForNewEmailsAndUpdateStatusIfRequired exception: '" + ex.Message,
+               EmailParserBackend.Static.OutputHandler.MessageType.debug, null, null, null, -1, "", false);
          }
       }
 
