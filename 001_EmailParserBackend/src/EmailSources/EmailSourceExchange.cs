@@ -92,6 +92,8 @@ namespace EmailParserBackend.EmailSources
             exchange_server_last_sync_state = sync_changes.SyncState;
             item_count = sync_changes.Count();
           } while (item_count > 0);
+          SetStatus("connected");
+          EmailParserBackend.Static.LastEmails.UpdateLastKnownEmail(id, exchange_server_last_sync_state);
         }
         else
         {
@@ -282,7 +284,7 @@ namespace EmailParserBackend.EmailSources
         {
           uids.Add((item as EmailMessage).Id.ToString());
         }
-        return new Tuple<List<string>, int>(uids, folder.TotalCount);
+        return new Tuple<List<string>, int>(uids, findResults.TotalCount);
       }
       catch
       {
@@ -844,6 +846,14 @@ namespace EmailParserBackend.EmailSources
       }
       catch
       {
+        // Null out exchange service.
+        if (cached_exchange_service != null)
+        {
+          cached_exchange_service = null;
+        }
+
+        // Attempt failed, return the exception so the caller can deal with it.
+        throw;
       }
     }
   }
