@@ -174,20 +174,23 @@ namespace EmailParserBackend.EmailSources
       lock(mutex_using_cached_logged_on_imap_interface)
       lock(mutex_using_dictionary_of_email_uid_date)
       {
+        bool filled = false;
         try
         {
           dictionary_of_email_uid_date.Clear();
           foreach(MailBee.ImapMail.Envelope envelope in imap_interface.DownloadEnvelopes("ALL", false, MailBee.ImapMail.EnvelopeParts.InternalDate, 0))
             dictionary_of_email_uid_date.Add(envelope.Uid, envelope.DateReceived);
+          filled = true;
 
-          EmailParserBackend.Static.LastEmails.UpdateLastKnownEmail(id, dictionary_of_email_uid_date.Last().Key.ToString());
+          if (dictionary_of_email_uid_date.Count > 0)
+            EmailParserBackend.Static.LastEmails.UpdateLastKnownEmail(id, dictionary_of_email_uid_date.Last().Key.ToString());
         }
         catch
         {
         }
         finally
         {
-          is_filled_uid_date_dict = true;
+          is_filled_uid_date_dict = filled;
         }
       }
     } //FillDictionaryOfUidsAndDatesOfEmailsInTheInbox
@@ -310,9 +313,9 @@ namespace EmailParserBackend.EmailSources
         
         lock(mutex_using_cached_logged_on_imap_interface)
         {
-          string uids_combined = uids.Aggregate((x, y) => x + "," + y);
+          string uids_combined = string.Join(",", uids);
           MailBee.ImapMail.EnvelopeCollection envelope_collection;
-          if (imap_interface.MessageCount > 0)
+          if (imap_interface.MessageCount > 0 && uids.Count > 0)
             envelope_collection = imap_interface.DownloadEnvelopes(uids_combined, true, MailBee.ImapMail.EnvelopeParts.InternalDate | MailBee.ImapMail.EnvelopeParts.Envelope, 0); // Note: for some reason, Download_MESSAGE_SIZE doesn't seem to work *when using this particular function* on for instance a certain Russian email provider
           else
             envelope_collection = new MailBee.ImapMail.EnvelopeCollection();
@@ -419,9 +422,12 @@ namespace EmailParserBackend.EmailSources
     {
       MailBee.ImapMail.Imap imap_interface = GetLoggedOnImapInterface();
 
-      bool select_folder_success = imap_interface.SelectFolder(inbox_imap_folder);
-      bool delete_success = imap_interface.DeleteMessages(email_uid, true);
-      imap_interface.Expunge();
+      lock(mutex_using_cached_logged_on_imap_interface)
+      {
+        bool select_folder_success = imap_interface.SelectFolder(inbox_imap_folder);
+        bool delete_success = imap_interface.DeleteMessages(email_uid, true);
+        imap_interface.Expunge();
+      }
     } //DeleteEmail
     
     public List<string> GetFolders()
@@ -468,6 +474,17 @@ namespace EmailParserBackend.EmailSources
         }
 
         // Generate IMAP object
+        if (cached_imap_interface != null)
+        {
+          DestroyCachedLoggedOnImapInterface();
+          try
+          {
+            cached_imap_interface.Dispose();
+          }
+          catch
+          {
+          }
+        }
         cached_imap_interface = new MailBee.ImapMail.Imap();
         if (secure_connection)
           cached_imap_interface.SslMode = MailBee.Security.SslStartupMode.OnConnect;
@@ -558,9 +575,25 @@ namespace EmailParserBackend.EmailSources
         new_imap_interface.SslMode = MailBee.Security.SslStartupMode.Manual;
 
       // Log onto IMAP account and select folder (for idling)
-      bool connected = new_imap_interface.Connect(server_address, server_port);
-      bool logged_in = new_imap_interface.Login(user_name, password, (MailBee.AuthenticationMethods) 161);
-      bool folder_selected = new_imap_interface.SelectFolder(inbox_imap_folder);
+      try
+      {
+        bool connected = new_imap_interface.Connect(server_address, server_port);
+        bool logged_in = new_imap_interface.Login(user_name, password, (MailBee.AuthenticationMethods) 161);
+        bool folder_selected = new_imap_interface.SelectFolder(inbox_imap_folder);
+      }
+      catch
+      {
+        try
+        {
+          if (new_imap_interface.IsConnected)
+            new_imap_interface.Disconnect();
+          new_imap_interface.Dispose();
+        }
+        catch
+        {
+        }
+        throw;
+      }
 
       // Start IDLE.  Note: in case something goes wrong or the server changes,
       // CheckForNewEmailsAndUpdateStatusIfRequired() calls this method again after five minutes.
