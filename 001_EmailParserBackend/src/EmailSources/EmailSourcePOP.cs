@@ -76,7 +76,9 @@ namespace EmailParserBackend.EmailSources
                         return;
                     }
                     // ok, we are connected and have a uid index dict, let's get the indices of the UIDs after the last one we knew about
-                    List<KeyValuePair<string, int>> uids_larger_than_last_known_uid = GetUidToIndexMappingDictFromPOPServer().Where(uid_index_kvp => IsUidHigherThanLastKnownUid(uid_index_kvp)).ToList();
+                    Dictionary<string, int> server_uids_index_dict = GetUidToIndexMappingDictFromPOPServer();
+                    List<KeyValuePair<string, int>> uids_larger_than_last_known_uid = server_uids_index_dict.Where(uid_index_kvp => IsUidHigherThanLastKnownUid(uid_index_kvp)).ToList();
+                    uids_index_dict = server_uids_index_dict;
                     if (uids_larger_than_last_known_uid.Count > 0)
                     {
                         foreach (var uid_larger_than_last_known_uid in uids_larger_than_last_known_uid)
@@ -120,12 +122,24 @@ namespace EmailParserBackend.EmailSources
                         {
                             bool disconnected = cached_pop_interface.Disconnect();
                             cached_pop_interface.Dispose();
+                            cached_pop_interface = null;
                         }
                     }
                 }
             }
             catch
             {
+            }
+
+            if (cached_pop_interface != null)
+            {
+                try
+                {
+                    cached_pop_interface.Dispose();
+                }
+                catch
+                {
+                }
             }
 
             last_cached_pop_interface_login = DateTime.Now;
@@ -252,7 +266,13 @@ namespace EmailParserBackend.EmailSources
                     {
                         if (cached_pop_interface.IsConnected)
                         {
-                            cached_pop_interface.Disconnect();
+                            try
+                            {
+                                cached_pop_interface.Disconnect();
+                            }
+                            catch
+                            {
+                            }
                         }
                         cached_pop_interface.Dispose();
                         cached_pop_interface = null;
@@ -409,6 +429,7 @@ namespace EmailParserBackend.EmailSources
                 pop.DeleteMessage(index_of_email_that_is_being_deleted);
                 bool b = cached_pop_interface.Disconnect();
                 Pop3 new_pop = this.GetCachedPopInterface();
+                uids_index_dict = GetUidToIndexMappingDictFromPOPServer();
             }
         }
 
