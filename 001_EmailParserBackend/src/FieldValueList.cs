@@ -230,7 +230,7 @@ namespace EmailParserBackend
             {
                 // Each value becomes its own Add, so a field with three values gives one key whose
                 // GetValues returns three strings.
-                foreach (string value in internal_dict[key])
+                foreach (string value in internal_dict[key] ?? new List<string>())
                 {
                     ret.Add(key, value);
                 }
