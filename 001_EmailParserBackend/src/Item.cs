@@ -105,7 +105,7 @@ namespace EmailParserBackend
       {
         // An event is sent only when the text actually changes, so setting the same status twice
         // sends one event.
-        if (!status.Equals(value))
+        if (!string.Equals(status, value))
         {
           status = value;
           var event_id = Static.OutputHandler.SendEvent(
