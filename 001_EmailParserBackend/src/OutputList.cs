@@ -20,9 +20,11 @@ namespace EmailParserBackend {
 
 		public UInt64 GetLastHistoryId()
 		{
-			if(list.Count() > 0)
-				return list.Last().Item1;
-			return 0;
+			lock(mutex) {
+				if(list.Count() > 0)
+					return list.Last().Item1;
+				return 0;
+			}
 		}
 
 		public IEnumerable<Tuple<UInt64, T>> GetItemsFrom(UInt64 history_id)
@@ -48,7 +50,7 @@ namespace EmailParserBackend {
 					}
 					
 					if(start_idx < 0) {
-						return list;
+						return new List<Tuple<ulong, T>>(list);
 					} else if(start_idx > list.Count - 1) {
 						return new List<Tuple<ulong, T>>(); // empty
 					} else {
