@@ -331,11 +331,11 @@ namespace EmailParserBackend.Parsers
                         // Add the Node's Contents
                         if (this.include_tag_in_output == true)
                         {
-                            parsing_results.field_values.Add(node.InnerHtml);
+                            parsing_results.field_values.Add(node.OuterHtml);
                         }
                         else
                         {
-                            parsing_results.field_values.Add(node.OuterHtml);
+                            parsing_results.field_values.Add(node.InnerHtml);
                         }
                     }
 
@@ -347,15 +347,15 @@ namespace EmailParserBackend.Parsers
                     // Add the First Node's Contents
                     if (this.include_tag_in_output == true)
                     {
-                        parsing_results.field_values.Add(nodes[0].InnerHtml);
+                        parsing_results.field_values.Add(nodes[0].OuterHtml);
                     }
                     else
                     {
-                        parsing_results.field_values.Add(nodes[0].OuterHtml);
+                        parsing_results.field_values.Add(nodes[0].InnerHtml);
                     }
 
                     // Return the Results
-                    parsing_results.result_type = FieldParsingResults.ResultType.MultipleMatches;
+                    parsing_results.result_type = FieldParsingResults.ResultType.SingleMatch;
                 }
             }
             catch (Exception ex)
@@ -395,11 +395,11 @@ namespace EmailParserBackend.Parsers
                         // Add the Node's Contents
                         if (this.include_tag_in_output == true)
                         {
-                            parsing_results.field_values.Add(node.InnerHtml);
+                            parsing_results.field_values.Add(node.OuterHtml);
                         }
                         else
                         {
-                            parsing_results.field_values.Add(node.OuterHtml);
+                            parsing_results.field_values.Add(node.InnerHtml);
                         }
                     }
 
@@ -411,15 +411,15 @@ namespace EmailParserBackend.Parsers
                     // Add the First Node's Contents
                     if (this.include_tag_in_output == true)
                     {
-                        parsing_results.field_values.Add(nodes[0].InnerHtml);
+                        parsing_results.field_values.Add(nodes[0].OuterHtml);
                     }
                     else
                     {
-                        parsing_results.field_values.Add(nodes[0].OuterHtml);
+                        parsing_results.field_values.Add(nodes[0].InnerHtml);
                     }
 
                     // Return the Results
-                    parsing_results.result_type = FieldParsingResults.ResultType.MultipleMatches;
+                    parsing_results.result_type = FieldParsingResults.ResultType.SingleMatch;
                 }
             }
             catch (Exception ex)
@@ -447,7 +447,7 @@ namespace EmailParserBackend.Parsers
             }
             catch
             {
-                return true;
+                throw;
             }
         }
 
@@ -466,7 +466,7 @@ namespace EmailParserBackend.Parsers
             }
             catch
             {
-                return true;
+                throw;
             }
         }
 
@@ -773,7 +773,7 @@ namespace EmailParserBackend.Parsers
                 /// </summary>
                 public override XPathResultType ReturnType
                 {
-                    get { return XPathResultType.Boolean; }
+                    get { return XPathResultType.String; }
                 }
 
                 /// <summary>
@@ -798,7 +798,7 @@ namespace EmailParserBackend.Parsers
                         return false;
                     }
 
-                    return ConvertToString(args[0], false, null).ToLower();
+                    return (ConvertToString(args[0], false, null) ?? "").ToLower();
                 }
                 #endregion //Public Methods
             }
@@ -824,7 +824,7 @@ namespace EmailParserBackend.Parsers
                 /// </summary>
                 public override XPathResultType ReturnType
                 {
-                    get { return XPathResultType.Boolean; }
+                    get { return XPathResultType.String; }
                 }
 
                 /// <summary>
@@ -849,7 +849,7 @@ namespace EmailParserBackend.Parsers
                         return false;
                     }
 
-                    return ConvertToString(args[0], false, null).Replace(" ", "");
+                    return (ConvertToString(args[0], false, null) ?? "").Replace(" ", "");
                 }
                 #endregion //Public Methods
             }
@@ -886,6 +886,14 @@ namespace EmailParserBackend.Parsers
                 public override int Minargs
                 {
                     get { return 1; }
+                }
+
+                /// <summary>
+                /// Returns the max number of arguments the function takes.
+                /// </summary>
+                public override int Maxargs
+                {
+                    get { return 3; }
                 }
 
                 /// <summary>
