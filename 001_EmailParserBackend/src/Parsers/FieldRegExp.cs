@@ -77,7 +77,7 @@ namespace EmailParserBackend.Parsers
                     result.field_values.AddRange(ExtractGroupsFromMatch(expr, match_results));
                     result.field_values_text_ranges.AddRange(ExtractTextCapturePositionsFrom(match_results));
 
-                    if (result.field_values.Count == 0)
+                    if (!match_results.Success || result.field_values.Count == 0)
                     {
                         result.result_type = FieldParsingResults.ResultType.NoMatches;
                         return result;
