@@ -75,6 +75,10 @@ namespace EmailParserBackend.Parsers
                 result.result_type = FieldParsingResults.ResultType.Error;
                 result.error_message = exc.Message;
             }
+            finally
+            {
+                AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
+            }
 
             return result;
         }
@@ -82,7 +86,7 @@ namespace EmailParserBackend.Parsers
         {
             Assembly[] all_loaded_assemblies = AppDomain.CurrentDomain.GetAssemblies();
 
-            String trimmed_assembly_name = args.Name.ToUpper().Substring(0, args.Name.IndexOf(","));
+            String trimmed_assembly_name = args.Name.IndexOf(",") >= 0 ? args.Name.ToUpper().Substring(0, args.Name.IndexOf(",")) : args.Name.ToUpper();
 
             if (args.Name.StartsWith("SAController"))
             {
