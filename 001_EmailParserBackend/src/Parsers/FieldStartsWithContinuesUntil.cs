@@ -273,6 +273,7 @@ namespace EmailParserBackend.Parsers
                     {
                         result.offset_start_position = offset;
                         result.offset_end_position = offset;
+                        return result;
                     }
 
                     int line_for_c_string = user_specified_line < 1 ? 1 : user_specified_line;
