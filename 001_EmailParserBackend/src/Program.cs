@@ -174,12 +174,15 @@ namespace EmailParserBackend
                         int signaled_event = WaitHandle.WaitAny(events_to_wait.ToArray());
                         if (events_to_wait[signaled_event] == service_implementation.settings_not_saved_flag)
                         {
-                            // The pause lets further changes pile up: the flag is reset only after
-                            // the save, so several Set calls during these 2 seconds give a single
-                            // save.
+                            // The pause lets further changes pile up: the flag is reset under the
+                            // lock just before the save, so several Set calls during these 2
+                            // seconds give a single save, and a change that waits for the lock
+                            // sets it again for the next one. A failed save is tried again only
+                            // when the flag is next set.
                             Thread.Sleep(2000);
                             lock (service_implementation.mutex_operation_in_progress) // Don't save while in the middle of parsing
                             {
+                                var abc = service_implementation.settings_not_saved_flag.Reset();
                                 var trash0 = OutputHandler.SendMessage("Saving settings in the background...", OutputHandler.MessageType.debug);
                                 Settings.SaveSettings();
                             }
@@ -192,12 +195,6 @@ namespace EmailParserBackend
                     catch(Exception e)
                     {
                         OutputHandler.SendMessage(e.Message, OutputHandler.MessageType.error);
-                    }
-                    finally
-                    {
-                        // Reset runs after both a save and an error, so a failed save is tried
-                        // again only when the flag is next set.
-                        var abc = service_implementation.settings_not_saved_flag.Reset();
                     }
 
                 }
@@ -464,6 +461,19 @@ namespace EmailParserBackend
             );
         }
 
+        private static bool IsParentDevenv()
+        {
+            try
+            {
+                Process parent = ParentProcessUtilities.GetParentProcess();
+                return parent != null && parent.ProcessName.Equals("devenv", StringComparison.InvariantCultureIgnoreCase);
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
         /// <summary>
         /// Builds, but does not open, a host with one named-pipe service endpoint and one metadata
         /// exchange endpoint.
@@ -488,7 +498,7 @@ namespace EmailParserBackend
             // Under devenv the pipe address is fixed; otherwise a new GUID is appended on each
             // run, so instances get distinct addresses that clients learn from the output Main
             // writes after Open.
-            if ( ParentProcessUtilities.GetParentProcess().ProcessName.Equals( "devenv", StringComparison.InvariantCultureIgnoreCase))
+            if (IsParentDevenv())
                 endpoint = service_host.AddServiceEndpoint(typeof(Service), binding_named_pipe, "EmailParserBackend");
             else
                 endpoint = service_host.AddServiceEndpoint(typeof(Service), binding_named_pipe, "EmailParserBackend" + Guid.NewGuid().ToString());

@@ -148,5 +148,6 @@ public class ServiceItemsTests
     static void WaitForTheProgramToSave(Service service)
     {
         for (var end = DateTime.Now.AddSeconds(30); DateTime.Now < end && service.settings_not_saved_flag.WaitOne(0); Thread.Sleep(100)) { }
+        lock (service.mutex_operation_in_progress) { } // the flag is reset under the lock that the save holds
     }
 }
