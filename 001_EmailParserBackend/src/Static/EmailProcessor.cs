@@ -75,12 +75,15 @@ namespace EmailParserBackend.Static
             {
                 try
                 {
-                    string full_output = OutputHandler.GetOutput(output_id).Select(x => x.Item2).Aggregate((x, y) => x + Environment.NewLine + y);
-                    EmailProcessor.email_being_processed.fields.SetValue(ExtractedFieldNames.processing_started_at, System.DateTime.Now.ToString("s"));
-                    ProcessedEmailsDB.StoreEmailInfo(email_source.id, email_being_processed, full_output);
-                    if (EmailCache.IsCached(email_source.id, email_uid))
+                    string full_output = string.Join(Environment.NewLine, OutputHandler.GetOutput(output_id).Select(x => x.Item2));
+                    if (email_being_processed != null)
                     {
-                        EmailCache.SaveToCache(email_source.id, email_uid, email_being_processed);
+                        EmailProcessor.email_being_processed.fields.SetValue(ExtractedFieldNames.processing_started_at, System.DateTime.Now.ToString("s"));
+                        ProcessedEmailsDB.StoreEmailInfo(email_source.id, email_being_processed, full_output);
+                        if (EmailCache.IsCached(email_source.id, email_uid))
+                        {
+                            EmailCache.SaveToCache(email_source.id, email_uid, email_being_processed);
+                        }
                     }
                     EmailParserBackend.Static.EmailProcessor.ClearStateBetweenEmails();
                     ulong event_id = OutputHandler.SendEvent(new Service.Event()
@@ -94,12 +97,15 @@ namespace EmailParserBackend.Static
                     {
                         event_type = Service.EventType.no_running_items
                     });
-                    string linktext = "<a href=\"webui/mini/?targetid=" +
-                    email_being_processed.associated_email_source_id.ToString() + "&email_uid=" +
-                    Uri.EscapeDataString(email_being_processed.fields.GetValue(ExtractedFieldNames.uid));
-                    ulong finished_output_id = OutputHandler.SendMessage("(The processing of this email has finished. " +
-                        linktext + "\">Click to refresh this email processing status.</a>)",
-                        OutputHandler.MessageType.general_fading_background, null, null, null, -1, "", true);
+                    if (email_being_processed != null)
+                    {
+                        string linktext = "<a href=\"webui/mini/?targetid=" +
+                        email_being_processed.associated_email_source_id.ToString() + "&email_uid=" +
+                        Uri.EscapeDataString(email_being_processed.fields.GetValue(ExtractedFieldNames.uid));
+                        ulong finished_output_id = OutputHandler.SendMessage("(The processing of this email has finished. " +
+                            linktext + "\">Click to refresh this email processing status.</a>)",
+                            OutputHandler.MessageType.general_fading_background, null, null, null, -1, "", true);
+                    }
                     email_being_processed = null;
                 }
                 catch { };
