@@ -526,7 +526,7 @@ namespace EmailParserBackend.Static
 		/// </summary>
 		public static string GetSettingsXMLContentsFromEpSettingsFile(string file_path)
 		{
-			using (FileStream fs = new FileStream(file_path, FileMode.Open))
+			using (FileStream fs = new FileStream(file_path, FileMode.Open, FileAccess.Read, FileShare.Read))
 			{
 				using (var zip = new ZipArchive(fs, ZipArchiveMode.Read))
 				foreach (ZipArchiveEntry entry in zip.Entries)
@@ -603,7 +603,13 @@ namespace EmailParserBackend.Static
 				// such as the load path carry on without knowing the save failed.
 				if (fs != null)
 				{
-					fs.Unlock(0, Int64.MaxValue);
+					try
+					{
+						fs.Unlock(0, Int64.MaxValue);
+					}
+					catch
+					{
+					}
 					fs.Close();
 				}
 				string error_message = x.Message;
