@@ -33,6 +33,8 @@ namespace EmailParserBackend.Static
         public static string GetAttachmentPath(string checksum)
         {
             var match = cnp_list.FirstOrDefault(x => x.checksum.Equals(checksum));
+            if (match == null)
+                throw new Exception("File with checksum " + checksum + " has not been stored.");
             string path = match.path;
             
             if (!File.Exists(path))
@@ -56,10 +58,12 @@ namespace EmailParserBackend.Static
                 var match = new ChecksumNPathPair() { checksum = file_checksum, path = path };
                 cnp_list.Add(match);
 
-                FileStream fo = new FileStream(path, FileMode.Create, System.IO.FileAccess.Write);
-                fo.SetLength(total_size);
-                fo.Write(data, 0, Convert.ToInt32(size));
-                fo.Close();
+                using (FileStream fo = new FileStream(path, FileMode.Create, System.IO.FileAccess.Write))
+                {
+                    fo.SetLength(total_size);
+                    fo.Write(data, 0, Convert.ToInt32(size));
+                    fo.Close();
+                }
             }
             else
             {
@@ -67,11 +71,12 @@ namespace EmailParserBackend.Static
                     throw new Exception("Received data out of sync for file " + file_checksum + ". You should send the file again from the start.");
                 string current_path = cnp_list.FirstOrDefault(x => x.checksum.Equals(file_checksum)).path;
 
-                FileStream fo = new FileStream(current_path, FileMode.Open, System.IO.FileAccess.Write);
-
-                fo.Seek(offset, SeekOrigin.Begin);
-                fo.Write(data, 0, Convert.ToInt32(size));
-                fo.Close();
+                using (FileStream fo = new FileStream(current_path, FileMode.Open, System.IO.FileAccess.Write))
+                {
+                    fo.Seek(offset, SeekOrigin.Begin);
+                    fo.Write(data, 0, Convert.ToInt32(size));
+                    fo.Close();
+                }
             }
         }
 
