@@ -171,6 +171,14 @@ namespace EmailParserUI.Actions
 
 		private void button_start_test_Click(object sender, EventArgs e)
 		{
+			if (Settings.Default.TestingFieldsNames == null)
+			{
+				Settings.Default.TestingFieldsNames = new System.Collections.Specialized.StringCollection();
+			}
+			if (Settings.Default.TestingFieldsValues == null)
+			{
+				Settings.Default.TestingFieldsValues = new System.Collections.Specialized.StringCollection();
+			}
 			// Clearing both lists when their counts differ restores the index pairing that the
 			// lookups below depend on.
 			if (Settings.Default.TestingFieldsNames.Count != Settings.Default.TestingFieldsValues.Count)
