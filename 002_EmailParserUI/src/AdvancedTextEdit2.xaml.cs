@@ -23,7 +23,7 @@ namespace EmailParserUI
 		}
 
 		public static readonly DependencyProperty IsReadOnlyProperty =
-			DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(AdvancedTextEdit),
+			DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(AdvancedTextEdit2),
 				new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsRender,
 											  OnReadOnlyChanged));
 
@@ -35,7 +35,7 @@ namespace EmailParserUI
 
 		private static void OnReadOnlyChanged(DependencyObject control, DependencyPropertyChangedEventArgs eventArgs)
 		{
-			(control as AdvancedTextEdit).TextEditor.IsReadOnly = (bool)eventArgs.NewValue;
+			(control as AdvancedTextEdit2).TextEditor.IsReadOnly = (bool)eventArgs.NewValue;
 		}
 
 		public string Text
