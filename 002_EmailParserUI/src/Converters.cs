@@ -91,8 +91,8 @@ namespace EmailParserUI {
                 }
 
                 // Each enabled option appends its phrase in a fixed order. Every phrase ends with
-                // a comma except the HTML one, so the sentence can end on a comma when HTML
-                // conversion is off.
+                // a comma except the HTML one, so a trailing comma left when HTML conversion is
+                // off is trimmed.
                 r = "Grab content and";
                 if (f.remove_blank_lines == true) r = r + " remove blank lines,";
                 if (f.remove_all_line_breaks == true) r = r + " remove all line breaks,";
@@ -103,12 +103,12 @@ namespace EmailParserUI {
                 if (f.trim_output == true) r = r + " trim output,";
                 if (f.convert_html_to_plain_text == true) r = r + " convert HTML to plain text";
                 if (r.Length > 2) {
-                    if (r.Substring(r.Length - 2, 2).Equals(", ")) r = r.Substring(0, r.Length - 2);
+                    if (r.Substring(r.Length - 1, 1).Equals(",")) r = r.Substring(0, r.Length - 1);
                 }
 
                 // The sentence closes with the field_from name, whatever options were listed
                 // before it.
-                r = r + " and put the result to the '" + f.field_from;
+                r = r + " and put the result to the '" + f.field_from + "'";
                 return r;
             }
 
