@@ -423,8 +423,24 @@ namespace EmailParserUI.Dialogs
                     // already running, so the reconnect below has something to reach.
                     if (new_running_mode == RunMode.Service && !Backend.WindowsServiceHelper.IsRunning())
                     {
-                        WindowsServiceHelper.Install();
-                        WindowsServiceHelper.Start();
+                        try
+                        {
+                            WindowsServiceHelper.Install();
+                            WindowsServiceHelper.Start();
+                        }
+                        catch
+                        {
+                            this.Dispatcher.Invoke(new Action(() =>
+                            {
+                                show_general_error();
+                                try
+                                {
+                                    this.show_ui_state(UIState.error, action_link_text: "we could not connect to your running mode new configuration");
+                                }
+                                catch { }
+                            }));
+                            return;
+                        }
 
                     }
 
@@ -504,7 +520,11 @@ namespace EmailParserUI.Dialogs
                                 catch { }
                             }));
                         }
-                        catch { }
+                        catch
+                        {
+                            connected_to_the_new_running_mode = false;
+                            this.Dispatcher.Invoke(new Action(show_general_error));
+                        }
                     }
                     else
                     {
@@ -551,12 +571,12 @@ namespace EmailParserUI.Dialogs
                     {
                         try
                         {
-                            if (my_computer_settings_read_success && connected_to_the_new_running_mode)
+                            if (my_computer_settings_read_success && connected_to_the_new_running_mode && original_mode_connected)
                             {
                                 button_move_settings.IsEnabled = true;
                             }
 
-                            if (connected_to_the_new_running_mode)
+                            if (connected_to_the_new_running_mode && original_mode_connected)
                             {
                                 button_use_new_place_settings.IsEnabled = true;
                             }
