@@ -136,7 +136,7 @@ namespace EmailParserUI.Dialogs
                         // trigger connection to server after username/password has been changed
                         if (Properties.Settings.Default.RunMode == (int)MainWindow.run_modes.RunMode.cloud)
                         {
-                            (Window.GetWindow(this) as MainWindow).force_backend_reconnection.Set();
+                            Application.Current.Windows.OfType<MainWindow>().First().force_backend_reconnection.Set();
                         }
 
                         this.Close();
