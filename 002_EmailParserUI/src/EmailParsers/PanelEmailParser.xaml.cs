@@ -50,6 +50,29 @@ namespace EmailParserUI.EmailParsers
                 src.email_filters.CollectionChanged += this.Handle_CollectionChanged;
             }
 
+            // Listeners are dropped while the panel is unloaded and restored, with a rebuild, when it loads again.
+            this.Unloaded += (s, a) => set_collection_listeners(false);
+            this.Loaded += (s, a) =>
+            {
+                set_collection_listeners(true);
+                Handle_CollectionChanged(null, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
+            };
+
+        }
+
+        private void set_collection_listeners(bool attach)
+        {
+            Backend.Wrapper.email_sources.CollectionChanged -= this.Handle_CollectionChanged;
+            foreach (Backend.EmailSourceBase src in Backend.Wrapper.email_sources)
+            {
+                src.email_filters.CollectionChanged -= this.Handle_CollectionChanged;
+            }
+            if (!attach) return;
+            Backend.Wrapper.email_sources.CollectionChanged += this.Handle_CollectionChanged;
+            foreach (Backend.EmailSourceBase src in Backend.Wrapper.email_sources)
+            {
+                src.email_filters.CollectionChanged += this.Handle_CollectionChanged;
+            }
         }
 
         // Handle the source list and filter list getting a new object inside it.  we add event listeners to the new items inside. 
@@ -83,6 +106,8 @@ namespace EmailParserUI.EmailParsers
             }
             catch (Exception e30)
             {
+                MainWindow err_win = Window.GetWindow(this) as MainWindow;
+                if (err_win != null) err_win.W.G.ShowDebugMessageFromClient(e30.Message);
             }
         }
 
@@ -247,7 +272,7 @@ namespace EmailParserUI.EmailParsers
             }
             catch (Exception e3)
             {
-
+                MessageBox.Show(e3.Message);
             }
         }
 
