@@ -57,6 +57,13 @@ namespace EmailParserUI.EmailSources.EmailFilters
             }
             // Keeps the sibling list current when filters are added to or removed from the source.
             // EpItemPanel_TabClosing removes this handler again.
+            var previous_email_filter = e.OldValue as EmailFilter;
+            if (previous_email_filter != null)
+            {
+                var previous_email_source = Wrapper.email_sources.FirstOrDefault(es => es.id == previous_email_filter.filters_email_from_the_email_source_id);
+                if (previous_email_source != null) { previous_email_source.email_filters.CollectionChanged -= Email_filters_CollectionChanged; }
+            }
+            email_source.email_filters.CollectionChanged -= Email_filters_CollectionChanged;
             email_source.email_filters.CollectionChanged += Email_filters_CollectionChanged;
         }
 
@@ -260,7 +267,7 @@ namespace EmailParserUI.EmailSources.EmailFilters
 
                 if (current_email_filter.apply_received_after)
                 {
-                    description += " with a received date after \"" + current_email_filter.received_before.ToShortDateString() + "\",";
+                    description += " with a received date after \"" + current_email_filter.received_after.ToShortDateString() + "\",";
                 }
 
                 if (current_email_filter.apply_script_filter)
@@ -375,11 +382,11 @@ namespace EmailParserUI.EmailSources.EmailFilters
                             if (additional_filter_that_cant_or_must_be_matched != null)
                             {
                                 {
-                                    // With one filter, only the verb phrase, an opening quote and
-                                    // the name are added. With several, each name gets its own
+                                    // With one filter, only the verb phrase and the quoted name
+                                    // are added. With several, each name gets its own
                                     // indented line, ending in a comma followed by the closing
                                     // phrase.
-                                    if (current_email_filter.ids_of_additional_filters.Count == 1) { description += " " + condition_text + " \"" + additional_filter_that_cant_or_must_be_matched.name; }
+                                    if (current_email_filter.ids_of_additional_filters.Count == 1) { description += " " + condition_text + " \"" + additional_filter_that_cant_or_must_be_matched.name + "\""; }
                                     else { description += "\n" + "           " + condition_text + " \"" + additional_filter_that_cant_or_must_be_matched.name + "\"," + end_of_filter_combination_description; }
                                 }
                             }
