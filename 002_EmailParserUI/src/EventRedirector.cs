@@ -36,7 +36,7 @@ namespace EmailParserUI
 		public static void FeedWithEvent(ServiceEvent new_event)
 		{
 			// First deliver the event to the client specific subscribers.
-			foreach (var event_handler in all_subscriptions.Where(x => x.Item1 == new_event.ep_item_id).Select(x => x.Item2))
+			foreach (var event_handler in all_subscriptions.Where(x => x.Item1 == new_event.ep_item_id).Select(x => x.Item2).ToList())
 			{
 				try
 				{
@@ -46,7 +46,7 @@ namespace EmailParserUI
 			}
 
 			// Now deliver the event to all subscribers.
-			foreach (var event_handler in all_subscriptions.Where(x => x.Item1 == -1).Select(x => x.Item2))
+			foreach (var event_handler in all_subscriptions.Where(x => x.Item1 == -1).Select(x => x.Item2).ToList())
 			{
 				try
 				{
