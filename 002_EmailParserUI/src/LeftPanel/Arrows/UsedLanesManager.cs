@@ -26,6 +26,9 @@ namespace EmailParserUI.LeftPanel.Arrows {
 
             if (link_type == InternalServices.LinkType.BetweenFilters) {
                 lane_to_use = FindLaneToShare2(end_y);
+                if (lane_to_use >= 0 && IsCollidingWith(start_y, end_y, lane_to_use, used_lanes.Where(u => u.end_position != end_y).ToList())) {
+                    lane_to_use = -1;
+                }
             }
             else {
                 lane_to_use = FindLaneToShare(start_y, end_y);
@@ -106,7 +109,7 @@ namespace EmailParserUI.LeftPanel.Arrows {
 
             foreach (var first in first_lanes) {
                 // Unlike FindLaneToShare, only the existing arrow is tested here. The new span is
-                // never checked against the other arrows.
+                // checked against the other arrows by GetLane.
                 if (!IsCollidingWith(first.start_position, first.end_position, first.lane, second_lanes)) {
                     return first.lane;
                 }
