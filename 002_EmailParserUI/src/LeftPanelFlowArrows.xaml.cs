@@ -470,7 +470,7 @@ public partial class LeftPanelFlowArrows : UserControl
                 // apply_to_output_from_id is not drawn.
                 if (action is ActionHub element)
                 {
-                    foreach (int item2 in (action as ActionHub).run_after_these_items)
+                    foreach (int item2 in (action as ActionHub).run_after_these_items ?? Enumerable.Empty<int>())
                     {
                         int local_current_action_hub_id = item2;
                         arrows.Add(new FlowArrow
