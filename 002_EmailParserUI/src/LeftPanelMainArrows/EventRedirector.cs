@@ -45,10 +45,9 @@ namespace EmailParserUI.LeftPanelMainArrows
         /// <param name="event_handler">Delegate to call when EP generates an event</param>
         public static void SubscribeToEventsForAllItems(BackendEventReceivedHandler event_handler)
         {
-            // Any -1 entry for this handler blocks the add, including one made by
-            // SubscribeToEventsOfType, so a handler already subscribed by type gets no everything
-            // entry here.
-            if (!list_of_handlers.Exists((e) => e.Item1 == -1 && e.Item3 == event_handler))
+            // Only an existing everything entry for this handler blocks the add; entries made by
+            // SubscribeToEventsOfType do not.
+            if (!list_of_handlers.Exists((e) => e.Item1 == -1 && !e.Item2.HasValue && e.Item3 == event_handler))
             {
                 list_of_handlers.Add(new Tuple<int, EventType?, BackendEventReceivedHandler>(-1 /*all items*/, null/*all event types*/, event_handler));
             }
@@ -86,7 +85,7 @@ namespace EmailParserUI.LeftPanelMainArrows
         {
             // Pass one covers entries for the event's own item; for example, an event with
             // ep_item_id 7 reaches handlers subscribed to item 7.
-            foreach(var it in list_of_handlers.Where((e)=>!e.Item2.HasValue && e.Item1==new_event.ep_item_id).Select((e)=>e.Item3))
+            foreach(var it in list_of_handlers.Where((e)=>!e.Item2.HasValue && e.Item1==new_event.ep_item_id).Select((e)=>e.Item3).ToList())
             {
                 try
                 {
@@ -96,7 +95,7 @@ namespace EmailParserUI.LeftPanelMainArrows
             }
 
             // Pass two covers handlers subscribed to everything.
-            foreach (var it in list_of_handlers.Where((e) => e.Item1 == -1 && !e.Item2.HasValue).Select((e) => e.Item3))
+            foreach (var it in list_of_handlers.Where((e) => e.Item1 == -1 && !e.Item2.HasValue).Select((e) => e.Item3).ToList())
             {
                 try
                 {
@@ -106,7 +105,7 @@ namespace EmailParserUI.LeftPanelMainArrows
             }
             // Pass three covers entries whose type equals the event's type, from any item; a
             // handler that matches more than one pass is called once per matching entry.
-            foreach (var it in list_of_handlers.Where((e) => e.Item2 == new_event.event_type).Select((e) => e.Item3))
+            foreach (var it in list_of_handlers.Where((e) => e.Item2 == new_event.event_type).Select((e) => e.Item3).ToList())
             {
                 try
                 {
