@@ -39,6 +39,10 @@ namespace EmailParserUI.LeftPanelMainArrows {
                 // check if this is list
                 if (source_prop.PropertyType.GetInterface("IList", true) != null) {
                     var list_objects = (IList)source_prop.GetValue(source_object);
+                    if (list_objects == null) {
+                        target_prop.SetValue(destination_object, null);
+                        continue;
+                    }
                     // create list of the new type
                     target_prop.SetValue(destination_object, Activator.CreateInstance(source_prop.PropertyType));
                     // populate the new list
