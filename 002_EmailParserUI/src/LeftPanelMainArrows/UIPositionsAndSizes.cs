@@ -124,7 +124,7 @@ namespace EmailParserUI.LeftPanelMainArrows
         private static bool IsLocationWithinScreenBounds(Window window, double X, double Y)
         {
             // if X,Y are Zero, then it's the 1st time opening up the Window, so return false to use default X,Y
-            if (X == 0 || Y == 0)
+            if (X == 0 && Y == 0)
             {
                 return false;
             }
