@@ -129,7 +129,7 @@ namespace EmailParserUI.LeftPanelMainArrows
 
                     // The path is wrapped in quotes so that a folder name containing spaces stays
                     // one value.
-                    Process process = Process.Start(new ProcessStartInfo("sc.exe", $"create \"Email Parser Service\" binPath=\"{path}\"") { Verb = "runas" });
+                    Process process = Process.Start(new ProcessStartInfo("sc.exe", $"create \"Email Parser Service\" binPath=\"\\\"{path}\\\"\"") { Verb = "runas" });
                     process.WaitForExit();
                 }
                 catch (Exception ex)
@@ -158,7 +158,7 @@ namespace EmailParserUI.LeftPanelMainArrows
                     DebugModeHelper.ShowDebugMessage($"Installing service from path {path}\"");
 
 
-                    Process process = Process.Start(new ProcessStartInfo("sc.exe", $"create \"Email Parser Service\" binPath=\"{path}\"") { Verb = "runas" });
+                    Process process = Process.Start(new ProcessStartInfo("sc.exe", $"create \"Email Parser Service\" binPath=\"\\\"{path}\\\"\"") { Verb = "runas" });
                     process.WaitForExit();
                 }
                 catch (Exception ex)
@@ -184,8 +184,6 @@ namespace EmailParserUI.LeftPanelMainArrows
                 {
 
                     WindowsServiceHelper.Stop();
-
-                    string path = GetEmailParserServiceEXEPath();
 
                     DebugModeHelper.ShowDebugMessage($"Uninstalling service.");
 
@@ -256,24 +254,24 @@ namespace EmailParserUI.LeftPanelMainArrows
 
 
         /// <summary>
-        /// Returns the first candidate that exists. Path.GetFullPath resolves the bare file name
-        /// against the current working directory, which depends on how the app was launched. The
-        /// second candidate is the folder of the running assembly. For example, when a shortcut
-        /// sets some other working directory, the first check fails and the copy beside the
-        /// assembly is used.
+        /// Returns the first candidate that exists. The folder of the running assembly is checked
+        /// first. Path.GetFullPath resolves the bare file name against the current working
+        /// directory, which depends on how the app was launched; that is the second candidate.
+        /// For example, when a shortcut sets some other working directory, the copy beside the
+        /// assembly is still used.
         /// </summary>
         private static string GetEmailParserServiceEXEPath()
         {
             string path = Path.GetFullPath("EmailParserService.exe");
             string path2 = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\EmailParserService.exe";
 
-            if (File.Exists(path))
-            {
-                return path;
-            }
-            else if (File.Exists(path2))
+            if (File.Exists(path2))
             {
                 return path2;
+            }
+            else if (File.Exists(path))
+            {
+                return path;
             }
 
             // Both searched paths go into the message, so the debug output shows exactly where the
