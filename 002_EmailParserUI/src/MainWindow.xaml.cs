@@ -422,13 +422,21 @@ namespace EmailParserUI
 					}
 					
 					//using the same session id as before, check if it is still running
-					var currentSessionID = Process.GetCurrentProcess().SessionId;
+					Process current_process = Process.GetCurrentProcess();
+					var currentSessionID = current_process.SessionId;
+					current_process.Dispose();
 					
 					// Filtering by session ignores backend instances belonging to other users
 					// logged on to the same machine.
-					IEnumerable<Process> processes = Process.GetProcessesByName("EmailParser").Where(p => p.SessionId == currentSessionID);
+					Process[] all_processes = Process.GetProcessesByName("EmailParser");
+					IEnumerable<Process> processes = all_processes.Where(p => p.SessionId == currentSessionID);
+					bool no_backend_in_session = processes.Count() == 0;
+					foreach(Process p in all_processes)
+					{
+						p.Dispose();
+					}
 					
-					if(Properties.Settings.Default.RunMode == (int) DialogSettings.RunMode.EpOfflineProductionUseEmailParserExe && processes.Count() == 0)
+					if(Properties.Settings.Default.RunMode == (int) DialogSettings.RunMode.EpOfflineProductionUseEmailParserExe && no_backend_in_session)
 					{
 						ProcessStartInfo startInfo = new ProcessStartInfo(GetEmailParserBackendExePath());
 						startInfo.CreateNoWindow = false;
@@ -438,7 +446,10 @@ namespace EmailParserUI
 						
 						// Blocks until the backend exits. The next pass then finds no process and
 						// starts a new one.
-						Process.Start(startInfo).WaitForExit();
+						using(Process started_process = Process.Start(startInfo))
+						{
+							started_process.WaitForExit();
+						}
 					}
 					else
 					{
@@ -774,10 +785,7 @@ namespace EmailParserUI
 				settings_dialog.ChangeUIState(current_ui_state);
 				settings_dialog.ShowDialog();
 				
-				if(settings_dialog.DialogResult != true)
-				{
-					settings_dialog = null;
-				}
+				settings_dialog = null;
 			}
 			catch(Exception ex)
 			{
