@@ -56,6 +56,8 @@ namespace EmailParserUI.Settings
 
                 string temp_filename = System.IO.Path.GetTempFileName() + ".txt";
                 FileStream file_stream = new FileStream(temp_filename, FileMode.Create, FileAccess.Write);
+                try
+                {
 
                 // Integer division plus one. For example, 1,200,000 bytes gives 2 + 1 = 3 chunks,
                 // at offsets 0, 524288 and 1048576.
@@ -81,7 +83,11 @@ namespace EmailParserUI.Settings
 
                 }
 
-                file_stream.Close();
+                }
+                finally
+                {
+                    file_stream.Close();
+                }
 
                 Dispatcher.Invoke(() =>
                 {
