@@ -70,6 +70,8 @@ namespace EmailParserUI.Settings
 
 
                 FileStream fileStream = new FileStream(epsettings_filename_path, FileMode.Create, FileAccess.Write);
+                try
+                {
 
                 // Integer division plus one: a 1,000,000-byte file gives 1 + 1 = 2 chunks, and an
                 // exact multiple such as 1,048,576 gives 2 + 1 = 3, so the last request asks for
@@ -97,8 +99,12 @@ namespace EmailParserUI.Settings
                     });
                 }
 
-                //finalize
-                fileStream.Close();
+                }
+                finally
+                {
+                    //finalize
+                    fileStream.Close();
+                }
 
                 this.Dispatcher.Invoke(() =>
                 {
