@@ -93,9 +93,9 @@ namespace EmailParserUI.Settings
 
                 if (this.tab_control_main.SelectedItem != null)
                 {
-                    if ((this.tab_control_main.SelectedItem as TabItem).Visibility == Visibility.Collapsed)
+                    if ((this.tab_control_main.SelectedItem as TabItem).Visibility != Visibility.Visible)
                     {
-                        this.tab_control_main.SelectedIndex = 1;
+                        this.tab_control_main.SelectedIndex = 0;
                     }
                 }
             }
@@ -127,13 +127,16 @@ namespace EmailParserUI.Settings
             // BACKEND DEBUG MODE
             try
             {
-                // If GetDebugMode throws, the UI debug checkbox is not set either, because both
-                // assignments share this try.
+                // The UI debug checkbox is set before GetDebugMode, so it is shown even when the
+                // backend call throws.
+                this.Dispatcher.Invoke(() =>
+                {
+                    this.checkbox_is_debug_mode_ui_enabled.IsChecked = Properties.Settings.Default.IsUIDebugModeEnabled;
+                });
                 var current_backend_debug_mode = Proxy.client.GetDebugMode();
                 this.Dispatcher.Invoke(() =>
                 {
                     this.checkbox_is_debug_mode_backend_enabled.IsChecked = current_backend_debug_mode;
-                    this.checkbox_is_debug_mode_ui_enabled.IsChecked = Properties.Settings.Default.IsUIDebugModeEnabled;
                 });
             }
             catch
@@ -360,11 +363,15 @@ namespace EmailParserUI.Settings
             {
                 try
                 {
-                    // A failed call is swallowed, and the checkbox keeps the new state.
+                    // A failed call puts the checkbox back to its previous state.
                     Proxy.client.SetDebugMode(is_checked);
                 }
                 catch
                 {
+                    this.Dispatcher.Invoke(() =>
+                    {
+                        this.checkbox_is_debug_mode_backend_enabled.IsChecked = !is_checked;
+                    });
                 }
             });
         }
