@@ -122,8 +122,8 @@ namespace EmailParserUI.Settings
             System.Threading.Tasks.Task.Run(() =>
             {
                 // If anything inside throws, the exception is swallowed and no settled layout is
-                // set. The panel then stays in the loading layout, with the spinner showing and no
-                // refresh button.
+                // set. The spinner is then hidden and the refresh button shown, so the check can be
+                // run again.
                 try
                 {
                     Dispatcher.Invoke(() =>
@@ -164,15 +164,26 @@ namespace EmailParserUI.Settings
 
                 }
                 catch
-                { }
+                {
+                    try
+                    {
+                        Dispatcher.Invoke(() =>
+                        {
+                            animation_loading_windows_service_state.Visibility = Visibility.Collapsed;
+                            button_refresh.Visibility = Visibility.Visible;
+                        });
+                    }
+                    catch
+                    { }
+                }
             });
 
         }
 
         /// <summary>
         /// Install runs on a background task so the UI thread isn't blocked, and the status check
-        /// follows only after Install returns. If Install throws, the check is skipped. The try
-        /// here doesn't see that exception, because it covers only starting the task.
+        /// follows after Install returns or throws. The outer try doesn't see that exception,
+        /// because it covers only starting the task.
         /// </summary>
         private void hyperlink_install_service_click(object sender, RoutedEventArgs e)
         {
@@ -180,7 +191,12 @@ namespace EmailParserUI.Settings
             {
                 System.Threading.Tasks.Task.Run(() =>
                 {
-                    WindowsServiceHelper.Install();
+                    try
+                    {
+                        WindowsServiceHelper.Install();
+                    }
+                    catch
+                    { }
                     AsyncUpdateWindowServiceStatusinUI();
                 });
             }
@@ -190,7 +206,7 @@ namespace EmailParserUI.Settings
 
         /// <summary>
         /// Same pattern as install: Uninstall runs on a background task, then a new status check
-        /// starts once it returns.
+        /// starts once it finishes.
         /// </summary>
         private void hyperlink_uninstall_service_click(object sender, RoutedEventArgs e)
         {
@@ -198,7 +214,12 @@ namespace EmailParserUI.Settings
             {
                 System.Threading.Tasks.Task.Run(() =>
                 {
-                    WindowsServiceHelper.Uninstall();
+                    try
+                    {
+                        WindowsServiceHelper.Uninstall();
+                    }
+                    catch
+                    { }
                     AsyncUpdateWindowServiceStatusinUI();
                 });
             }
@@ -216,7 +237,12 @@ namespace EmailParserUI.Settings
             {
                 System.Threading.Tasks.Task.Run(() =>
                 {
-                    WindowsServiceHelper.Start();
+                    try
+                    {
+                        WindowsServiceHelper.Start();
+                    }
+                    catch
+                    { }
                     AsyncUpdateWindowServiceStatusinUI();
                 });
             }
@@ -234,7 +260,12 @@ namespace EmailParserUI.Settings
             {
                 System.Threading.Tasks.Task.Run(() =>
                 {
-                    WindowsServiceHelper.Stop();
+                    try
+                    {
+                        WindowsServiceHelper.Stop();
+                    }
+                    catch
+                    { }
                     AsyncUpdateWindowServiceStatusinUI();
                 });
             }
@@ -261,8 +292,8 @@ namespace EmailParserUI.Settings
         }
 
         /// <summary>
-        /// The refresh button is visible only in settled layouts, so this always starts a check
-        /// from a settled panel.
+        /// The refresh button is visible only in settled layouts or after a failed check, so this
+        /// never starts a check while another is still loading.
         /// </summary>
         private void button_refresh_Click(object sender, RoutedEventArgs e)
         {
