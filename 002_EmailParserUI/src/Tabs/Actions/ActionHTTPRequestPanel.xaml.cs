@@ -103,7 +103,7 @@ namespace EmailParserUI.Tabs.Actions {
                 }
 
                 foreach(ItemDataGrid parameter in this.binded_parameter_list) {
-                    url_query_string += (parameter.name + "=" + parameter.value + "&");
+                    url_query_string += (Encode_query_component(parameter.name) + "=" + Encode_query_component(parameter.value) + "&");
                 }
 
                 // Removes the '&' left after the last pair. When there are no rows, the empty
@@ -122,6 +122,14 @@ namespace EmailParserUI.Tabs.Actions {
 
                 this.timer_update_http_parameters_textbox_url_from_datagrid.Stop();
             }
+        }
+
+        /// <summary>
+        /// Escapes the characters that would split or change one query key or value when the URL is
+        /// parsed back, leaving field placeholders such as [#order#] as typed for the backend to fill.
+        /// </summary>
+        private static string Encode_query_component(string text) {
+            return (text ?? string.Empty).Replace("%", "%25").Replace("+", "%2B").Replace("&", "%26").Replace("=", "%3D");
         }
 
         /// <summary>
