@@ -115,12 +115,12 @@ namespace EmailParserUI.Tabs.Actions
             {
                 #region Save the previous panel
                 //There's already a panel.. save it
-                if(false == (this.DataContext is F.FieldEmpty))
+                if(false == ((DataContext as ActionParseField).field is F.FieldEmpty))
                 {
                      // Nothing is cached when the placeholder was empty, as on the first pick.
                      if(previous_panel_type != null)
                     {
-                        bool exists_already = panel_cache.Exists(p => p.Item1.GetType() == this.DataContext.GetType());
+                        bool exists_already = panel_cache.Exists(p => p.Item1.GetType() == (DataContext as ActionParseField).field.GetType());
                         if(false == exists_already)
                             panel_cache.Add(new Tuple<F.Field, FormControl>(((DataContext as ActionParseField).field), (field_capture_method_panel_place_holder.Children[0] as FormControl)));
                     }
@@ -168,10 +168,10 @@ namespace EmailParserUI.Tabs.Actions
                     // source then come from the two textboxes.
                     var field = CreateEmptyFieldOfType(required_field_type);
                     field.name = textbox_field_name.Text;
-                    // For an HTML tag field, a field-name text of "body.text();" sets the source
+                    // For an HTML tag field, a capture-source text of "body.text();" sets the source
                     // to "SDK_simpleHTML"; in every other case the capture-source textbox is used.
                     if (field is F.FieldHTMLTag)
-                        if (textbox_field_name.Text.Equals("body.text();"))
+                        if (textbox_capture_text_from.Text.Equals("body.text();"))
                             field.get_field_from = "SDK_simpleHTML";
                         else
                             field.get_field_from = textbox_capture_text_from.Text;
