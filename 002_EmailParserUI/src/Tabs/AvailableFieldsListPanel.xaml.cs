@@ -124,6 +124,11 @@ namespace EmailParserUI.Tabs
                 }
             } catch
             {
+                listview_available_fields.ItemsSource = null;
+                listview_available_fields.Visibility = Visibility.Hidden;
+                textblock_select_a_run_condition.Visibility = Visibility.Hidden;
+                textblock_action_is_detached.Visibility = Visibility.Hidden;
+                textblock_there_are_no_available_fields.Visibility = Visibility.Visible;
             }
         }
 
