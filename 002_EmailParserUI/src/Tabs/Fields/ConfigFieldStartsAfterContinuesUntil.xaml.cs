@@ -31,7 +31,7 @@ namespace EmailParserUI.Tabs.Fields
         {
             new QuickExamples.ExampleInfo()
             {
-                // Samples in order: a literal text start with an end_of_text end and trimming on;
+                // Samples in order: a literal text start with an end_of_line end and trimming on;
                 // a literal text start with a regular-expression end; and a specific_position
                 // start with an end_of_line end. In the second sample, the end pattern
                 // "(?=[\r\n]+\\d)" is a lookahead, so it matches the point just before one or more
@@ -45,7 +45,7 @@ namespace EmailParserUI.Tabs.Fields
                     name = "",
                     start_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.text,
                     start_delimiter = "Transaction ID: ",
-                    end_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.end_of_text ,
+                    end_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.end_of_line,
                     test_input_text = @"Dear Wayne Gretzky,
 
 Thank you for your enquiry. We have received your submission and you should receive a correspondence regarding this within the next couple of hours.
@@ -327,6 +327,7 @@ Subject: IChoose
             original.has_multiple_values = example.has_multiple_values;
             original.ignore_case = example.ignore_case;
             original.include_delimiters_in_result = example.include_delimiters_in_result;
+            original.trim_output = example.trim_output;
             // The user's own test text is replaced by the sample's text. The earlier text survives
             // only in the saved original settings.
             original.test_input_text = example.test_input_text;
