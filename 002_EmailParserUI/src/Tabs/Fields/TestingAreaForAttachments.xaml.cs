@@ -169,13 +169,14 @@ namespace EmailParserUI.Tabs.Fields
                         long pos = fs.Seek(i * chunk_size, SeekOrigin.Begin);
                         int data_available_in_bytes = fs.Read(chunk, 0, chunk_size);
                         client.UploadTestFieldAttachedFile(chunk, i * chunk_size, data_available_in_bytes, file_info.Length, field_to_test.test_file_checksum, Path.GetExtension(test_file_path));
+                        int chunk_index = i;
 
                         Dispatcher.InvokeAsync(new Action(() => 
                         {
                            // Integer percent from the chunk index: with 3 chunks the formula gives
                            // 0, 33 and 66, and after the loop the bar is hidden rather than set to
                            // 100.
-                           progress_bar_upload_file.Value = (Double)(i * 100 / number_of_chunks);
+                           progress_bar_upload_file.Value = (Double)(chunk_index * 100 / number_of_chunks);
                         }));
                            
                         // Cancellation is checked only after a chunk has been sent, and this
@@ -214,6 +215,7 @@ namespace EmailParserUI.Tabs.Fields
 
                         button_test.IsEnabled = true;
                      }));
+                     return;
                   }
                }
 
