@@ -486,8 +486,9 @@ namespace EmailParserUI.Tabs
 
                 });
             }
-            catch
+            catch (Exception ex)
             {
+                ChangeUIState(OAuthPanelUIState.Error, ex.Message);
             }
         }
 
