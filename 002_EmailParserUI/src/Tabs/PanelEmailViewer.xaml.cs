@@ -491,7 +491,7 @@ namespace EmailParserUI.Tabs
                     {
                         foreach (string lb_item in listbox_email_fields.Items)
                         {
-                            if (field_name.Equals(A.BJ.U(2945)))
+                            if (lb_item.Equals(A.BJ.U(2945)))
                             {
                                 listbox_email_fields.SelectedItem = lb_item;
                                 founded = true;
@@ -831,7 +831,7 @@ namespace EmailParserUI.Tabs
                 }
                 else
                 {
-                    new_html_field_tag.is_enabled_css_property_name_values = true;
+                    new_html_field_tag.is_enabled_css_property_name_values = false;
                 }
 
                 ItemsStore.fields.Add(new_html_field_tag);
