@@ -64,7 +64,7 @@ namespace EmailParserUI.Tabs.Parsers
                     name = "Country (GalleRix country codes)",
                     get_field_from = "Extract from the email text",
                     enabled = true,
-                    start_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.specific_position,
+                    start_delimiter_type = FieldStartsWithContinuesUntil.DelimiterType.text,
                     start_line_pos = 5,
                     start_char_pos = 7,
                     start_delimiter = "#COUNTRY:",
