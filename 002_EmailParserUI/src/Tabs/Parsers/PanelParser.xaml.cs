@@ -247,8 +247,8 @@ namespace EmailParserUI.Tabs.Parsers
                 this.quick_examples_control.SaveOriginalSettings(LeftPanelMainArrows.ObjectCloner.CloneItem(loaded_parser), original_associated_items);
             }
 
-            // ToList fixes the removal set to the fields present at click time, before the worker
-            // starts.
+            // The removal set is taken again on the UI thread just before the swap, so fields
+            // attached by an earlier click are included.
             var loaded_parser_associated_fields = LeftPanelMainArrows.ItemsStore.fields.Where(f => f.belongs_to_the_parser_id == loaded_parser.id).ToList();
 
             var example_parser_associated_fields = associated_items.Cast<Field>().ToList();
@@ -276,6 +276,7 @@ namespace EmailParserUI.Tabs.Parsers
                 this.Dispatcher.Invoke(() =>
                 {
                     // Remove the previous associated fields
+                    loaded_parser_associated_fields = LeftPanelMainArrows.ItemsStore.fields.Where(x => x.belongs_to_the_parser_id == loaded_parser.id).ToList();
                     foreach (var f in loaded_parser_associated_fields)
                         LeftPanelMainArrows.ItemsStore.fields.Remove(f);
 
