@@ -48,6 +48,7 @@ namespace EmailParserUI.Tabs.Parsers.ParserOverviewGraph
             {
                 try
                 {
+                    this.SetValue(DefaultFieldsTip.ConnectedSourceProperty, null);
                     Parser parser = this.DataContext as Parser;
                     // The stored id can be negative, so its absolute value is used as the key: -42
                     // and 42 both look up item 42.
