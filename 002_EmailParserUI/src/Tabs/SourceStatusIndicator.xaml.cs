@@ -82,7 +82,21 @@ namespace EmailParserUI.Tabs
                     // Runs on a worker thread, so the UI stays responsive while the "Resetting..."
                     // box shows for at least two seconds before client.ResetSource is called.
                     Thread.Sleep(2000);
-                    client.ResetSource(source_id);
+                    try
+                    {
+                        client.ResetSource(source_id);
+                    }
+                    catch (Exception ex)
+                    {
+                        Dispatcher.Invoke(new Action(() =>
+                        {
+                            textblock_resetting.Visibility = Visibility.Hidden;
+                            textblock_email_source_status.Visibility = Visibility.Visible;
+                            SetValue(DoingSomeWorkProperty, false);
+                            MessageBox.Show(ex.Message);
+                        }));
+                        return;
+                    }
                     // Visibility changes and the window lookup must happen on the UI thread, so
                     // they are marshalled back with Dispatcher.Invoke after ResetSource returns.
                     Dispatcher.Invoke(new Action(() =>
