@@ -84,7 +84,8 @@ namespace EmailParserUI.Tabs.Sources
 			}
 			catch (Exception ex)
 			{
-				e.Result = ex.Message;
+				Dispatcher.Invoke(() => { textbox_messages.Text += Environment.NewLine + ex.Message; });
+				e.Result = null;
 			}
 		}
 
