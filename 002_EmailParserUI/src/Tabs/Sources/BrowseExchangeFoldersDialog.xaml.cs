@@ -99,7 +99,7 @@ namespace EmailParserUI.Tabs.Sources
 				{
 					throw new Exception("An error occurred retrieving the list of folders (code 2552):\n" + task_result.error_message);
 				}
-				if (cycle_count >= 20)
+				if (task_result.status == TaskStatus.Running)
 				{
 					throw new Exception("Timeout expired while retrieving the list of folders (code 2700)");
 				}
