@@ -102,7 +102,7 @@ namespace EmailParserUI.Tabs.Sources
 				}
 				// Twenty polls of 500 ms allow roughly 10 seconds, plus the request times, before
 				// the wait counts as a timeout.
-				if (cycle_count >= 20)
+				if (task_result.status == TaskStatus.Running)
 				{
 					throw new Exception("Timeout expired while retrieving the list of folders (code 2636)");
 				}
