@@ -44,7 +44,17 @@ namespace EmailParserUI.Tabs.Sources.Filters
             FillOtherFiltersCombinationList();
             // Hooks the shared filter collection, so filters added or removed elsewhere show up in
             // this panel's combination list.
+            ItemsStore.filters.CollectionChanged -= Email_filters_CollectionChanged;
             ItemsStore.filters.CollectionChanged += Email_filters_CollectionChanged;
+        }
+
+        /// <summary>
+        /// Detaches from the shared filter collection after the base closing logic runs.
+        /// </summary>
+        public override void Closing()
+        {
+            base.Closing();
+            ItemsStore.filters.CollectionChanged -= Email_filters_CollectionChanged;
         }
 
         void Email_filters_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -154,8 +164,8 @@ namespace EmailParserUI.Tabs.Sources.Filters
 
         /// <summary>
         /// Builds a one-line summary of the filter's conditions. It returns empty when the
-        /// DataContext is not a filter, when combination is off, when no source matches the
-        /// filter's source id, or on any exception.
+        /// DataContext is not a filter, when no source matches the filter's source id, or on any
+        /// exception.
         /// </summary>
         public string BuildFilterDescription()
         {
@@ -167,7 +177,7 @@ namespace EmailParserUI.Tabs.Sources.Filters
                 ApiClient.Model.Filters.Filter email_filter = DataContext as ApiClient.Model.Filters.Filter;
                 Source es = ItemsStore.sources.FirstOrDefault(s => s.id == email_filter.filters_email_from_the_email_source_id);
 
-                if (!email_filter.apply_additional_filters || es == null)
+                if (es == null)
                     return "";
 
                 //no filters
@@ -326,7 +336,7 @@ namespace EmailParserUI.Tabs.Sources.Filters
                                 // spare one.
                                 if (email_filter.ids_of_additional_filters.Count == 1)
                                 {
-                                    filter_command += (filter_text + " the filter \"" + f.name);
+                                    filter_command += (filter_text + " the filter \"" + f.name + "\"");
                                 }
                                 else // > 1
                                 {
