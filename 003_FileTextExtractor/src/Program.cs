@@ -76,7 +76,7 @@ namespace FileTextExtractor {
 					pdfparser.setPDFParserConfig(pdfConfig);
 					pdfparser.parse(inputstream, handler, metadata, pcontext);
 
-					File.AppendAllText(destinationFilePath, handler.toString().Replace("\n", "\r\n"));
+					File.WriteAllText(destinationFilePath, handler.toString().Replace("\n", "\r\n"));
 
 				} else {
 					// get the extractor
