@@ -82,7 +82,7 @@ namespace EmailParserBackend.Actions
                 dummy = OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
             }
 
-            if (contains(sqlcmd.CommandText, "select", StringComparison.OrdinalIgnoreCase))
+            if (contains(this.sql_sentence, "select", StringComparison.OrdinalIgnoreCase))
             {
                 var reader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                 if (!reader.HasRows)

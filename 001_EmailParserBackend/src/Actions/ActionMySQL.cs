@@ -105,7 +105,7 @@ namespace EmailParserBackend.Actions
                     OutputHandler.SendMessage($"Connected to database.", OutputHandler.MessageType.general);
                     MySqlCommand sqlcmd = this.connection.CreateCommand();
 
-                    string s = this.sql_sentence.Replace("'", "").Replace("\"", "");
+                    string s = this.sql_sentence;
 
                     Regex apply_binary_substitutions = new Regex(@"\{binary(@encoding=(?<encoding>.*?))?!(?<field_name>.*?)\}");
                     s = apply_binary_substitutions.Replace(s, match => add_command_parameter_for_binary_field(sqlcmd, match.Groups["field_name"].Value, EmailProcessor.email_being_processed.fields));
@@ -132,7 +132,7 @@ namespace EmailParserBackend.Actions
                         ulong dummy = OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
                     }
 
-                    if (contains(sqlcmd.CommandText, "select", StringComparison.OrdinalIgnoreCase))
+                    if (contains(this.sql_sentence, "select", StringComparison.OrdinalIgnoreCase))
                     {
                         var reader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                         if (!reader.HasRows)
