@@ -131,10 +131,11 @@ public class HostsActionTests
     public void MySql_action_writes_the_field_into_mariadb_on_the_default_port()
     {
         string table = NewTable();
-        var action = UnderTheParser(new ActionMySQL { id = 20, name = "mysql", server_address = "127.0.0.1", use_default_port = true, user_name = "emailparser", password = "emailparser", database_name = "emailparser_test",
-            sql_sentence = "INSERT INTO " + table + " (order_no) VALUES ({filename![#order_no#]})" });
-        PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), action);
-        Assert.True(OrdersOfTable(table).SequenceEqual(new[] { "A-77" }), PipelineRun.Output);
+        ActionMySQL Insert(string values) => UnderTheParser(new ActionMySQL { id = 20, name = "mysql", server_address = "127.0.0.1", use_default_port = true, user_name = "emailparser", password = "emailparser", database_name = "emailparser_test",
+            sql_sentence = "INSERT INTO " + table + " (order_no) VALUES (" + values + ")" });
+        PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), Insert("{filename![#order_no#]}"));
+        PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), Insert("'[#order_no#]/b'"));
+        Assert.True(OrdersOfTable(table).SequenceEqual(new[] { "A-77", "A-77/b" }), PipelineRun.Output);
     }
 
     [Fact]

@@ -82,6 +82,10 @@ public class PipelineActionTests
         string csv = Path.Combine(folder, "orders.csv");
         Process(Mime(Body), Fields(), After(10, new ActionCSV { id = 20, csv_file_path = csv, separator = ';', columns = { "order", "ITEMS" } }));
         Assert.Equal(new[] { "A-77;pen", ";ink" }, File.ReadAllLines(csv));
+
+        string quoted = Path.Combine(folder, "quoted.csv");
+        Process(Mime(Body.Replace("ink", "ink; \"blue\"")), Fields(), After(10, new ActionCSV { id = 20, csv_file_path = quoted, separator = ';', columns = { "order", "items" } }));
+        Assert.Equal(new[] { "A-77;pen", ";\"ink; \"\"blue\"\"\"" }, File.ReadAllLines(quoted));
     }
 
     [Fact]
@@ -106,6 +110,11 @@ public class PipelineActionTests
         Process(Mime(Body), Fields(), bifurcator, Txt(21, 20, "big", Action.RunCondition.WhenAConditionIsMet), Txt(22, 20, "small", Action.RunCondition.WhenAConditionIsNotMet));
         Assert.Equal("big\r\n", Written(21));
         Assert.False(File.Exists(Path.Combine(folder, "22.txt")), Output);
+
+        var alternatives = After(10, new ActionBifurcator { id = 30, left_side = "[#order#]", condition = ActionBifurcator.BifurcatorCondition.MatchesRegExp, right_side = "A|B" });
+        Process(Mime(Body), Fields(), alternatives, Txt(31, 30, "one letter", Action.RunCondition.WhenAConditionIsMet), Txt(32, 30, "more", Action.RunCondition.WhenAConditionIsNotMet));
+        Assert.Equal("more\r\n", Written(32));
+        Assert.False(File.Exists(Path.Combine(folder, "31.txt")), Output);
     }
 
     [Fact]

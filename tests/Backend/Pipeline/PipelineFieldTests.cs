@@ -51,8 +51,9 @@ public class PipelineFieldTests
     public void An_html_tag_field_takes_the_text_of_the_matching_tag()
     {
         var field = new FieldHTMLTag { id = 11, name = "total", get_field_from = "SendMailBee_Body_Html", html_capture_method = FieldHTMLTag.HTMLCaptureMethod.TagProperties, is_enabled_tag_type = true, tag_type = "td", is_enabled_tag_class = true, tag_class = "total", include_tag_in_output = false };
-        var email = Process(Mime(Body, "<table><tr><td>Total</td><td class=\"total\">12.50</td></tr></table>"), Parser(10, field));
-        Assert.Equal("12.50", email.fields.GetValue("total"));
+        var cell = new FieldHTMLTag { id = 12, name = "cell", get_field_from = "SendMailBee_Body_Html", html_capture_method = FieldHTMLTag.HTMLCaptureMethod.XPath, xpath = "//td[@class='total']", include_tag_in_output = false };
+        var email = Process(Mime(Body, "<table><tr><td>Total</td><td class=\"total\">12.50</td></tr></table>"), Parser(10, field, cell));
+        Assert.Equal(("12.50", "12.50"), (email.fields.GetValue("total"), email.fields.GetValue("cell")));
     }
 
     [Fact]

@@ -144,6 +144,8 @@ public class ServiceEmailsTests : IDisposable
         Assert.Equal(FieldParsingResults.ResultType.SingleMatch, results.result_type);
         Assert.Equal("4711", Assert.Single(results.field_values));
         Assert.Equal(FieldParsingResults.ResultType.Error, service.TestField(7999).result_type);
+        ParserWith(new FieldRegExp { id = 7003, name = "no_order", expression = @"Order #(?<no_order>\d+)", test_input_text = "Thank you." });
+        Assert.Equal(FieldParsingResults.ResultType.NoMatches, service.TestField(7003).result_type);
     }
 
     [Fact]
