@@ -385,7 +385,8 @@ namespace EmailParserBackend
 
                         // Every 15 seconds we check the amount of memory
 
-                        long working_set = Process.GetCurrentProcess().WorkingSet64;
+                        long working_set;
+                        using (Process current_process = Process.GetCurrentProcess()) working_set = current_process.WorkingSet64;
                         if (working_set > starting_working_set * 5) {
                             var trash99 = OutputHandler.SendMessage("Exiting beacuse we are using too much RAM. Working set = " + working_set.ToString() + " bytes", OutputHandler.MessageType.debug);
                             // After the message and a 5-second pause, this sets the flag Main
