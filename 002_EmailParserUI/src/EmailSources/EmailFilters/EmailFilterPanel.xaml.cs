@@ -222,10 +222,10 @@ namespace EmailParserUI.EmailSources.EmailFilters
 
                 var email_source = Wrapper.email_sources.FirstOrDefault(es => es.id == (DataContext as EmailFilter).filters_email_from_the_email_source_id);
 
-                if (!current_email_filter.apply_additional_filters || email_source == null) { return ""; }
+                if (email_source == null) { return ""; }
 
-                // Past the earlier return, combining is on, so the general sentence is chosen only
-                // when every condition flag is off and no other filter id is chosen.
+                // The general sentence is chosen only when every condition flag is off and no
+                // other filter id is chosen.
                 if (current_email_filter.apply_to == false &&
                     current_email_filter.apply_from == false &&
                     current_email_filter.apply_subject == false &&

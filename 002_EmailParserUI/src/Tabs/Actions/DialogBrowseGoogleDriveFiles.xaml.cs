@@ -180,13 +180,9 @@ namespace EmailParserUI.Tabs.Actions
              
 
                 // Any status but Finished after the loop, including Queued after 20 polls, is
-                // raised and ends in the error state through the catch below. A Finished result on
-                // the twentieth poll leaves counter at 20, so the second check raises as well.
+                // raised and ends in the error state through the catch below.
                 if (google_drive_items_task_result.status != ApiClient.Model.TaskStatus.Finished)
                     throw new Exception("client task is not completed");
-
-                    if (counter >= 20)
-                    throw new Exception("client task timeout");
 
                 // The bound collection and the selection are changed on the UI thread.
                 this.Dispatcher.Invoke(() =>
