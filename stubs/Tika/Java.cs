@@ -1,5 +1,5 @@
 // Stand-in for the Java class library as IKVM hands it to .NET (java.io, java.lang):
-// only the members that 003_FileTextExtractor calls.
+// only the members that FileTextExtractor calls.
 namespace java.lang {
 
 	public class Float {

@@ -1,4 +1,4 @@
-// Stand-in for TikaOnDotNet.TextExtraction: only the members that 003_FileTextExtractor calls.
+// Stand-in for TikaOnDotNet.TextExtraction: only the members that FileTextExtractor calls.
 // Word (.docx) and Excel (.xlsx) files are read with DocumentFormat.OpenXml, HTML with HtmlAgilityPack,
 // anything else as text.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for Apache Tika (org.apache.tika.*) as IKVM hands it to .NET: only the members that
-// 003_FileTextExtractor calls. PDF text comes from PdfPig.
+// FileTextExtractor calls. PDF text comes from PdfPig.
 using System;
 using System.Linq;
 using System.Text;

@@ -24,7 +24,7 @@ public class BackendStartTests : IDisposable
         get
         {
             var tests_output = new FileInfo(new Uri(typeof(BackendStartTests).Assembly.CodeBase).LocalPath).Directory;
-            return Path.Combine(tests_output.Parent.Parent.Parent.Parent.FullName, "002_EmailParserUI", "bin", tests_output.Parent.Name, tests_output.Name, "EmailParser.exe");
+            return Path.Combine(tests_output.Parent.Parent.Parent.Parent.FullName, "EmailParserUI", "bin", tests_output.Parent.Name, tests_output.Name, "EmailParser.exe");
         }
     }
 
