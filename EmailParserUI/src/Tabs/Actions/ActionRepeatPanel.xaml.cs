@@ -120,18 +120,18 @@ namespace EmailParserUI.Tabs.Actions
 
                 var ctx = sender as ContextMenu;
 
-                var abc = VisualTreeHelper.GetChild(ctx, 0) as AvailableFieldsListPanel;
+                var fields_panel = VisualTreeHelper.GetChild(ctx, 0) as AvailableFieldsListPanel;
 
                 // Setting null before the real value forces DataContextChanged on the panel even
                 // when the same object is assigned again, so it reloads its field list on every
                 // open.
-                abc.DataContext = null;
-                abc.DataContext = this.DataContext;
+                fields_panel.DataContext = null;
+                fields_panel.DataContext = this.DataContext;
 
                 // The callback is reassigned on every open; any exception here, such as the
                 // template root not being that panel, is swallowed and the menu opens without a
                 // callback.
-                abc.selected_field_callback = FieldSelected;
+                fields_panel.selected_field_callback = FieldSelected;
             }
             catch { }
         }
