@@ -54,7 +54,7 @@ namespace EmailParserBackend
                         // If the parent can't be found or watched, the error is only logged and
                         // startup goes on, so this process will then not stop when the parent
                         // ends.
-                        var trash0 = OutputHandler.SendMessage("EmailParserBackend_Program_Main: Error: " + e.Message, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage("EmailParserBackend_Program_Main: Error: " + e.Message, OutputHandler.MessageType.debug);
                     }
                 }
                 {
@@ -63,11 +63,11 @@ namespace EmailParserBackend
                         // Returns the path it loaded from; a failure is only logged and the
                         // service still starts with whatever Settings holds.
                         string settings_path = Settings.LoadSettingsFromDefaultPath();
-                        var trash0 = OutputHandler.SendMessage("Settings loaded from " + settings_path, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage("Settings loaded from " + settings_path, OutputHandler.MessageType.debug);
                     }
                     catch (Exception e)
                     {
-                        var trash0 = OutputHandler.SendMessage("Settings can't be loaded because the default file path can't be obtained. Error: " + e.Message, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage("Settings can't be loaded because the default file path can't be obtained. Error: " + e.Message, OutputHandler.MessageType.debug);
                     }
                 }
                 // Must be created before the tasks below, since each of them dereferences
@@ -92,14 +92,14 @@ namespace EmailParserBackend
                     while (it.MoveNext())
                     {
                         var o = it.Current;
-                        var trash0 = OutputHandler.SendMessage("Opening service endpoint " + o.Address, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage("Opening service endpoint " + o.Address, OutputHandler.MessageType.debug);
 
                         Console.WriteLine("Now: " + o.Address);
 
                     }
                 // Blocking call until the service is not deactivated
-                var trash = service_implementation.exit_process_flag.WaitOne();
-                var trash2 = OutputHandler.SendMessage("Exit event received", OutputHandler.MessageType.debug);
+                service_implementation.exit_process_flag.WaitOne();
+                OutputHandler.SendMessage("Exit event received", OutputHandler.MessageType.debug);
 
                 // Waits at most about 10 seconds: i counts one-second sleeps and the loop breaks
                 // on the 11th pass even if a task is still running, for example one busy inside
@@ -113,7 +113,7 @@ namespace EmailParserBackend
                     System.Threading.Thread.Sleep(1 * 1000);
                 }
 
-                var trash3 = OutputHandler.SendMessage("Now all infinite tasks have finished ", OutputHandler.MessageType.debug);
+                OutputHandler.SendMessage("Now all infinite tasks have finished ", OutputHandler.MessageType.debug);
                 LogHandler.CloseLog();
 
                 // Taking the mutex waits for any operation in progress to finish first; Abort then
@@ -128,7 +128,7 @@ namespace EmailParserBackend
             {
                 // Any exception not handled above ends here, giving exit code -2 instead of the
                 // normal 0.
-                var trash1 = (Static.OutputHandler.SendMessage("Error running the service: " + e.Message, OutputHandler.MessageType.debug));
+                Static.OutputHandler.SendMessage("Error running the service: " + e.Message, OutputHandler.MessageType.debug);
                 System.Threading.Thread.Sleep(2000);
                 return -2;
             }
@@ -143,11 +143,11 @@ namespace EmailParserBackend
         {
             try
             {
-                var trash3 = OutputHandler.SendMessage("Exiting because url spawner died.", OutputHandler.MessageType.debug);
+                OutputHandler.SendMessage("Exiting because url spawner died.", OutputHandler.MessageType.debug);
 
                 // die
 
-                var trash2 = service_implementation.exit_process_flag.Set();
+                service_implementation.exit_process_flag.Set();
             }
             catch { }
 
@@ -182,8 +182,8 @@ namespace EmailParserBackend
                             Thread.Sleep(2000);
                             lock (service_implementation.mutex_operation_in_progress) // Don't save while in the middle of parsing
                             {
-                                var abc = service_implementation.settings_not_saved_flag.Reset();
-                                var trash0 = OutputHandler.SendMessage("Saving settings in the background...", OutputHandler.MessageType.debug);
+                                service_implementation.settings_not_saved_flag.Reset();
+                                OutputHandler.SendMessage("Saving settings in the background...", OutputHandler.MessageType.debug);
                                 Settings.SaveSettings();
                             }
                         }
@@ -249,7 +249,7 @@ namespace EmailParserBackend
                                     es.ClearQueue();
                                 }
                             }
-                            var trash3 = OutputHandler.SendMessage("Processing email took " + (DateTime.Now - start_processing_time).TotalMilliseconds.ToString() + " ms", OutputHandler.MessageType.debug);
+                            OutputHandler.SendMessage("Processing email took " + (DateTime.Now - start_processing_time).TotalMilliseconds.ToString() + " ms", OutputHandler.MessageType.debug);
                         }
                         else // Timeout. Clear cache was added to allow accumulation of LastEmails for while and only parsing them when emails stop being added
                         {
@@ -317,7 +317,7 @@ namespace EmailParserBackend
                 }
                 catch (Exception e)
                 {
-                    var trash98 = OutputHandler.SendMessage(e.Message, OutputHandler.MessageType.debug);
+                    OutputHandler.SendMessage(e.Message, OutputHandler.MessageType.debug);
                 }
 
                 while (true)
@@ -356,7 +356,7 @@ namespace EmailParserBackend
                     {
                         // Errors are only logged and the loop goes on, so one failing check does
                         // not stop the polling.
-                        var trash98 = OutputHandler.SendMessage(e.Message, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage(e.Message, OutputHandler.MessageType.debug);
                     }
 
                 }
@@ -388,11 +388,11 @@ namespace EmailParserBackend
                         long working_set;
                         using (Process current_process = Process.GetCurrentProcess()) working_set = current_process.WorkingSet64;
                         if (working_set > starting_working_set * 5) {
-                            var trash99 = OutputHandler.SendMessage("Exiting beacuse we are using too much RAM. Working set = " + working_set.ToString() + " bytes", OutputHandler.MessageType.debug);
+                            OutputHandler.SendMessage("Exiting beacuse we are using too much RAM. Working set = " + working_set.ToString() + " bytes", OutputHandler.MessageType.debug);
                             // After the message and a 5-second pause, this sets the flag Main
                             // blocks on, so shutdown takes the normal path.
                             System.Threading.Thread.Sleep(5000);
-                            var trash2 = service_implementation.exit_process_flag.Set();
+                            service_implementation.exit_process_flag.Set();
                             return true;
                         }
                     }
@@ -430,8 +430,8 @@ namespace EmailParserBackend
                     }
                     catch(Exception ex)
                     {
-                        var trash89 = OutputHandler.SendMessage("Error reading crash cache file: " + crash_file_path, OutputHandler.MessageType.debug);
-                        var trash99 = OutputHandler.SendMessage(ex.Message, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage("Error reading crash cache file: " + crash_file_path, OutputHandler.MessageType.debug);
+                        OutputHandler.SendMessage(ex.Message, OutputHandler.MessageType.debug);
 
                         return;
                     }
@@ -448,7 +448,7 @@ namespace EmailParserBackend
                                 // releases the lock before the next pair, and each pair takes the
                                 // lock separately.
                                 if (es == null) continue;
-                                var trash89 = OutputHandler.SendMessage("Recover from crash. Requeueing emails from " + es.name, OutputHandler.MessageType.debug);
+                                OutputHandler.SendMessage("Recover from crash. Requeueing emails from " + es.name, OutputHandler.MessageType.debug);
 
                                 es.EnqueueEmailsSince(es_data.Item2);
                             }

@@ -66,7 +66,7 @@ namespace EmailParserBackend.Actions
                 throw new Exception("No CSV columns selected");
             }
 
-            ulong hl_id_ignored = OutputHandler.SendMessage("Creating and appending CSV file <" + WebUtility.UrlEncode(csv_file) + "> (<a href=\"" + WebUtility.HtmlEncode(csv_file) + "\">Open</a>).", OutputHandler.MessageType.general, null, null, null, -1, "", true);
+            OutputHandler.SendMessage("Creating and appending CSV file <" + WebUtility.UrlEncode(csv_file) + "> (<a href=\"" + WebUtility.HtmlEncode(csv_file) + "\">Open</a>).", OutputHandler.MessageType.general, null, null, null, -1, "", true);
 
             try
             {
@@ -139,8 +139,8 @@ namespace EmailParserBackend.Actions
 
             try
             {
-                ulong hl_id_ignored2 = OutputHandler.SendMessage("Data extracted in this action:", OutputHandler.MessageType.general, null, null, null, -1, "", false);
-                ulong hl_id_ignored3 = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, null, table, null, -1, "", false);
+                OutputHandler.SendMessage("Data extracted in this action:", OutputHandler.MessageType.general, null, null, null, -1, "", false);
+                OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, null, table, null, -1, "", false);
             }
             catch { }
             try
@@ -152,7 +152,7 @@ namespace EmailParserBackend.Actions
                 Exception cause = ex.InnerException ?? ex;
                 if (cause.Message.Contains("being used by another process"))
                 {
-                    ulong hl_id_ignored2 = OutputHandler.SendMessage("Error opening CSV file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
+                    OutputHandler.SendMessage("Error opening CSV file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
 
                     return false;
                 }

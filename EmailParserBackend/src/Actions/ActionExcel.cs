@@ -177,8 +177,8 @@ namespace EmailParserBackend.Actions
 
             try
             {
-                ulong hl_id_ignored2 = OutputHandler.SendMessage("Data extracted in this action:", OutputHandler.MessageType.general, null, null, null, -1, "", false);
-                ulong hl_id_ignored3 = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, null, TransposeRowsAndColumns(rows), null, -1, "", false);
+                OutputHandler.SendMessage("Data extracted in this action:", OutputHandler.MessageType.general, null, null, null, -1, "", false);
+                OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, null, TransposeRowsAndColumns(rows), null, -1, "", false);
             }
             catch { }
             try
@@ -191,7 +191,7 @@ namespace EmailParserBackend.Actions
                 {
                     if (ex.InnerException.Message.Contains("being used by another process"))
                     {
-                        ulong hl_id_ignored2 = OutputHandler.SendMessage("Error opening Excel file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
+                        OutputHandler.SendMessage("Error opening Excel file, close before appending.", OutputHandler.MessageType.error, null, null, null, -1, "", false);
 
                         return false;
                     }

@@ -47,7 +47,7 @@ namespace EmailParserBackend.Actions
                 throw new Exception("Missing connection string.");
             }
 
-            ulong dummy = OutputHandler.SendMessage("Connecting to database server as specified in connection string...", OutputHandler.MessageType.general);
+            OutputHandler.SendMessage("Connecting to database server as specified in connection string...", OutputHandler.MessageType.general);
 
             this.connection = new SqlConnection();
             this.connection.ConnectionString = actual_connection_string;
@@ -69,17 +69,17 @@ namespace EmailParserBackend.Actions
             sqlcmd.Connection = connection;
             sqlcmd.CommandText = s;
 
-            dummy = OutputHandler.SendMessage($"Executing SQL statement...", OutputHandler.MessageType.general);
+            OutputHandler.SendMessage($"Executing SQL statement...", OutputHandler.MessageType.general);
 
             string statement_to_print = ReplacePlaceHoldersWithFieldValues(this.sql_sentence, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields);
             if (statement_to_print.Length < 2001)
             {
                 // prevent opening all messages window from being polluted if the contents of files were inserted literally into the value
-                dummy = OutputHandler.SendMessage(statement_to_print, OutputHandler.MessageType.general);
+                OutputHandler.SendMessage(statement_to_print, OutputHandler.MessageType.general);
             }
             else
             {
-                dummy = OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
+                OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
             }
 
             if (contains(this.sql_sentence, "select", StringComparison.OrdinalIgnoreCase))
@@ -87,7 +87,7 @@ namespace EmailParserBackend.Actions
                 var reader = sqlcmd.ExecuteReader(CommandBehavior.CloseConnection);
                 if (!reader.HasRows)
                 {
-                    dummy = OutputHandler.SendMessage($"No rows returned by select statement.", OutputHandler.MessageType.general);
+                    OutputHandler.SendMessage($"No rows returned by select statement.", OutputHandler.MessageType.general);
                     
                 }
                 else
@@ -107,8 +107,8 @@ namespace EmailParserBackend.Actions
                         EmailParserBackend.Static.EmailProcessor.email_being_processed.fields.SetValues(key, result.GetValues(key));
                     }
 
-                    dummy = OutputHandler.SendMessage($"Setting fields to corresponding result column values:", OutputHandler.MessageType.general);
-                    dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailParserBackend.Static.EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                    OutputHandler.SendMessage($"Setting fields to corresponding result column values:", OutputHandler.MessageType.general);
+                    OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailParserBackend.Static.EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
 
                 }
             }
@@ -120,7 +120,7 @@ namespace EmailParserBackend.Actions
                     OutputHandler.SendMessage($"Statement successfully executed.", OutputHandler.MessageType.general);
                 } else if (result > 1)
                 {
-                    dummy = OutputHandler.SendMessage(result.ToString() + " rows inserted.", OutputHandler.MessageType.general);
+                    OutputHandler.SendMessage(result.ToString() + " rows inserted.", OutputHandler.MessageType.general);
                 }
             }
             }

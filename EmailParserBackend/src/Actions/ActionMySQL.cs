@@ -124,12 +124,12 @@ namespace EmailParserBackend.Actions
                     if (statement_to_print.Length < 2001)
                     {
                         // prevent opening all messages window from being polluted if the contents of files were inserted literally into the value
-                        ulong dummy = OutputHandler.SendMessage(statement_to_print, OutputHandler.MessageType.general);
+                        OutputHandler.SendMessage(statement_to_print, OutputHandler.MessageType.general);
 
                     }
                     else
                     {
-                        ulong dummy = OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
+                        OutputHandler.SendMessage(statement_to_print.Substring(0, 2000) + " [TRUNCATED]", OutputHandler.MessageType.general);
                     }
 
                     if (contains(this.sql_sentence, "select", StringComparison.OrdinalIgnoreCase))
@@ -172,7 +172,7 @@ namespace EmailParserBackend.Actions
                             }
 
                             OutputHandler.SendMessage($"Setting fields to corresponding result column values:", OutputHandler.MessageType.general);
-                            ulong dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                            OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
 
                         }
                     }

@@ -117,7 +117,7 @@ namespace EmailParserBackend.Actions
                     }
 
                     OutputHandler.SendMessage("Setting fields to corresponding result column values:", OutputHandler.MessageType.general);
-                    ulong dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                    OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, result, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
 
                     this.current_odbc_connection.Close();
                 }

@@ -66,11 +66,11 @@ namespace EmailParserBackend.Actions
                         rows.AddValue(this.field.name, value);
                     }
                     OutputHandler.SendMessage("Setting field values as follows:", OutputHandler.MessageType.general);
-                    ulong dummy = OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, rows, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
+                    OutputHandler.SendMessage("", OutputHandler.MessageType.table_extracted_fields, rows, email_to_show: EmailProcessor.email_being_processed); // the value we want is on the table, not the main text section of the message.
                 }
                 else
                 {
-                    ulong dummy = OutputHandler.SendMessage("Field values were not set after parsing the source field, either because it was blank or because the filters removed it all.", OutputHandler.MessageType.general);
+                    OutputHandler.SendMessage("Field values were not set after parsing the source field, either because it was blank or because the filters removed it all.", OutputHandler.MessageType.general);
 
                 }
 

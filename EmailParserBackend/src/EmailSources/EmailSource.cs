@@ -426,7 +426,7 @@ namespace EmailParserBackend.EmailSources
                if (consecutive_check_for_new_email_errors >= 10)
                {
                      // something really wrong happened
-                     ulong result_dummy = EmailParserBackend.Static.OutputHandler.SendMessage(
+                     EmailParserBackend.Static.OutputHandler.SendMessage(
                      "The email source name: '" +
                      name +
                      "' should be resetted automatically. Email source may need manual attention",
@@ -461,7 +461,7 @@ namespace EmailParserBackend.EmailSources
          catch (Exception ex)
          {
             consecutive_check_for_new_email_errors++;
-            ulong result_dummy = EmailParserBackend.Static.OutputHandler.SendMessage(
+            EmailParserBackend.Static.OutputHandler.SendMessage(
                "EmailSource::CheckForNewEmailsAndUpdateStatusIfRequired exception: '" + ex.Message,
                EmailParserBackend.Static.OutputHandler.MessageType.debug, null, null, null, -1, "", false);
          }
@@ -665,7 +665,7 @@ namespace EmailParserBackend.EmailSources
          }
          catch (Exception ex)
          {
-            ulong result_dummy = EmailParserBackend.Static.OutputHandler.SendMessage(
+            EmailParserBackend.Static.OutputHandler.SendMessage(
                "EmailSource::SetStatus exception: '" + ex.Message,
                EmailParserBackend.Static.OutputHandler.MessageType.debug, null, null, null, -1, "", false);
          }

@@ -10,7 +10,7 @@ namespace EmailParserBackend.ScriptingInterface
 
         public void Print(string message)
         {
-            var trash0 = Static.OutputHandler.SendMessage(message, Static.OutputHandler.MessageType.general);
+            Static.OutputHandler.SendMessage(message, Static.OutputHandler.MessageType.general);
         }
     }
 }

@@ -320,7 +320,7 @@ namespace EmailParserUI.Tabs.Fields
                 // The refill is queued on the dispatcher, so it runs after this handler and any
                 // DataContext change it triggered have finished. It offers only the fields whose
                 // belongs_to_the_parser_id matches the parent parser.
-                var dummy = this.Dispatcher.BeginInvoke(new Action(() =>
+                this.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     PopulateComboboxGetFieldsFrom(Store.fields.Where(f => f.belongs_to_the_parser_id == parent_parser.id));
                 }));
@@ -812,12 +812,12 @@ namespace EmailParserUI.Tabs.Fields
                 };
                 if (command.Contains("$results"))
                 {
-                    var dummy = System.Diagnostics.Process.Start("https://www.vendor.example/email_parsers_field_filter_with_script.htm");
+                    System.Diagnostics.Process.Start("https://www.vendor.example/email_parsers_field_filter_with_script.htm");
 
                 }
                 else if (command.Contains("index.php?format=definition"))
                 {
-                    var dummy = System.Diagnostics.Process.Start("https://www.vendor.example/email_parsers_field_format.htm#definition");
+                    System.Diagnostics.Process.Start("https://www.vendor.example/email_parsers_field_format.htm#definition");
                 }
             }
             catch
