@@ -909,8 +909,8 @@ namespace EmailParserBackend.Parsers
                     try
                     {
                         string whole_html = docContext.OuterXml;
-                        string value = ConvertToString(args[1], false, (string)null);
-                        string value2 = ConvertToString(args[2], false, (string)null);
+                        string value = ConvertToString(args[1], false, null);
+                        string value2 = ConvertToString(args[2], false, null);
                         string pattern = @"" + Regex.Escape(value) + @"\s*:\s*" + Regex.Escape(value2);
                         bool to_return = Regex.IsMatch(whole_html, pattern, RegexOptions.IgnoreCase);
                         if (to_return == true)

@@ -78,7 +78,7 @@ namespace EmailParserUI.Settings
                     {
                         // Integer percent of chunks done before this one. With 3 chunks it shows
                         // 0, 33 and 66, and the window closes without the bar reaching 100.
-                        progress_bar.Value = (double)(i * 100 / number_of_chunks);
+                        progress_bar.Value = i * 100 / number_of_chunks;
                     });
 
                 }

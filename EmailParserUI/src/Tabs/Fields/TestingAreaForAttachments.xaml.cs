@@ -176,7 +176,7 @@ namespace EmailParserUI.Tabs.Fields
                            // Integer percent from the chunk index: with 3 chunks the formula gives
                            // 0, 33 and 66, and after the loop the bar is hidden rather than set to
                            // 100.
-                           progress_bar_upload_file.Value = (Double)(chunk_index * 100 / number_of_chunks);
+                           progress_bar_upload_file.Value = chunk_index * 100 / number_of_chunks;
                         }));
                            
                         // Cancellation is checked only after a chunk has been sent, and this
