@@ -11,6 +11,8 @@ using EmailParserBackend.Actions;
 using EmailParserBackend.Static;
 using Xunit;
 
+// In the Backend collection: one test loads the saved file into the static Settings that the other tests use.
+[Collection("Backend")]
 public class BackendStartTests : IDisposable
 {
     readonly string home = Path.Combine(Path.GetTempPath(), "ep-home-" + Guid.NewGuid().ToString("N"));
