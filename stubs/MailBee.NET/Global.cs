@@ -90,7 +90,7 @@ namespace MailBee
 
 namespace MailBee.Security
 {
-    public enum SecurityProtocol { Auto, Tls1 }
+    public enum SecurityProtocol { Auto }
 
-    public enum SslStartupMode { OnConnect, Manual }
+    public enum SslStartupMode { OnConnect, UseStartTls, Manual }
 }

@@ -15,7 +15,7 @@ namespace MailBee.SmtpMail
         internal string Name, AccountName, Password;
         public int Port { get; set; } = 25;
         public SecurityProtocol SslProtocol { get; set; } = SecurityProtocol.Auto;
-        // OnConnect: TLS from the start; otherwise STARTTLS as SslProtocol says.
+        // OnConnect: TLS from the start; UseStartTls: STARTTLS; Manual: no TLS.
         public SslStartupMode SslMode { get; set; } = SslStartupMode.Manual;
     }
 
@@ -81,7 +81,7 @@ namespace MailBee.SmtpMail
         public bool Connect()
         {
             SecureSocketOptions options = Server.SslMode == SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect
-                : Server.SslProtocol == SecurityProtocol.Tls1 ? SecureSocketOptions.StartTls : SecureSocketOptions.Auto;
+                : Server.SslMode == SslStartupMode.UseStartTls ? SecureSocketOptions.StartTls : SecureSocketOptions.None;
             client.Connect(Server.Name, Server.Port, options);
             return true;
         }

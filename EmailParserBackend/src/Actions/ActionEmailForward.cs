@@ -163,7 +163,8 @@ namespace EmailParserBackend.Actions
                     mySmtpObj.SmtpServers[0].SslMode = SslStartupMode.OnConnect;
                     break;
                 case ActionEmailForward.SMTPSecurityProtocolForward.TLS:
-                    mySmtpObj.SmtpServers[0].SslProtocol = SecurityProtocol.Tls1;
+                    mySmtpObj.SmtpServers[0].SslProtocol = SecurityProtocol.Auto;
+                    mySmtpObj.SmtpServers[0].SslMode = SslStartupMode.UseStartTls;
                     break;
                 default:
                     break;

@@ -64,6 +64,17 @@ namespace EmailParserBackend.Actions
             s = literal_pat.Replace(s, match => add_command_parameter_for_field(sqlcmd, match.Groups["field_name"].Value, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields));
             Regex apply_filename_substitutions = new Regex(@"\{filename!(?<field_name>.*?)\}");
             s = apply_filename_substitutions.Replace(s, match => add_command_parameter_for_field(sqlcmd, match.Groups["field_name"].Value, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields));
+            // every other placeholder, alone or inside quoted text, goes in as a parameter too, so a field value is never read as SQL
+            Regex placeholder_pat = new Regex(@"'(?:[^']|'')*'|\[\#[A-Za-z0-9\-\s_\""\'\.]+\#\]");
+            s = placeholder_pat.Replace(s, match =>
+            {
+                string quote = match.Value.Substring(0, 1);
+                if (quote == "[")
+                    return add_command_parameter_for_field(sqlcmd, match.Value, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields);
+                if (!match.Value.Contains("[#"))
+                    return match.Value;
+                return add_command_parameter_for_field(sqlcmd, match.Value.Substring(1, match.Value.Length - 2).Replace(quote + quote, quote), EmailParserBackend.Static.EmailProcessor.email_being_processed.fields);
+            });
 
             s = ReplacePlaceHoldersWithFieldValues(s, EmailParserBackend.Static.EmailProcessor.email_being_processed.fields);
             sqlcmd.Connection = connection;

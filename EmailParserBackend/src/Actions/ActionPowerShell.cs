@@ -42,13 +42,14 @@ namespace EmailParserBackend.Actions
             string script_to_run = ReplacePlaceHoldersWithFieldValues(this.script_content, EmailProcessor.email_being_processed.fields);
 
             //save the script to a file
-            string path_to_file = Path.GetTempFileName() + ".ps1";
+            string temp_file = Path.GetTempFileName();
+            string path_to_file = temp_file + ".ps1";
             File.WriteAllText(path_to_file, script_to_run);
 
             //create the Powershell process
             Process powershell_process = new Process();
             powershell_process.StartInfo.FileName = "powershell.exe";
-            powershell_process.StartInfo.Arguments = path_to_file;
+            powershell_process.StartInfo.Arguments = "-File \"" + path_to_file + "\"";
             powershell_process.StartInfo.RedirectStandardOutput = true;
             powershell_process.StartInfo.RedirectStandardError = true;
             powershell_process.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -88,6 +89,7 @@ namespace EmailParserBackend.Actions
             }
 
             File.Delete(path_to_file);
+            File.Delete(temp_file);
 
             return true;
         }

@@ -34,8 +34,18 @@ namespace EmailParserBackend.Actions
 
             using (Process proc = new Process())
             {
+            // each field value reaches cmd.exe in an environment variable that delayed expansion (/V:ON) reads after the
+            // command line is parsed, so a value is never run as a command
+            FieldValueList field_references = new FieldValueList();
+            int variable_number = 0;
+            foreach (string field_name in EmailProcessor.email_being_processed.fields.GetFieldNames())
+            {
+                string variable_name = "EMAILPARSER_FIELD_" + variable_number++;
+                proc.StartInfo.EnvironmentVariables[variable_name] = this.ReplacePlaceHoldersWithFieldValues("[#" + field_name + "#]", EmailProcessor.email_being_processed.fields);
+                field_references.SetValues(field_name, new List<string> { "!" + variable_name + "!" });
+            }
             proc.StartInfo.FileName = @"cmd.exe";
-            proc.StartInfo.Arguments = @"/c " + shell_command;
+            proc.StartInfo.Arguments = @"/V:ON /c " + this.ReplacePlaceHoldersWithFieldValues(this.shell_command, field_references);
             proc.StartInfo.RedirectStandardOutput = true;
             proc.StartInfo.RedirectStandardError = true;
             proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;

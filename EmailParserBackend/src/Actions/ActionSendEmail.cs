@@ -151,7 +151,8 @@ namespace EmailParserBackend.Actions
                         smtp.SmtpServers[0].SslMode = SslStartupMode.OnConnect;
                         break;
                     case SMTPSecurityProtocolSendEmail.TLS:
-                        smtp.SmtpServers[0].SslProtocol = SecurityProtocol.Tls1;
+                        smtp.SmtpServers[0].SslProtocol = SecurityProtocol.Auto;
+                        smtp.SmtpServers[0].SslMode = SslStartupMode.UseStartTls;
                         break;
                 }
 

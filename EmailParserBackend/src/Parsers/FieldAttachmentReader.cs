@@ -96,11 +96,13 @@ namespace EmailParserBackend.Parsers
                 else
                 {
                     EmailParserBackend.Static.OutputHandler.SendMessage("Reading attachment " + attached_file_name + ".", Static.OutputHandler.MessageType.general);
-                    string temp_file = Path.GetTempFileName() + Path.GetExtension(attached_file_name);
+                    string temp_base_file = Path.GetTempFileName();
+                    string temp_file = temp_base_file + Path.GetExtension(attached_file_name);
                     attachment.Save(temp_file, true);
                     results.result_type = FieldParsingResults.ResultType.SingleMatch;
                     results.field_values.Add(ReadFile(temp_file, pdf_reader_options));
                     File.Delete(temp_file);
+                    File.Delete(temp_base_file);
                 }
             }
             else
@@ -149,10 +151,12 @@ namespace EmailParserBackend.Parsers
                     Regex.IsMatch(file_path, @"(\.xls)$", RegexOptions.IgnoreCase) == true)
                 {
                     string temp_filename = null;
+                    string temp_base_filename = null;
 
                     try
                     {
-                        temp_filename = System.IO.Path.GetTempFileName() + ".txt";
+                        temp_base_filename = System.IO.Path.GetTempFileName();
+                        temp_filename = temp_base_filename + ".txt";
 
                         System.Diagnostics.ProcessStartInfo startinfo = new System.Diagnostics.ProcessStartInfo(GetPDFTotextExePath(), "\"" + file_path + "\" \"" + temp_filename + "\" " + pdf_reader_options)
                         {
@@ -177,6 +181,10 @@ namespace EmailParserBackend.Parsers
                             {
                                 File.Delete(temp_filename);
                             }
+                        }
+                        if (temp_base_filename != null)
+                        {
+                            File.Delete(temp_base_filename);
                         }
                     }
                 }

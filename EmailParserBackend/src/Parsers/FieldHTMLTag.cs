@@ -269,19 +269,20 @@ namespace EmailParserBackend.Parsers
                 }
                 else
                 {
-                    // Check whether the first tag meets the condition
-                    if (is_node_to_add(nodes_list[0]) == true && is_content_to_add(nodes_list[0]) == true)
+                    // Find the first tag that meets the condition
+                    HtmlNode first_node = nodes_list.FirstOrDefault(node => is_node_to_add(node) == true && is_content_to_add(node) == true);
+                    if (first_node != null)
                     {
                         if (this.include_tag_in_output == true)
                         {
-                            parsing_results.field_values.Add(nodes_list[0].OuterHtml);
+                            parsing_results.field_values.Add(first_node.OuterHtml);
                         }
                         else
                         {
-                            parsing_results.field_values.Add(nodes_list[0].InnerHtml);
+                            parsing_results.field_values.Add(first_node.InnerHtml);
                         }
 
-                        parsing_results.field_values_text_ranges.Add(new FieldParsingResults.TextRange(nodes_list[0].StreamPosition, nodes_list[0].StreamPosition + nodes_list[0].OuterHtml.Length));
+                        parsing_results.field_values_text_ranges.Add(new FieldParsingResults.TextRange(first_node.StreamPosition, first_node.StreamPosition + first_node.OuterHtml.Length));
 
                         // Return the Results
                         parsing_results.result_type = FieldParsingResults.ResultType.SingleMatch;

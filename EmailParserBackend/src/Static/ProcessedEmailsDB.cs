@@ -119,7 +119,12 @@ namespace EmailParserBackend.Static
                         cmd.ExecuteNonQuery();
                     }
                 }
-                catch { }
+                catch
+                {
+                    // a failed insert leaves the transaction open; it is rolled back so that later emails are stored
+                    if (!con.AutoCommit)
+                        new SQLiteCommand("ROLLBACK;", con).ExecuteNonQuery();
+                }
             }
         }
 
@@ -175,10 +180,13 @@ namespace EmailParserBackend.Static
                     foreach (var brief_email in brief_email_list)
                         brief_email.is_processed = false;
 
+                    // the uids are looked up 500 at a time, since a statement takes a limited number of parameters
+                    for (int part_start = 0; part_start < brief_email_list.Count; part_start += 500)
+                    {
                     List<SQLiteParameter> par_list = new List<SQLiteParameter>();
                     int i = 1;
                     StringBuilder sb = new StringBuilder();
-                    foreach (string uid in brief_email_list.ConvertAll(x => x.email_source_id.ToString() + "-" + x.uid))
+                    foreach (string uid in brief_email_list.GetRange(part_start, Math.Min(500, brief_email_list.Count - part_start)).ConvertAll(x => x.email_source_id.ToString() + "-" + x.uid))
                     {
                         string idString = "@p" + (i++);
                         sb.Append(idString + ",");
@@ -204,6 +212,7 @@ namespace EmailParserBackend.Static
                                 }
                             }
                         }
+                    }
                     }
                 }
                 catch
@@ -267,6 +276,7 @@ namespace EmailParserBackend.Static
                                                      "SELECT rowid FROM processed_emails ORDER BY rowid LIMIT @delete_step" +
                                                      ")", con);
                 delete_cmd.Parameters.AddWithValue("@delete_step", 100);
+                var delete_fields_cmd = new SQLiteCommand("DELETE FROM email_additional_fields WHERE email_uid NOT IN (SELECT email_uid FROM processed_emails)", con);
                 var get_page_count_cmd = new SQLiteCommand("PRAGMA page_count", con);
                 var get_page_size_cmd = new SQLiteCommand("PRAGMA page_size", con);
                 var get_count_cmd = new SQLiteCommand("SELECT COUNT(*) FROM processed_emails", con);
@@ -288,6 +298,7 @@ namespace EmailParserBackend.Static
                     {
                         if (delete_cmd.ExecuteNonQuery() == 0)
                             break;
+                        delete_fields_cmd.ExecuteNonQuery();
 
                         freelist_count = (long)get_freelist_count_cmd.ExecuteScalar();
                         record_count = (long)get_count_cmd.ExecuteScalar();

@@ -1366,7 +1366,7 @@ namespace EmailParserBackend.Static
 					Match part_5 = part_regex_5.Match(block_match.Value);
 					Match part_6 = part_regex_6.Match(block_match.Value);
 					Match part_7 = part_regex_7.Match(block_match.Value);
-					string expanded_block = part_1.Value + Environment.NewLine + part_1.Value + Environment.NewLine + part_2.Value + Environment.NewLine + part_3.Value + Environment.NewLine + part_4.Value + Environment.NewLine + part_5.Value + Environment.NewLine + part_6.Value + Environment.NewLine + part_7.Value + Environment.NewLine;
+					string expanded_block = part_1.Value + Environment.NewLine + part_2.Value + Environment.NewLine + part_3.Value + Environment.NewLine + part_4.Value + Environment.NewLine + part_5.Value + Environment.NewLine + part_6.Value + Environment.NewLine + part_7.Value + Environment.NewLine;
 					// String.Replace swaps every occurrence of an identical block text, not just
 					// the matched one.
 					aux_input_xml_2 = aux_input_xml_2.Replace(block_match.Value, expanded_block);

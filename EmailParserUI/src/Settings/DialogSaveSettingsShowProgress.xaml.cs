@@ -2,7 +2,8 @@
  * Asks the service to write its settings file, then downloads it in fixed 524288-byte pieces on a
  * BackgroundWorker and writes them to the chosen local path. The progress bar and label are
  * updated through the Dispatcher. The constructor wires the worker, Window_Loaded starts it, and
- * the Cancel button sets a shared CancellationTokenSource that the loop checks after each piece.
+ * the Cancel button sets a shared CancellationTokenSource that the loop checks after each piece;
+ * a cancelled download's partial file is deleted.
  * On success the window closes itself; on any exception the message replaces the label and the
  * Close button replaces Cancel.
  */
@@ -21,8 +22,8 @@ namespace EmailParserUI.Settings
     public partial class DialogSaveSettingsShowProgress : Window
     {
         /// <summary>
-        /// Set only by button_cancel_Click and read by the worker after each chunk is written, so a
-        /// cancel keeps the chunks already on disk.
+        /// Set only by button_cancel_Click and read by the worker after each chunk is written; a
+        /// cancel stops the download and deletes the partly written file.
         /// </summary>
         CancellationTokenSource cancel_clicked = new CancellationTokenSource();
 
@@ -104,6 +105,12 @@ namespace EmailParserUI.Settings
                 {
                     //finalize
                     fileStream.Close();
+                }
+
+                if (cancel_clicked.IsCancellationRequested)
+                {
+                    // a cancelled download leaves no partial settings file behind
+                    File.Delete(epsettings_filename_path);
                 }
 
                 this.Dispatcher.Invoke(() =>

@@ -1,8 +1,8 @@
 /*
  * Downloads one attachment of an email (by its position among the email's attachments) from the
  * backend in 524288-byte pieces on a background task and writes it to the given path, with a
- * progress bar; Cancel stops between pieces. On success the window closes itself; on an error the
- * message replaces the label and Close replaces Cancel.
+ * progress bar; Cancel stops between pieces and deletes the partial file. On success the window
+ * closes itself; on an error the message replaces the label and Close replaces Cancel.
  */
 using System;
 using System.IO;
@@ -57,6 +57,8 @@ namespace EmailParserUI.Tabs
                             Dispatcher.Invoke(() => progress_bar.Value = progress);
                         } while (offset < attachment_size);
                     }
+                    // a cancelled download leaves no partial file behind
+                    if (cancel_clicked.IsCancellationRequested) File.Delete(destination_path);
                     Dispatcher.Invoke(Close);
                 }
                 catch (Exception ex)

@@ -89,6 +89,9 @@ public class HostsActionTests
         PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), action);
         Assert.Contains("shipped A-77", PipelineRun.Output);
         Assert.Contains("warned", PipelineRun.Output);
+        // a value is passed on as it is, not read as part of the command
+        PipelineRun.Process(PipelineRun.Mime("Order number: A-77;B-12"), OrderParser(), action);
+        Assert.True(System.Text.RegularExpressions.Regex.Matches(PipelineRun.Output, "shipped A-77;B-12").Count == 2, PipelineRun.Output);
     }
 
     [Fact]
@@ -98,6 +101,8 @@ public class HostsActionTests
         var action = UnderTheParser(new ActionPowerShell { id = 20, name = "powershell", script_content = "$order = '[#order_no#]'\nWrite-Output (\"order \" + $order.ToLower() + \" \" + (2 + 3))" });
         PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), action);
         Assert.True(PipelineRun.Output.Contains("order a-77 5"), PipelineRun.Output);
+        string script = System.Text.RegularExpressions.Regex.Match(PipelineRun.Output, @"Running powershell script: (\S+?\.ps1)").Groups[1].Value;
+        Assert.False(File.Exists(script) || File.Exists(script.Substring(0, script.Length - 4)), script);
     }
 
     const string MariaDb = "Server=127.0.0.1;Port=3306;Database=emailparser_test;Uid=emailparser;Pwd=emailparser;";
@@ -135,7 +140,8 @@ public class HostsActionTests
             sql_sentence = "INSERT INTO " + table + " (order_no) VALUES (" + values + ")" });
         PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), Insert("{filename![#order_no#]}"));
         PipelineRun.Process(PipelineRun.Mime(Body), OrderParser(), Insert("'[#order_no#]/b'"));
-        Assert.True(OrdersOfTable(table).SequenceEqual(new[] { "A-77", "A-77/b" }), PipelineRun.Output);
+        PipelineRun.Process(PipelineRun.Mime("Order number: O'Neil-7"), OrderParser(), Insert("'[#order_no#]'"));
+        Assert.True(OrdersOfTable(table).SequenceEqual(new[] { "A-77", "A-77/b", "O'Neil-7" }), PipelineRun.Output);
     }
 
     [Fact]

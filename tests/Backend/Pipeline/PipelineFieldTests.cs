@@ -1,4 +1,6 @@
 // Each field type as a parser runs it on an email, the value read back from the email's fields.
+using System.IO;
+using System.Linq;
 using System.Text;
 using EmailParserBackend.Parsers;
 using UglyToad.PdfPig.Core;
@@ -52,8 +54,9 @@ public class PipelineFieldTests
     {
         var field = new FieldHTMLTag { id = 11, name = "total", get_field_from = "SendMailBee_Body_Html", html_capture_method = FieldHTMLTag.HTMLCaptureMethod.TagProperties, is_enabled_tag_type = true, tag_type = "td", is_enabled_tag_class = true, tag_class = "total", include_tag_in_output = false };
         var cell = new FieldHTMLTag { id = 12, name = "cell", get_field_from = "SendMailBee_Body_Html", html_capture_method = FieldHTMLTag.HTMLCaptureMethod.XPath, xpath = "//td[@class='total']", include_tag_in_output = false };
-        var email = Process(Mime(Body, "<table><tr><td>Total</td><td class=\"total\">12.50</td></tr></table>"), Parser(10, field, cell));
-        Assert.Equal(("12.50", "12.50"), (email.fields.GetValue("total"), email.fields.GetValue("cell")));
+        var amount = new FieldHTMLTag { id = 13, name = "amount", get_field_from = "SendMailBee_Body_Html", html_capture_method = FieldHTMLTag.HTMLCaptureMethod.TagProperties, is_enabled_tag_type = true, tag_type = "td", is_enabled_tag_contents_regular_expression = true, tag_contents_regular_expression = @"^\d", include_tag_in_output = false };
+        var email = Process(Mime(Body, "<table><tr><td>Total</td><td class=\"total\">12.50</td></tr></table>"), Parser(10, field, cell, amount));
+        Assert.Equal(("12.50", "12.50", "12.50"), (email.fields.GetValue("total"), email.fields.GetValue("cell"), email.fields.GetValue("amount")));
     }
 
     [Fact]
@@ -85,7 +88,9 @@ public class Words : EmailParserBackend.ScriptingInterface.ScriptBasedParser {
         PdfPageBuilder page = builder.AddPage(UglyToad.PdfPig.Content.PageSize.A4);
         page.AddText("Invoice 42", 12, new PdfPoint(50, 700), builder.AddStandard14Font(Standard14Font.Helvetica));
         var field = new FieldAttachmentReader { id = 11, name = "invoice", get_field_from = "Attachments_filenames" };
+        string[] temp_files = Directory.GetFiles(Path.GetTempPath());
         var email = Process(Mime(Body, null, "invoice.pdf", builder.Build()), Parser(10, field));
         Assert.Equal("Invoice 42", email.fields.GetValue("invoice"));
+        Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(temp_files));
     }
 }

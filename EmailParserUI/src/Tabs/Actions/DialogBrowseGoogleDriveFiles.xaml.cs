@@ -187,15 +187,15 @@ namespace EmailParserUI.Tabs.Actions
                 // The bound collection and the selection are changed on the UI thread.
                 this.Dispatcher.Invoke(() =>
                 {
-                    // An empty result collapses the list and returns before the collection is
-                    // cleared.
+                    // The collection is cleared first, so an empty result also drops the old rows
+                    // and their selection before the list collapses.
+                    retrieved_list_of_items.Clear();
+
                     if (google_drive_items_task_result.result.Count == 0)
                     {
                         ChangeUIState(UIState.no_items);
                         return;
                     }                    
-
-                    retrieved_list_of_items.Clear();
 
                     foreach (ApiClient.Model.GoogleDriveItemInfo item in google_drive_items_task_result.result)
                     {
@@ -246,8 +246,7 @@ namespace EmailParserUI.Tabs.Actions
 
         /// <summary>
         /// The working state is set on the UI thread before the call moves to the thread pool.
-        /// Because finally runs after catch, loaded is the last state this task sets on both the
-        /// success and the failure path.
+        /// The task ends in the loaded state on success and in the error state on failure.
         /// </summary>
         private void button_create_new_Click(object sender, RoutedEventArgs e)
         {
@@ -259,14 +258,11 @@ namespace EmailParserUI.Tabs.Actions
                 {
                     ApiClient.Proxy.client.CreateNewSpreadSheet(current_google_sheet_action);
                     ReloadAvailableSpreadsheets();
+                    ChangeUIState(UIState.loaded);
                 }
                 catch (Exception ex)
                 {
                     ChangeUIState(UIState.error, ex.Message);
-                }
-                finally
-                {
-                    ChangeUIState(UIState.loaded);
                 }
             });
         }
@@ -316,14 +312,11 @@ namespace EmailParserUI.Tabs.Actions
                     {
                         ApiClient.Proxy.client.DeleteSpreadSheet(current_google_sheet_action, currently_selected_google_drive_file_id);
                         ReloadAvailableSpreadsheets();
+                        ChangeUIState(UIState.loaded);
                     }
                     catch (Exception ex)
                     {
                         ChangeUIState(UIState.error, ex.Message);
-                    }
-                    finally
-                    {
-                        ChangeUIState(UIState.loaded);
                     }
                 });
             }
@@ -457,8 +450,9 @@ namespace EmailParserUI.Tabs.Actions
 
         /// <summary>
         /// Both paths swap the TextBox back to the TextBlock. On save, the new name shows at once
-        /// and the row spinner runs until the reload rebuilds the rows. On cancel, the TextBox is
-        /// reset from the TextBlock, so the next edit starts from the shown name.
+        /// and the row spinner runs until the reload rebuilds the rows; a failed rename shows the
+        /// error state instead. On cancel, the TextBox is reset from the TextBlock, so the next
+        /// edit starts from the shown name.
         /// </summary>
         private void HideSelectedItemTextbox(bool save_changes)
         {
@@ -489,8 +483,15 @@ namespace EmailParserUI.Tabs.Actions
                     // reads only that copy.
                     Task task = Task.Run(() =>
                     {
-                        ApiClient.Proxy.client.RenameSpreadSheet(current_google_sheet_action, currently_selected_google_drive_file_id, new_name);                        
-                        ReloadAvailableSpreadsheets();
+                        try
+                        {
+                            ApiClient.Proxy.client.RenameSpreadSheet(current_google_sheet_action, currently_selected_google_drive_file_id, new_name);                        
+                            ReloadAvailableSpreadsheets();
+                        }
+                        catch (Exception ex)
+                        {
+                            ChangeUIState(UIState.error, ex.Message);
+                        }
                     });                    
                 }
                 else

@@ -20,7 +20,7 @@ namespace EmailParserUI.Tabs.Fields {
     /// <summary>
     /// ConfigFieldAttachmentReader
     /// </summary>
-    public partial class ConfigFieldAttachmentReader : EmailParserUI.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
+    public partial class ConfigFieldAttachmentReader : EmailParserUI.Tabs.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
         
         
         #line 22 "..\..\..\..\..\UserInterface\EmailParserUI\Tabs\Fields\ConfigFieldAttachmentReader.xaml"

@@ -20,7 +20,7 @@ namespace EmailParserUI.Tabs.Fields {
     /// <summary>
     /// ConfigFieldScriptJS
     /// </summary>
-    public partial class ConfigFieldScriptJS : EmailParserUI.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
+    public partial class ConfigFieldScriptJS : EmailParserUI.Tabs.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
         
         
         #line 14 "..\..\..\..\..\UserInterface\EmailParserUI\Tabs\Fields\ConfigFieldScriptJS.xaml"

@@ -20,7 +20,7 @@ namespace EmailParserUI.Tabs.Fields {
     /// <summary>
     /// ConfigFieldTextFilteringAndReplacing
     /// </summary>
-    public partial class ConfigFieldTextFilteringAndReplacing : EmailParserUI.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
+    public partial class ConfigFieldTextFilteringAndReplacing : EmailParserUI.Tabs.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
         
         
         #line 181 "..\..\..\..\..\UserInterface\EmailParserUI\Tabs\Fields\ConfigFieldTextFilteringAndReplacing.xaml"

@@ -34,8 +34,8 @@ namespace EmailParserUI.Tabs.Fields
     {
         /// <summary>
         /// Holds field objects the user has switched away from, so returning to a capture method
-        /// brings back that method's own settings. Lookups match the exact runtime type and take
-        /// the first hit, and objects are compared by reference when added.
+        /// brings back that method's own settings. Lookups match the exact runtime type and the
+        /// field's id and take the first hit, and objects are compared by reference when added.
         /// </summary>
         List<Field> field_cache = new List<Field>();
 
@@ -488,9 +488,9 @@ namespace EmailParserUI.Tabs.Fields
 
             var required_field_type = (e.AddedItems[0] as ComboBoxItem).Tag as Type;
 
-            // A cached object of the target type, if one exists, is reused instead of building a
-            // fresh one.
-            var cached_version_of_new_field = field_cache.FirstOrDefault(e1 => e1.GetType() == required_field_type);
+            // A cached object of the target type for this same field, if one exists, is reused
+            // instead of building a fresh one.
+            var cached_version_of_new_field = field_cache.FirstOrDefault(e1 => e1.GetType() == required_field_type && e1.id == (DataContext as Field).id);
 
             // Choosing the type already shown changes nothing.
             if (!(DataContext!.GetType() == required_field_type))

@@ -21,7 +21,7 @@ namespace EmailParserUI.Tabs.Fields {
     /// <summary>
     /// TestingAreaForAttachments
     /// </summary>
-    public partial class TestingAreaForAttachments : EmailParserUI.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
+    public partial class TestingAreaForAttachments : EmailParserUI.Tabs.EpItemSubPanel, System.Windows.Markup.IComponentConnector {
         
         
         #line 100 "..\..\..\..\..\UserInterface\EmailParserUI\Tabs\Fields\TestingAreaForAttachments.xaml"
